@@ -1,0 +1,186 @@
+// Stand-in for the Unity engine: scenes. Engine scenes are not written: a scene is built from the table that the
+// host or a test registers through StandIn.RegisterScene (the game's components on its root objects and the names
+// of plain objects looked up by name). Each root component's unassigned serialized fields get blank placeholders.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	internal sealed class SceneData
+	{
+		internal static readonly List<SceneData> loaded = new List<SceneData>();
+		internal static readonly SceneData DontDestroy = new SceneData("DontDestroyOnLoad") { isLoaded = true };
+		internal static SceneData active, building;
+		internal static readonly Dictionary<string, KeyValuePair<Type[], string[]>> table = new Dictionary<string, KeyValuePair<Type[], string[]>>();
+		static readonly List<KeyValuePair<SceneData, LoadSceneMode>> pending = new List<KeyValuePair<SceneData, LoadSceneMode>>();
+		static int handles;
+
+		internal readonly string name;
+		internal readonly int handle = ++handles;
+		internal readonly List<GameObject> roots = new List<GameObject>();
+		internal bool isLoaded;
+
+		SceneData(string name) { this.name = name; }
+
+		internal static SceneData Active
+		{
+			get {
+				if (active == null) {
+					active = new SceneData("Untitled") { isLoaded = true };
+					loaded.Add(active);
+				}
+				return active;
+			}
+		}
+
+		internal static IEnumerable<SceneData> All { get { return loaded.Concat(new[] { DontDestroy }); } }
+
+		internal static AsyncOperation Queue(string name, LoadSceneMode mode)
+		{
+			var scene = new SceneData(name);
+			pending.Add(new KeyValuePair<SceneData, LoadSceneMode>(scene, mode));
+			return new AsyncOperation { done = () => scene.isLoaded };
+		}
+
+		internal static void LoadPending()
+		{
+			while (pending.Count > 0) {
+				var p = pending[0];
+				pending.RemoveAt(0);
+				Load(p.Key, p.Value);
+			}
+		}
+
+		static void Load(SceneData scene, LoadSceneMode mode)
+		{
+			if (mode == LoadSceneMode.Single) {
+				foreach (SceneData s in loaded.ToArray()) { s.Unload(); }
+				active = scene;
+				Player.levelLoadTime = Time.now;
+			}
+			loaded.Add(scene);
+			scene.isLoaded = true;
+			StandIn.RaiseSceneChange(scene.name, mode);
+			KeyValuePair<Type[], string[]> entry;
+			if (!table.TryGetValue(scene.name, out entry)) { return; }
+			SceneData outer = building;
+			building = scene;
+			Player.suspend++;
+			try {
+				foreach (string n in entry.Value) { new GameObject(n); }
+				var created = new List<Component>();
+				foreach (Type t in entry.Key) { created.Add(new GameObject(t.Name).AddComponent(t)); }
+				var filled = new HashSet<Component>();
+				foreach (Component c in created) { Fill(scene, c, filled); }
+			} finally {
+				building = outer;
+				Player.Resume();
+			}
+		}
+
+		internal void Unload()
+		{
+			foreach (GameObject r in roots.ToArray()) { Player.DestroyNow(r); }
+			roots.Clear();
+			isLoaded = false;
+			loaded.Remove(this);
+			if (active == this) { active = loaded.FirstOrDefault(); }
+		}
+
+		/// <summary>Gives each unassigned serialized field of a scene component a blank placeholder.</summary>
+		static void Fill(SceneData scene, Component c, HashSet<Component> filled)
+		{
+			if (!filled.Add(c)) { return; }
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!Player.IsSerialized(f) || f.GetValue(c) != null) { continue; }
+					object value = Placeholder(scene, c, f.FieldType, f.Name, filled);
+					if (value != null) { f.SetValue(c, value); }
+				}
+			}
+		}
+
+		static object Placeholder(SceneData scene, Component owner, Type type, string name, HashSet<Component> filled)
+		{
+			if (type == typeof(string)) { return ""; }
+			if (type == typeof(GameObject)) { return Child(owner, name); }
+			if (typeof(Transform).IsAssignableFrom(type)) { return Child(owner, name).transform; }
+			if (typeof(Component).IsAssignableFrom(type)) {
+				if (type.IsAbstract) { return null; }
+				Component found = scene.roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(x => type.IsInstanceOfType(x));
+				if (found == null) {
+					found = Child(owner, name).AddComponent(type);
+					Fill(scene, found, filled);
+				}
+				return found;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type)) { return type.IsAbstract ? null : ScriptableObject.CreateInstance(type); }
+			if (typeof(Object).IsAssignableFrom(type)) {
+				if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) { return null; }
+				var asset = (Object)Activator.CreateInstance(type, true);
+				asset.name = name;
+				return asset;
+			}
+			if (type.IsArray) { return Array.CreateInstance(type.GetElementType(), 0); }
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) { return Activator.CreateInstance(type); }
+			if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
+				&& type.GetConstructor(Type.EmptyTypes) != null) { return Activator.CreateInstance(type); }
+			return null;
+		}
+
+		static GameObject Child(Component owner, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(owner.transform, false);
+			return go;
+		}
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	public struct Scene
+	{
+		internal readonly SceneData data;
+		internal Scene(SceneData data) { this.data = data; }
+		public string name { get { return data != null ? data.name : null; } }
+		public bool isLoaded { get { return data != null && data.isLoaded; } }
+		public int handle { get { return data != null ? data.handle : 0; } }
+		public int buildIndex { get { return -1; } }
+		public int rootCount { get { return data != null ? data.roots.Count : 0; } }
+		public bool IsValid() { return data != null; }
+		public GameObject[] GetRootGameObjects() { return data != null ? data.roots.Where(g => !g.destroyed).ToArray() : new GameObject[0]; }
+		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
+		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
+		public override bool Equals(object o) { return o is Scene s && s.data == data; }
+		public override int GetHashCode() { return data != null ? data.handle : 0; }
+	}
+
+	public static class SceneManager
+	{
+		public static int sceneCount { get { return SceneData.loaded.Count; } }
+		public static Scene GetActiveScene() { return new Scene(SceneData.Active); }
+		public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) { return false; } SceneData.active = scene.data; return true; }
+		public static Scene GetSceneAt(int index) { return new Scene(SceneData.loaded[index]); }
+		public static Scene GetSceneByName(string name) { return new Scene(SceneData.loaded.FirstOrDefault(s => s.name == name)); }
+		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { SceneData.Queue(sceneName, mode); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return SceneData.Queue(sceneName, LoadSceneMode.Single); }
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return SceneData.Queue(sceneName, mode); }
+		[Obsolete("use UnloadSceneAsync")]
+		public static bool UnloadScene(string sceneName)
+		{
+			SceneData s = SceneData.loaded.FirstOrDefault(x => x.name == sceneName);
+			if (s == null) { StandIn.Report(new ArgumentException("Scene to unload is invalid")); return false; }
+			s.Unload();
+			return true;
+		}
+		public static AsyncOperation UnloadSceneAsync(string sceneName) { UnloadScene(sceneName); return new AsyncOperation(); }
+	}
+}

@@ -1,0 +1,57 @@
+// Stand-in for the Unity engine: UnityEngine.StandIn is the one member that Unity lacks. The host and the tests
+// step frames, register scenes and set the stand-in's settings through it (other parts add theirs in StandIn.*.cs).
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public static partial class StandIn
+	{
+		/// <summary>Seconds of game time per frame.</summary>
+		public static float FrameTime = 1f / 30f;
+
+		/// <summary>Exceptions thrown by the game's callbacks and coroutines (Unity logs them and goes on).</summary>
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+		public static bool LogExceptions = true;
+
+		/// <summary>Raised once each frame after the Update messages.</summary>
+		public static event Action Frame;
+
+		/// <summary>Raised when a scene has been loaded (name, mode).</summary>
+		public static event Action<string, LoadSceneMode> SceneLoaded;
+
+		public static void Step(int frames = 1)
+		{
+			for (int i = 0; i < frames; i++) { Player.Frame(); }
+		}
+
+		/// <summary>Steps frames until the condition holds; false when maxFrames pass first.</summary>
+		public static bool StepUntil(Func<bool> condition, int maxFrames = 10000)
+		{
+			for (int i = 0; i < maxFrames; i++) {
+				if (condition()) { return true; }
+				Player.Frame();
+			}
+			return condition();
+		}
+
+		/// <summary>A scene: the game's MonoBehaviour types on its root objects and the plain objects found by name.</summary>
+		public static void RegisterScene(string name, Type[] rootComponents, params string[] namedObjects)
+		{
+			SceneData.table[name] = new KeyValuePair<Type[], string[]>(rootComponents, namedObjects);
+		}
+
+		/// <summary>Destroys every object of every scene (DontDestroyOnLoad ones too) and forgets pending work.</summary>
+		public static void DestroyAll() { Player.DestroyAll(); }
+
+		internal static void Report(Exception e)
+		{
+			Exceptions.Add(e);
+			if (LogExceptions) { Console.Error.WriteLine("[stand-in] " + e); }
+		}
+
+		internal static void RaiseFrame() { if (Frame != null) { Frame(); } }
+		internal static void RaiseSceneChange(string name, LoadSceneMode mode) { if (SceneLoaded != null) { SceneLoaded(name, mode); } }
+	}
+}
