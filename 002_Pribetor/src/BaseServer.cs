@@ -51,6 +51,7 @@ public class BaseServer : SingletonMonoBehaviour<BaseServer>
     public static Coroutine Request<T>(BaseAPI<T> api, Action<BaseAPI<T>> onSuccess = null, Action<BaseAPI<T>> onFailed = null, bool isQueue = false, bool isRetry = true, ulong sequenceId = 0)
         where T : ResponseDataBase, new()
     {
+        SingletonMonoBehaviour<BaseServer>.Instance.m_Form = null;
         SingletonMonoBehaviour<BaseServer>.Instance.FormAddField("data", api.requestParam);
         SingletonMonoBehaviour<BaseServer>.Instance.FormAddField("id", api.apiId);
         SingletonMonoBehaviour<BaseServer>.Instance.FormAddField("isJson", SingletonMonoBehaviour<BaseServer>.Instance.m_IsJson == false ? "0" : "1");

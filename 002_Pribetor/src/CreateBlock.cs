@@ -115,9 +115,7 @@ public class CreateBlock : MonoBehaviour {
 	private SquareBlock CreateFirstSquareBlock()
 	{
 		squareBlock = new SquareBlock();
-		// Random.Range with ints excludes the upper bound, so only 0 to 2 quarter turns are
-		// applied, never 3.
-		int[] blockTypes = RotateArray(firstBlockType[UnityEngine.Random.Range(0, firstBlockType.Count)], UnityEngine.Random.Range(0, 3));
+		int[] blockTypes = RotateArray(firstBlockType[UnityEngine.Random.Range(0, firstBlockType.Count)], UnityEngine.Random.Range(0, 4));
 		for (int i = 0; i < 4; i++)
 		{
 			Block.Type blockType = (Block.Type)blockTypes[i];

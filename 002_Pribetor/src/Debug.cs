@@ -26,6 +26,11 @@ public static class Debug
 	}
 
 	[System.Diagnostics.Conditional("UNITY_EDITOR")]
+	public static void AssertFormat(bool condition, string format, params object[] args)
+	{
+	}
+
+	[System.Diagnostics.Conditional("UNITY_EDITOR")]
 	public static void Log(object message)
 	{
 	}

@@ -12,7 +12,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
     {
         /// <summary>
         /// These values are used as keys into EffectSet, so they must match the effectId of each
-        /// preset. Slow is pinned to 7 and shares that value with Shuffle, and Stop follows as 8.
+        /// preset.
         /// </summary>
         Conform = 0,
         DisBlock1,
@@ -22,7 +22,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
         SkillCutIn,
         Chain,
         Shuffle,
-        Slow = 7,
+        Slow,
         Stop
     }
 

@@ -83,9 +83,9 @@ public static class LocalizeManager {
     public static SystemLanguage GetCurrentLang()
     {
         SystemLanguage lang = SystemLanguage.English;
-        // The stored value is read but not used; the method always returns English.
+        // The stored value (English when none is stored) is the current language.
         int langValue = PlayerPrefs.GetInt(prefsKey, (int)lang);
-        return lang;
+        return (SystemLanguage)langValue;
     }
 
     // 使用する単語帳を読み込む

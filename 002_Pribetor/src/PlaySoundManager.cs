@@ -178,7 +178,7 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
     {
         // The measured latency is applied only in Monitor recording mode; every other mode cues
         // the BGM with no offset.
-        if (PlayerData.GetRecordingType() == RecordingType.eType.Monitor)
+        if ((RecordingType.eType)PlayerData.GetRecordingType() == RecordingType.eType.Monitor)
         {
             Instance.bgm.SetCue(bgmCueSheet, Instance.latency);
         }

@@ -498,7 +498,7 @@ public static class PlayerData {
 
             string json     = null;
 
-            if (FileSaver.Save(Global.playerDataPath, this, out json))
+            if (FileSaver.Save(Global.playerDataPath, this, ref json))
             {
                 CloudVariables.PlayerData = json;
                 SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();

@@ -159,8 +159,8 @@ public class PurchaseManager: SingletonMonoBehaviour<PurchaseManager>, IStoreLis
 	}
 
 	public static void SavePurchased(){
-		string assetPath;
-		if(FileSaver.Save(Global.purchasedManagementPath, purchasedManagementList, out assetPath)){
+		string assetPath = null;
+		if(FileSaver.Save(Global.purchasedManagementPath, purchasedManagementList, ref assetPath)){
 			Pribetor.CloudOnce.CloudVariables.PurchasedManagement = assetPath;
 			AlletraCloud.Instance.SaveToClousStorage();
 		}

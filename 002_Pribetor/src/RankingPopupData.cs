@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using ScoreStatistics;
+using static ScoreStatistics;
 
 public class RankingPopupData : MonoBehaviour {
 

@@ -60,7 +60,7 @@ public class ScoreCounter : MonoBehaviour
 		int e = score / 10;
 
 		// A score under 10 would give a step of 0 and the loop would never advance.
-		if (e == 0)
+		if (e == 0 && score > 0)
 		{
 			e = 1;
 		}

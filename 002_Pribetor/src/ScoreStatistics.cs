@@ -195,6 +195,7 @@ public class ScoreStatistics
         p.playTimes++;
         p.playTimeSpan += lastScore.GetPlayTimeSpan();
         // lumiCount keeps the best single game for this key, not a running total.
+        int lumiGain = Math.Max(0, lastScore.lumiInGame - p.lumiCount);
         if (p.lumiCount < lastScore.lumiInGame)
             p.lumiCount = lastScore.lumiInGame;
         if (lastScore.gameClear) p.gameClear = true;
@@ -256,7 +257,7 @@ public class ScoreStatistics
             p.comboCountMax = lastScore.GetComboCountMax();
 
         // Counts every game played while recording is enabled in any form.
-        if (PlayerData.GetRecordingType() != PlayerData.eRecordingType.Disabled)
+        if (PlayerData.GetRecordingType() != PlayerData.eRecordingType.Off)
             p.postingMovieCount++;
 
         if (p.roundNum < lastScore.roundNum)
@@ -312,16 +313,16 @@ public class ScoreStatistics
         {
             sumLumiCount += packageDetail.Value.lumiCount;
         }
-        // This removes the finished game's lumi from the total, so the sum stands for the state
+        // This removes what the finished game added to the total, so the sum stands for the state
         // before the game.
-        sumLumiCount -= lastScore.lumiInGame;
+        sumLumiCount -= lumiGain;
 
         // Reports only when this game carries the total past a multiple of ten. For example, 27
         // before plus 5 in the game gives 7 + 5 = 12, so the new total 32 is reported as
         // "Lumi_30".
-        if ((sumLumiCount % 10 + lastScore.lumiInGame) >= 10)
+        if ((sumLumiCount % 10 + lumiGain) >= 10)
         {
-            sumLumiCount += lastScore.lumiInGame;
+            sumLumiCount += lumiGain;
             
             // Analytics用に丸められたLUmi数を通知する
             var roundedLumiCount = sumLumiCount % 10;   // 竿を引いたときに何lumi手に入ったかは知りえないので、ここでは丸める。

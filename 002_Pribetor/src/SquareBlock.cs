@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class SquareBlock {
+    public enum PosType { North, South, Est, Wet }
     /// <summary>シリアライズ用データクラス</summary>
     [System.Serializable]
     public class ResumeData {

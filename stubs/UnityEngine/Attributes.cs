@@ -30,6 +30,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 
+	public class UnityException : Exception { public UnityException() { } public UnityException(string message) : base(message) { } }
+
 	public interface ISerializationCallbackReceiver
 	{
 		void OnBeforeSerialize();

@@ -356,6 +356,8 @@ namespace UnityEngine
 					object mapped;
 					if (v is Object && map.TryGetValue(v, out mapped)) {
 						f.SetValue(to, mapped);
+					} else if (v is Events.UnityEventBase) {
+						f.SetValue(to, Activator.CreateInstance(v.GetType()));
 					} else if (v is IList list && !(v is Array) && list.GetType().IsGenericType && IsSerialized(f)) {
 						var copy = (IList)Activator.CreateInstance(list.GetType());
 						foreach (object item in list) { copy.Add(item != null && map.TryGetValue(item, out mapped) ? mapped : item); }

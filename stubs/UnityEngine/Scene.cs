@@ -125,12 +125,21 @@ namespace UnityEngine
 				asset.name = name;
 				return asset;
 			}
-			if (type.IsArray) { return Array.CreateInstance(type.GetElementType(), 0); }
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) { return Activator.CreateInstance(type); }
+			if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+				// A list of art holds one blank asset; any other list is empty.
+				Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+				object art = IsArt(item) ? Placeholder(scene, owner, item, name, filled) : null;
+				if (type.IsArray) { Array a = Array.CreateInstance(item, art != null ? 1 : 0); if (art != null) { a.SetValue(art, 0); } return a; }
+				var list = (IList)Activator.CreateInstance(type);
+				if (art != null) { list.Add(art); }
+				return list;
+			}
 			if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
 				&& type.GetConstructor(Type.EmptyTypes) != null) { return Activator.CreateInstance(type); }
 			return null;
 		}
+
+		static bool IsArt(Type t) { return typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) && !typeof(ScriptableObject).IsAssignableFrom(t); }
 
 		static GameObject Child(Component owner, string name)
 		{

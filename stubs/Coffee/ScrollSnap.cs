@@ -1,0 +1,76 @@
+// Stand-in for Mobcast Coffee UI's ScrollSnap: snaps its scroll view's content to one child (a page). Setting
+// snapIndex centres that child at once; when nothing centres a child (before the first snap, or after the content
+// was moved), the next LateUpdate snaps to the nearest one. Each snap raises onSnap (the screens' OnSnap handlers,
+// wired in the Inspector in the game). No pointer drags here.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Mobcast.Coffee.UI
+{
+	[RequireComponent(typeof(ScrollRect))]
+	public class ScrollSnap : MonoBehaviour
+	{
+		[Serializable]
+		public class SnapEvent : UnityEvent<ScrollSnap> { }
+
+		public ScrollRect scrollRect;
+		public SnapEvent onSnap = new SnapEvent();
+
+		int index = -1;
+
+		/// <summary>The centred child, or -1 when none is.</summary>
+		public int snapIndex
+		{
+			get { return index; }
+			set { Snap(content.childCount == 0 ? -1 : Mathf.Clamp(value, 0, content.childCount - 1)); }
+		}
+
+		public GameObject snapObject { get { return 0 <= index ? content.GetChild(index).gameObject : null; } }
+		public bool isNeedSnap { get { return index < 0 || content.localPosition.x != -content.GetChild(index).localPosition.x; } }
+		public bool isDragging { get; private set; }
+		public bool canNextSnap { get { return 0 <= index && index < content.childCount - 1; } }
+		public bool canPrevSnap { get { return 0 < index; } }
+
+		Transform content { get { return scrollRect.content; } }
+
+		void Awake()
+		{
+			if (scrollRect == null) {
+				scrollRect = GetComponent<ScrollRect>();
+			}
+			// The scroll view's content object, as in Unity's scroll view.
+			if (scrollRect.content == null) {
+				var go = new GameObject("Content");
+				go.transform.SetParent(transform, false);
+				scrollRect.content = (RectTransform)go.transform;
+			}
+		}
+
+		void LateUpdate()
+		{
+			if (isDragging || content.childCount == 0 || !isNeedSnap) {
+				return;
+			}
+			int nearest = 0;
+			for (int i = 1; i < content.childCount; i++) {
+				if (Mathf.Abs(content.GetChild(i).localPosition.x + content.localPosition.x) < Mathf.Abs(content.GetChild(nearest).localPosition.x + content.localPosition.x)) {
+					nearest = i;
+				}
+			}
+			Snap(nearest);
+		}
+
+		void Snap(int i)
+		{
+			if (i < 0) {
+				return;
+			}
+			index = i;
+			Vector3 p = content.localPosition;
+			content.localPosition = new Vector3(-content.GetChild(i).localPosition.x, p.y, p.z);
+			onSnap.Invoke(this);
+		}
+	}
+}

@@ -1,0 +1,78 @@
+// Stand-in for the CRI ADX2 audio middleware (a device: nothing is heard): cue sheets, the ACF and cue information.
+using System.Collections.Generic;
+
+/// <summary>The cue sheets registered by name. A registered sheet is a blank placeholder; its files are not read.</summary>
+public static class CriAtom
+{
+	static readonly Dictionary<string, CriAtomCueSheet> cueSheets = new Dictionary<string, CriAtomCueSheet>();
+
+	/// <summary>Registers a sheet; registering a name again replaces the earlier sheet.</summary>
+	public static CriAtomCueSheet AddCueSheet(string name, string acbFile, string awbFile, CriFsBinder binder = null)
+	{
+		var sheet = new CriAtomCueSheet { name = name, acbFile = acbFile, awbFile = awbFile, acb = new CriAtomExAcb() };
+		cueSheets[name] = sheet;
+		return sheet;
+	}
+
+	/// <summary>null when no sheet of that name is registered.</summary>
+	public static CriAtomCueSheet GetCueSheet(string name)
+	{
+		CriAtomCueSheet sheet;
+		return name != null && cueSheets.TryGetValue(name, out sheet) ? sheet : null;
+	}
+
+	/// <summary>null when no sheet of that name is registered (a player started on it reports Error).</summary>
+	public static CriAtomExAcb GetAcb(string cueSheetName)
+	{
+		CriAtomCueSheet sheet = GetCueSheet(cueSheetName);
+		return sheet == null ? null : sheet.acb;
+	}
+}
+
+public class CriAtomCueSheet
+{
+	public string name = "";
+	public string acbFile = "";
+	public string awbFile = "";
+	public CriAtomExAcb acb;
+}
+
+public static class CriAtomEx
+{
+	/// <summary>The ACF last registered (its path only).</summary>
+	internal static string acfPath;
+
+	public static void RegisterAcf(CriFsBinder binder, string acfPath)
+	{
+		CriAtomEx.acfPath = acfPath;
+	}
+
+	public struct CueInfo
+	{
+		public int id;
+		public string name;
+		/// <summary>The cue's user data text; the stand-in's cues carry their tempo (BPM) here.</summary>
+		public string userData;
+		public ushort numBlocks;
+	}
+}
+
+/// <summary>
+/// A loaded cue sheet: a blank placeholder. Every cue id answers with the same fixed defaults: a block sequence of
+/// DefaultBlocks (4) blocks, each DefaultBlockBars (4) bars of 4/4 at DefaultBpm (120) BPM, so a block lasts 8 s
+/// and loops until the next block is asked for.
+/// </summary>
+public class CriAtomExAcb
+{
+	public const int DefaultBpm = 120;
+	public const int DefaultBlocks = 4;
+	public const int DefaultBlockBars = 4;
+
+	internal const long BlockMsec = DefaultBlockBars * 4 * 60000L / DefaultBpm;
+
+	public bool GetCueInfo(int cueId, out CriAtomEx.CueInfo info)
+	{
+		info = new CriAtomEx.CueInfo { id = cueId, name = "", userData = DefaultBpm.ToString(), numBlocks = DefaultBlocks };
+		return true;
+	}
+}

@@ -1,0 +1,51 @@
+// Stand-in for the CRI ADX2 audio middleware (a device: nothing is heard): the sound source component.
+using UnityEngine;
+
+/// <summary>Plays the cues of one cue sheet through its own player.</summary>
+public class CriAtomSource : MonoBehaviour
+{
+	[SerializeField]
+	private string _cueSheet = "";
+	[SerializeField]
+	private float _volume = 1.0f;
+	[SerializeField]
+	private bool _androidUseLowLatencyVoicePool;
+	private CriAtomExPlayer _player;
+
+	public string cueSheet { get { return _cueSheet; } set { _cueSheet = value; } }
+
+	public float volume
+	{
+		get { return _volume; }
+		set { _volume = value; player.SetVolume(value); }
+	}
+
+	public bool androidUseLowLatencyVoicePool
+	{
+		get { return _androidUseLowLatencyVoicePool; }
+		set { _androidUseLowLatencyVoicePool = value; }
+	}
+
+	public CriAtomExPlayer player
+	{
+		get
+		{
+			if (_player == null) { _player = new CriAtomExPlayer(); }
+			return _player;
+		}
+	}
+
+	public CriAtomExPlayback Play(int cueId)
+	{
+		player.SetCue(CriAtom.GetAcb(cueSheet), cueId);
+		return player.Start();
+	}
+
+	public void Stop() { player.Stop(); }
+
+	public void Pause(bool sw) { player.Pause(sw); }
+
+	public bool IsPaused() { return player.IsPaused(); }
+
+	private void OnDestroy() { player.Dispose(); }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine: Screen, SystemInfo, SystemLanguage and the immediate-mode GUI. The device is
+// a fixed Android phone (screen size from StandIn.ScreenWidth/ScreenHeight); GUI calls draw nothing.
+namespace UnityEngine
+{
+	public enum SystemLanguage { English = 10, Japanese = 22 }
+
+	public static class Screen
+	{
+		public static int width { get { return StandIn.ScreenWidth; } }
+		public static int height { get { return StandIn.ScreenHeight; } }
+	}
+
+	public static class SystemInfo
+	{
+		public static string operatingSystem { get { return "Android OS 7.0 / API-24 (NRD90M/StandIn)"; } }
+		public static int systemMemorySize { get { return 3072; } }
+		public static int processorCount { get { return 8; } }
+		public static int processorFrequency { get { return 2000; } }
+		public static string deviceModel { get { return "StandIn Android Phone"; } }
+	}
+
+	public class GUI
+	{
+		public static void Label(Rect position, string text) { }
+		public static void Box(Rect position, string text) { }
+	}
+
+	public class GUILayout
+	{
+		public static void Label(string text) { }
+	}
+}

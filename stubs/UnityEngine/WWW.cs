@@ -1,0 +1,150 @@
+// Stand-in for the Unity engine: WWW and WWWForm do real requests: http(s) through HttpClient in the background
+// (isDone turns true when the response has been read), file:// from disk. The URL is first rewritten by the
+// StandIn URL map; while StandIn.Reachability is NotReachable every non-file request fails as on an offline device.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient();
+		readonly string requestUrl;
+		readonly CancellationTokenSource cancel = new CancellationTokenSource();
+		volatile bool done;
+		long received, length;
+		byte[] data;
+		string failure;
+		Dictionary<string, string> headers = new Dictionary<string, string>();
+
+		public WWW(string url) : this(url, null) { }
+
+		public WWW(string url, byte[] postData)
+		{
+			requestUrl = url;
+			string target = StandIn.MappedUrl(url);
+			if (target.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) {
+				string path = new Uri(target).LocalPath;
+				if (File.Exists(path)) { data = File.ReadAllBytes(path); } else { failure = "Couldn't open file " + path; }
+				done = true;
+			} else if (StandIn.Reachability == NetworkReachability.NotReachable) {
+				failure = "Unable to resolve host: No address associated with hostname";
+				done = true;
+			} else {
+				Task.Run(() => Send(target, postData));
+			}
+		}
+
+		async Task Send(string url, byte[] postData)
+		{
+			try {
+				var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (postData != null) {
+					request.Content = new ByteArrayContent(postData);
+					request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+				}
+				using (HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token)) {
+					string status = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+					var h = new Dictionary<string, string>();
+					foreach (var pair in response.Headers.Concat(response.Content.Headers)) { h[pair.Key.ToUpperInvariant()] = string.Join(", ", pair.Value); }
+					h["STATUS"] = status;
+					h["RESPONSE_CODE"] = ((int)response.StatusCode).ToString();
+					length = response.Content.Headers.ContentLength ?? 0;
+					var body = new MemoryStream();
+					using (Stream stream = await response.Content.ReadAsStreamAsync(cancel.Token)) {
+						var chunk = new byte[65536];
+						int n;
+						while ((n = await stream.ReadAsync(chunk, 0, chunk.Length, cancel.Token)) > 0) {
+							body.Write(chunk, 0, n);
+							received += n;
+						}
+					}
+					headers = h;
+					data = body.ToArray();
+					if (!response.IsSuccessStatusCode) { failure = status; }
+				}
+			} catch (Exception) {
+				failure = cancel.IsCancellationRequested ? "Aborted" : "Cannot connect to destination host";
+			}
+			done = true;
+		}
+
+		public override bool keepWaiting { get { return !done; } }
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : length > 0 ? (float)received / length : 0f; } }
+		/// <summary>Null on success; the HTTP status line (e.g. "HTTP/1.1 404 Not Found") on an error status.</summary>
+		public string error { get { return done ? failure : null; } }
+		public byte[] bytes { get { return data ?? new byte[0]; } }
+		public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
+		public string url { get { return requestUrl; } }
+		/// <summary>Header names in capitals, plus "STATUS" (the status line) and "RESPONSE_CODE" (the number).</summary>
+		public Dictionary<string, string> responseHeaders { get { return headers; } }
+		public AssetBundle assetBundle { get { return AssetBundle.FromText(text, Path.GetFileName(requestUrl)); } }
+
+		public void Dispose() { cancel.Cancel(); }
+	}
+
+	public class WWWForm
+	{
+		class Part
+		{
+			public string name, value, fileName, mimeType;
+			public Encoding encoding;
+			public byte[] content;
+		}
+
+		readonly List<Part> parts = new List<Part>();
+		readonly string boundary = Guid.NewGuid().ToString("N");
+		bool containsFiles;
+
+		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		public void AddField(string fieldName, string value, Encoding e)
+		{
+			parts.Add(new Part { name = fieldName, value = value, encoding = e, content = e.GetBytes(value), mimeType = "text/plain; charset=\"" + e.WebName + "\"" });
+		}
+
+		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		{
+			containsFiles = true;
+			parts.Add(new Part { name = fieldName, content = contents, fileName = fileName ?? fieldName + ".dat", mimeType = mimeType ?? "application/octet-stream" });
+		}
+
+		/// <summary>url-encoded fields, or a multipart body once binary data was added.</summary>
+		public byte[] data
+		{
+			get {
+				if (!containsFiles) {
+					return Encoding.ASCII.GetBytes(string.Join("&", parts.Select(p => HttpUtility.UrlEncode(p.name, p.encoding) + "=" + HttpUtility.UrlEncode(p.value, p.encoding))));
+				}
+				var body = new MemoryStream();
+				foreach (Part p in parts) {
+					byte[] head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Type: " + p.mimeType + "\r\nContent-disposition: form-data; name=\"" + p.name + "\""
+						+ (p.fileName != null ? "; filename=\"" + p.fileName + "\"" : "") + "\r\n\r\n");
+					body.Write(head, 0, head.Length);
+					body.Write(p.content, 0, p.content.Length);
+					body.Write(new byte[] { 13, 10 }, 0, 2);
+				}
+				byte[] end = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n");
+				body.Write(end, 0, end.Length);
+				return body.ToArray();
+			}
+		}
+	}
+}
+
+namespace UnityEngine.Networking
+{
+	/// <summary>Declared so that `using UnityEngine.Networking;` compiles; the game makes its requests with WWW.</summary>
+	public class UnityWebRequest { }
+}
