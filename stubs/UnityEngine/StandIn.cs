@@ -51,7 +51,13 @@ namespace UnityEngine
 			if (LogExceptions) { Console.Error.WriteLine("[stand-in] " + e); }
 		}
 
-		internal static void RaiseFrame() { if (Frame != null) { Frame(); } }
+		internal static void RaiseFrame()
+		{
+			if (Frame == null) { return; }
+			foreach (Action handler in Frame.GetInvocationList()) {
+				try { handler(); } catch (Exception e) { Report(e); }
+			}
+		}
 		internal static void RaiseSceneChange(string name, LoadSceneMode mode) { if (SceneLoaded != null) { SceneLoaded(name, mode); } }
 	}
 }
