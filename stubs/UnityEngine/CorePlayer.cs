@@ -181,8 +181,9 @@ namespace UnityEngine
 
 		internal static void DestroyNow(Object obj)
 		{
-			if ((object)obj == null || obj.destroyed) { return; }
+			if ((object)obj == null || obj.destroyed || dying.Contains(obj)) { return; }
 			if (obj is GameObject go) {
+				dying.Add(go);
 				foreach (GameObject g in Hierarchy(go).Reverse().ToArray()) {
 					foreach (Component c in g.components.ToArray()) { Deactivate(c, true); }
 				}
@@ -192,6 +193,7 @@ namespace UnityEngine
 				}
 				Detach(go.transform);
 				go.transform.parentT = null;
+				dying.Remove(go);
 			} else if (obj is Component c) {
 				if (c is Transform) { DestroyNow(c.gameObject); return; }
 				Deactivate(c, true);
@@ -203,15 +205,19 @@ namespace UnityEngine
 			}
 		}
 
+		static readonly HashSet<Object> dying = new HashSet<Object>();
+
+		/// <summary>OnDestroy runs while the component is still valid, as in Unity; then it compares equal to null.</summary>
 		static void DestroyComponent(Component c)
 		{
-			if (c.destroyed) { return; }
-			c.destroyed = true;
+			if (c.destroyed || !dying.Add(c)) { return; }
 			if (c is MonoBehaviour mb) {
 				behaviours.Remove(mb);
 				pendingStart.Remove(mb);
 				if (mb.awoken) { Call(mb, "OnDestroy", null); }
 			}
+			c.destroyed = true;
+			dying.Remove(c);
 		}
 
 		static void FlushDestroy()
