@@ -9,7 +9,7 @@ public static class LuminesSound
 	/// </summary>
 	public static void Load(string cueSheetName, string path)
 	{
-		if (CriAtomAcfInfo.acfInfo == null && CriAtomAcfInfo.GetCueInfo(false, Global.soundBaseDir))
+		if (CriAtomAcfInfo.acfInfo == null && System.IO.Directory.Exists(Global.soundBaseDir) && CriAtomAcfInfo.GetCueInfo(false, Global.soundBaseDir))
 		{
 			CriAtomEx.RegisterAcf(null, CriAtomAcfInfo.acfInfo.acfFilePath);
 		}
