@@ -219,10 +219,25 @@ namespace UnityEngine
 		{
 			var so = (ScriptableObject)Activator.CreateInstance(type, true);
 			so.name = type.Name;
-			if (fill != null) { fill(so); }
+			if (fill != null) { fill(so); } else { SetEmptyFields(so); }
 			Player.Call(so, "Awake", null);
 			Player.Call(so, "OnEnable", null);
 			return so;
+		}
+
+		/// <summary>Unity gives a new asset's serialized strings, arrays, lists and plain serializable classes empty values.</summary>
+		static void SetEmptyFields(object o)
+		{
+			for (Type t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					Type ft = f.FieldType;
+					if (!Player.IsSerialized(f) || f.GetValue(o) != null) { continue; }
+					if (ft == typeof(string)) { f.SetValue(o, ""); }
+					else if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0)); }
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Activator.CreateInstance(ft)); }
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(ft)); }
+				}
+			}
 		}
 	}
 }
