@@ -23,8 +23,14 @@ namespace Pribetor.CloudOnce
 		public static void Initialize(bool cloudSaveEnabled, bool autoSignIn, bool autoCloudLoad)
 		{
 			Cloud.cloudSaveEnabled = cloudSaveEnabled;
-			if (autoSignIn) { SignIn(autoCloudLoad); }
-			if (OnInitializeComplete != null) { OnInitializeComplete(); }
+			// The platform answers on a later frame, as the real service does.
+			Action complete = null;
+			complete = () => {
+				StandIn.Frame -= complete;
+				if (autoSignIn) { SignIn(autoCloudLoad); }
+				if (OnInitializeComplete != null) { OnInitializeComplete(); }
+			};
+			StandIn.Frame += complete;
 		}
 
 		public static void SignIn(bool autoCloudLoad, Action<bool> callback = null)

@@ -97,7 +97,10 @@ namespace UnityEngine
 			if (!filled.Add(c)) { return; }
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!Player.IsSerialized(f) || f.GetValue(c) != null) { continue; }
+					object current = f.GetValue(c);
+					// An empty list of art counts as unassigned: the scene file would hold its art.
+					bool emptyArt = current is IList l && l.Count == 0 && IsArt(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : typeof(object));
+					if (!Player.IsSerialized(f) || current != null && !emptyArt) { continue; }
 					object value = Placeholder(scene, c, f.FieldType, f.Name, filled);
 					if (value != null) { f.SetValue(c, value); }
 				}

@@ -124,6 +124,7 @@ namespace Pribetor.Tests
 			StandIn.RegisterResource("CloudDialog", Object.FindObjectOfType<DialogPopup>().gameObject);
 			AlletraCloud.Instance.UpdateAutoSignIn(autoSignIn);
 			AlletraCloud.Instance.Initialize();
+			StandIn.Step();
 		}
 
 		/// <summary>A single-skin game on skin 301 of package 3, as the single-skin screen and GameManager run it.</summary>
