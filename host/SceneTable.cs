@@ -17,6 +17,20 @@ public static class SceneTable
 	/// <summary>The screens that show the common menu (its help and mode buttons name these screens).</summary>
 	static readonly string[] MenuScreens = { "UIHomeScene", "UISelectModeScene", "UISingleSkinScene", "UIResultScene", "UIPickUpScene" };
 
+	/// <summary>PopupMenuLoader's prefab path fields and the component on each prefab.</summary>
+	static readonly Dictionary<string, Type> Popups = new Dictionary<string, Type> {
+		{ "popupMenuSettingPref", typeof(SettingPopupMenu) }, { "popupMenuRankingPref", typeof(RankingPopoup) },
+		{ "popupMenuAchievementsPref", typeof(Achievements) }, { "popupDialogPref", typeof(DialogPopup) },
+		{ "popupPlayHistoryPref", typeof(UserInfoPopup) }, { "popupOptionTopPref", typeof(OptionMenuTopPopup) },
+		{ "popupOptionSettingPref", typeof(OptionMenuSettingsPopup) }, { "popupOptionLanguagePref", typeof(OptionMenuLanguagePopup) },
+		{ "popupOptionHowToPlayPref", typeof(HowToPlayListPopup) }, { "popupOptionHowToPlayDescriptionPref", typeof(HowToPlayDescriptionPopup) },
+		{ "popupOptionHelpPref", typeof(HelpListPopup) }, { "popupOptionHelpDescriptionPref", typeof(HelpDescriptionPopup) },
+		{ "popupOptionSupportPref", typeof(OptionMenuSupportPopup) }, { "popupOptionOtherSettingPref", typeof(OptionMenuOthersSettingPopup) },
+		{ "popupOptionGameDataPref", typeof(OptionMenuGamedataPopup) }, { "popupOptionQuitPref", typeof(QuitPopupMenu) },
+		{ "popupTutorialPref", typeof(TutorialPopup) }, { "popupTutorialInGameScreenPref", typeof(TouchAction) },
+		{ "popupPackagePref", typeof(PackagePopup) }, { "loadPref", typeof(LoadPopup) }, { "titleDataRestorePref", typeof(TitleGameDataRestorePopup) },
+	};
+
 	public static void Register()
 	{
 		StandIn.RegisterScene("SplashScene", new[] { typeof(SplashScene) });
@@ -61,6 +75,12 @@ public static class SceneTable
 				tapOk.SetActive(false);
 				Set(intro.GetComponent<IntroPrefab>(), "TapOKText", tapOk.GetComponent<Text>());
 				Set(Root<IntroDownload>(roots), "introPrefab", intro);
+				// The popups PopupMenuLoader loads by the paths the scene gives it.
+				PopupMenuLoader loader = Root<PopupMenuLoader>(roots);
+				foreach (var popup in Popups) {
+					Set(loader, popup.Key, "Popup/" + popup.Value.Name);
+					StandIn.RegisterPrefab("Popup/" + popup.Value.Name, popup.Value);
+				}
 			} else if (scene == "Game") {
 				Root<PauseButton>(roots).name = "Pause";
 			} else {

@@ -61,6 +61,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
+		internal bool prefab;
 		internal SceneData sceneData;
 
 		public GameObject() : this("New Game Object") { }
@@ -81,7 +82,7 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return !destroyed && active && (transform.parent == null ? !prefab : transform.parent.gameObject.activeInHierarchy); } }
 		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneData); } }
 		public bool CompareTag(string t) { return tag == t; }
 

@@ -75,7 +75,7 @@ namespace UnityEngine
 				var created = new List<Component>();
 				foreach (Type t in entry.Key) { created.Add(new GameObject(t.Name).AddComponent(t)); }
 				var filled = new HashSet<Component>();
-				foreach (Component c in created) { Fill(scene, c, filled); }
+				foreach (Component c in created) { Fill(scene.roots, c, filled); }
 			} finally {
 				building = outer;
 				Player.Resume();
@@ -92,7 +92,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Gives each unassigned serialized field of a scene component a blank placeholder.</summary>
-		static void Fill(SceneData scene, Component c, HashSet<Component> filled)
+		internal static void Fill(List<GameObject> roots, Component c, HashSet<Component> filled)
 		{
 			if (!filled.Add(c)) { return; }
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
@@ -101,23 +101,23 @@ namespace UnityEngine
 					// An empty list of art counts as unassigned: the scene file would hold its art.
 					bool emptyArt = current is IList l && l.Count == 0 && IsArt(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : typeof(object));
 					if (!Player.IsSerialized(f) || current != null && !emptyArt) { continue; }
-					object value = Placeholder(scene, c, f.FieldType, f.Name, filled);
+					object value = Placeholder(roots, c, f.FieldType, f.Name, filled);
 					if (value != null) { f.SetValue(c, value); }
 				}
 			}
 		}
 
-		static object Placeholder(SceneData scene, Component owner, Type type, string name, HashSet<Component> filled)
+		static object Placeholder(List<GameObject> roots, Component owner, Type type, string name, HashSet<Component> filled)
 		{
 			if (type == typeof(string)) { return ""; }
 			if (type == typeof(GameObject)) { return Child(owner, name); }
 			if (typeof(Transform).IsAssignableFrom(type)) { return Child(owner, name).transform; }
 			if (typeof(Component).IsAssignableFrom(type)) {
 				if (type.IsAbstract) { return null; }
-				Component found = scene.roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(x => type.IsInstanceOfType(x));
+				Component found = roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(x => type.IsInstanceOfType(x));
 				if (found == null) {
 					found = Child(owner, name).AddComponent(type);
-					Fill(scene, found, filled);
+					Fill(roots, found, filled);
 				}
 				return found;
 			}
@@ -131,7 +131,7 @@ namespace UnityEngine
 			if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 				// A list of art holds one blank asset; any other list is empty.
 				Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-				object art = IsArt(item) ? Placeholder(scene, owner, item, name, filled) : null;
+				object art = IsArt(item) ? Placeholder(roots, owner, item, name, filled) : null;
 				if (type.IsArray) { Array a = Array.CreateInstance(item, art != null ? 1 : 0); if (art != null) { a.SetValue(art, 0); } return a; }
 				var list = (IList)Activator.CreateInstance(type);
 				if (art != null) { list.Add(art); }

@@ -46,7 +46,7 @@ namespace UnityEngine
 			Object registered;
 			if (resources.TryGetValue(name, out registered) && type.IsInstanceOfType(registered)) { return registered; }
 			if (type == typeof(GameObject)) {
-				var go = new GameObject(name, true);
+				var go = new GameObject(name, true) { prefab = true };
 				go.AttachTransform(new RectTransform());
 				return go;
 			}

@@ -42,6 +42,22 @@ namespace UnityEngine
 			SceneData.table[name] = new KeyValuePair<Type[], string[]>(rootComponents, namedObjects);
 		}
 
+		/// <summary>
+		/// A prefab that Resources.Load(path) returns: an object outside every scene holding these components, whose
+		/// unassigned serialized fields get blank placeholders as a scene's root components do. Its copies wake; it doesn't.
+		/// </summary>
+		public static GameObject RegisterPrefab(string path, params Type[] components)
+		{
+			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true) { prefab = true };
+			go.AttachTransform(new RectTransform());
+			var added = new List<Component>();
+			foreach (Type t in components) { added.Add(go.AddComponent(t)); }
+			var filled = new HashSet<Component>();
+			foreach (Component c in added) { SceneData.Fill(new List<GameObject> { go }, c, filled); }
+			RegisterResource(path, go);
+			return go;
+		}
+
 		/// <summary>Destroys every object of every scene (DontDestroyOnLoad ones too) and forgets pending work.</summary>
 		public static void DestroyAll() { Player.DestroyAll(); }
 

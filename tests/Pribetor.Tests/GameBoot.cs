@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Pribetor.Tests
+{
+	/// <summary>Launches the game as the host does: the host's scene table, the content server's stand-in, the splash scene.</summary>
+	static class GameBoot
+	{
+		internal static readonly string Repo = FindRepo();
+		static bool registered;
+
+		/// <summary>A new launch of the app (from an empty data folder when fresh), stepped until the title shows tap-to-start.</summary>
+		internal static void ToTitle(bool online = true, bool fresh = false)
+		{
+			Launch(online, fresh);
+			Assert.True(StandIn.StepUntil(() => GlobalInitializer.IsInited && TapToStartShown(), 5000), "tap-to-start not shown");
+		}
+
+		internal static void Launch(bool online = true, bool fresh = false)
+		{
+			StandIn.DestroyAll();
+			if (fresh) {
+				PlayerPrefs.DeleteAll();
+				foreach (string dir in new[] { Application.persistentDataPath, Application.temporaryCachePath }) { Directory.Delete(dir, true); }
+			}
+			// A new launch is a new process. Only that starts these statics afresh: GlobalInitializer's flags and steps (kept
+			// across ReStart), the masters AssetBundleResouces loads once a process, and the master and preloads held from them.
+			foreach (Type t in new[] { typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager) }) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsInitOnly)) { f.SetValue(null, null); }
+			}
+			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
+			StandIn.MapUrl("https://cdn.example/", cdn);
+			StandIn.MapUrl("https://patch-cdn.example/", cdn);
+			StandIn.Reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+			if (!registered) {
+				SceneTable.Register();
+				registered = true;
+			}
+			SceneManager.LoadScene("SplashScene");
+		}
+
+		internal static bool TapToStartShown()
+		{
+			UITitleScene title = UnityEngine.Object.FindObjectOfType<UITitleScene>();
+			return title != null && Get<GameObject>(title, "tapStartObj").activeSelf;
+		}
+
+		/// <summary>A serialized or private field, as the scene file or the class holds it.</summary>
+		internal static T Get<T>(object target, string field) { return (T)Field(target.GetType(), field).GetValue(target); }
+		internal static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
+
+		static FieldInfo Field(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType) {
+				FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) { return f; }
+			}
+			throw new MissingFieldException(name);
+		}
+
+		static string FindRepo()
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "Pribetor.sln"))) { dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar)); }
+			return dir;
+		}
+	}
+}
