@@ -113,7 +113,9 @@ public static class CriFsUtility
 		var request = new CriFsInstallRequest();
 		request.Run(() => {
 			string src = StandIn.MappedUrl(srcPath);
-			byte[] data = src.StartsWith("http://") || src.StartsWith("https://")
+			bool web = src.StartsWith("http://") || src.StartsWith("https://");
+			if (web && StandIn.Reachability == NetworkReachability.NotReachable) { throw new IOException("network not reachable: " + src); }
+			byte[] data = web
 				? new HttpClient().GetByteArrayAsync(src).Result
 				: File.ReadAllBytes(src.StartsWith("file://") ? new Uri(src).LocalPath : src);
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(dstPath)));

@@ -284,6 +284,7 @@ namespace UnityEngine
 		internal static void DestroyAll()
 		{
 			foreach (SceneData s in SceneData.All.ToArray()) { s.Unload(); }
+			SceneData.ForgetPending();
 			pendingDestroy.Clear();
 			pendingStart.Clear();
 			coroutines.Clear();

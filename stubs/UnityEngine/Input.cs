@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input. There is no touch screen, mouse or keyboard: the touches and the keys
-// released this frame are the ones a test sets through StandIn.Touches and StandIn.KeysUp.
+// pressed and released this frame are the ones a test sets through StandIn.Touches, StandIn.KeysDown and StandIn.KeysUp.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -20,7 +20,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return StandIn.KeysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return StandIn.KeysUp.Contains(key); }
 	}
 }

@@ -72,6 +72,8 @@ namespace UnityEngine
 				if (IsEngineObject(p.PropertyType)) {
 					p.ShouldSerialize = o => false;
 					if (typeof(Object).IsAssignableFrom(p.PropertyType)) { p.Converter = objectConverter; } else { p.ItemConverter = objectConverter; }
+				} else {
+					p.ValueProvider = new EmptyForNull(p.ValueProvider, p.PropertyType, member.DeclaringType);
 				}
 				return p;
 			}
@@ -90,6 +92,32 @@ namespace UnityEngine
 					c.OnDeserializedCallbacks.Add((o, context) => ((ISerializationCallbackReceiver)o).OnAfterDeserialize());
 				}
 				return c;
+			}
+		}
+
+		/// <summary>Unity writes a null string as "", a null array or list as [] and a null serializable object with its defaults.</summary>
+		class EmptyForNull : IValueProvider
+		{
+			readonly IValueProvider inner;
+			readonly Type type, owner;
+
+			public EmptyForNull(IValueProvider inner, Type type, Type owner) { this.inner = inner; this.type = type; this.owner = owner; }
+			public void SetValue(object target, object value) { inner.SetValue(target, value); }
+
+			public object GetValue(object target)
+			{
+				object v = inner.GetValue(target);
+				if (type == typeof(string)) { return v ?? ""; }
+				Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+				if (item != null) {
+					if (v == null) { return Array.CreateInstance(item, 0); }
+					return item == typeof(string) ? ((IEnumerable<string>)v).Select(x => x ?? "").ToArray() : v;
+				}
+				if (v == null && type.IsClass && type != owner && type.IsDefined(typeof(SerializableAttribute), false)
+					&& type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
+					return Activator.CreateInstance(type, true);
+				}
+				return v;
 			}
 		}
 

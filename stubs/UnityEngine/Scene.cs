@@ -46,6 +46,8 @@ namespace UnityEngine
 			return new AsyncOperation { done = () => scene.isLoaded };
 		}
 
+		internal static void ForgetPending() { pending.Clear(); }
+
 		internal static void LoadPending()
 		{
 			while (pending.Count > 0) {
@@ -100,7 +102,15 @@ namespace UnityEngine
 					object current = f.GetValue(c);
 					// An empty list of art counts as unassigned: the scene file would hold its art.
 					bool emptyArt = current is IList l && l.Count == 0 && IsArt(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : typeof(object));
-					if (!Player.IsSerialized(f) || current != null && !emptyArt) { continue; }
+					if (!Player.IsSerialized(f)) { continue; }
+					if (current is Array held && !emptyArt) {
+						// A fixed-size array's empty slots are unassigned too.
+						for (int i = 0; i < held.Length; i++) {
+							if (held.GetValue(i) == null) { held.SetValue(Placeholder(roots, c, held.GetType().GetElementType(), f.Name + i, filled), i); }
+						}
+						continue;
+					}
+					if (current != null && !emptyArt) { continue; }
 					object value = Placeholder(roots, c, f.FieldType, f.Name, filled);
 					if (value != null) { f.SetValue(c, value); }
 				}

@@ -9,6 +9,8 @@ namespace UnityEngine
 		public static Touch[] Touches = new Touch[0];
 		/// <summary>The keys Input.GetKeyUp reports as released (e.g. KeyCode.Escape, Android's back key).</summary>
 		public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
+		/// <summary>The keys Input.GetKeyDown reports as pressed.</summary>
+		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		public static int ScreenWidth = 1080, ScreenHeight = 1920;
 	}
 }

@@ -1,0 +1,230 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Pribetor.Tests
+{
+	/// <summary>
+	/// A game of package 1 (easy album, skin 1: avatar Alpha at level 1, base score 40, sections of 4 + 4 squares) on
+	/// the scenes GameSceneBuilder builds. The field is 12 × 14 cells of 50 units; a block enters at columns 5-6 in the
+	/// top two (hidden) rows. Frames are 1/30 s; the music is 120 BPM, so the time line sweeps the field in about 3 s
+	/// and restarts every 2 bars (4 s).
+	/// </summary>
+	[Collection("Game")]
+	public class PlayTests
+	{
+		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+		static LoadedBlock Field() { return GameBoot.Get<LoadedBlock>(Find<PlayerBlock>(), "loadedBlock"); }
+		static string Shown(Component c, string textField) { return GameBoot.Get<Text>(c, textField).text; }
+
+		/// <summary>A finger on the screen: down at the first point, moved through the others, lifted.</summary>
+		static void Touch(params Vector2[] path)
+		{
+			for (int i = 0; i < path.Length; i++) {
+				StandIn.Touches = new[] { new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+				StandIn.Step();
+			}
+			StandIn.Touches = new[] { new Touch { position = path[path.Length - 1], phase = TouchPhase.Ended } };
+			StandIn.Step();
+			StandIn.Touches = new Touch[0];
+		}
+
+		static void Swipe(int cells) { Touch(new Vector2(300, 300), new Vector2(300 + cells * 50 + (cells > 0 ? 10 : -10), 300)); }
+		static void Flick() { Touch(new Vector2(300, 300), new Vector2(300, 200)); }
+
+		static void StartGame(int seed = 0)
+		{
+			GameSceneBuilder.Start(seed);
+			GameStateManager.ChangeGameState(GameStateManager.eState.BeforeStart);
+			StandIn.Step(2);
+		}
+
+		/// <summary>
+		/// Seed 6: the opening block (two colours) is swiped 3 cells left and flicked down; the next one, of one colour,
+		/// is swiped 3 cells right, turned by a tap and left to fall to the floor at columns 8-9, where it forms a square.
+		/// </summary>
+		static LoadedBlock PlayASquare()
+		{
+			StartGame(6);
+			Swipe(-3);
+			Flick();
+			StandIn.Step(3);
+			Swipe(3);
+			LoadedBlock field = Field();
+			Block corner = field[9, 13];
+			Touch(new Vector2(300, 300));
+			Assert.NotSame(corner, field[9, 13]);
+			Assert.True(field.IsBlockByStatus(2, 0, Block.Status.Normal) && field.IsBlockByStatus(3, 1, Block.Status.Normal));
+			Assert.True(StandIn.StepUntil(() => field.IsBlockByStatus(9, 0, Block.Status.Selected), 600));
+			Assert.True(field.IsBlockByStatus(8, 0, Block.Status.Selected) && field.IsBlockByStatus(8, 1, Block.Status.Selected) && field.IsBlockByStatus(9, 1, Block.Status.Selected));
+			return field;
+		}
+
+		[Fact]
+		public void AMovedAndTurnedBlockLandsAsASquareThatTheSweepClearsAndCounts()
+		{
+			LoadedBlock field = PlayASquare();
+
+			Assert.True(StandIn.StepUntil(() => GameInfomationManager.GetScore() > 0, 150));
+			Assert.Equal(40, GameInfomationManager.GetScore());
+			Assert.False(field.IsBlock(8, 0) || field.IsBlock(9, 0) || field.IsBlock(8, 1) || field.IsBlock(9, 1));
+			Assert.True(field.IsBlock(2, 0));
+			Assert.Equal("12", Shown(Find<ClearCondition>(), "clearPersentage"));	// 1 of the skin's 8 squares
+			Assert.Equal(1, OneGameInfo.Instance.TotalSquareNum);
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		[Fact]
+		public void BlocksStackedIntoTheTopRowEndTheGameWhoseResultIsThenRecorded()
+		{
+			StartGame();
+			GameManager.Instance.Serialize();
+			Assert.True(File.Exists(Global.GameResumePath));
+
+			for (int i = 0; i < 8 && !GameStateManager.IsEndGame(); i++) {
+				Flick();
+				StandIn.Step(2);
+			}
+
+			Assert.True(GameStateManager.IsEndGame());
+			Assert.True(Field().IsBlock(5, 11));
+			Assert.False(File.Exists(Global.GameResumePath));
+			Assert.Empty(StandIn.Exceptions);
+			Assert.True(StandIn.StepUntil(() => GameInfomationManager.isEnded, 120));	// after the 3.5 s end screen
+			Assert.Equal(1, GameInfomationManager.GetStatisticsDataAccess().GetSoloChallengePlayTimes());
+		}
+
+		[Fact]
+		public void FillingTheLastSectionsGaugeTurnsTheEnemyAndChangesTheSkin()
+		{
+			StartGame();
+			ClearCondition gauge = Find<ClearCondition>();
+
+			// Each wave's end hands OneGameInfo the squares broken in it (PlayerBlock.RecieveTimeLineEnd): 4 in each section.
+			OneGameInfo.Instance.SetSquare(4);
+			Assert.True(StandIn.StepUntil(() => Shown(gauge, "clearPersentage") == "50", 150));
+			Assert.True(StandIn.StepUntil(() => OneGameInfo.Instance.OneSequenceSquareNum == 0, 300));
+			OneGameInfo.Instance.SetSquare(4);
+			Assert.True(StandIn.StepUntil(() => Shown(gauge, "clearPersentage") == "100", 150));
+			Assert.Equal("GameAvatar_Alpha_2(Clone)", GameBoot.Get<GameObject>(GameAvatarManager.Instance, "avatarObject").name);
+			Assert.Equal(1, GameSkinManager.Instance.CurrentSkinId);
+
+			// The next section's start begins the transition; the skin changes when the music moves on again (the
+			// stand-in's cue holds a block until told to move on).
+			Assert.True(StandIn.StepUntil(() => GameBoot.Get<GameObject>(Find<BackGround>(), "transition") != null, 300));
+			PlaySoundManager.NextBgmBlock();
+
+			Assert.True(StandIn.StepUntil(() => GameSkinManager.Instance.CurrentSkinId == 2, 1000));
+			Assert.Equal("0", Shown(gauge, "clearPersentage"));
+			Assert.Equal("GameAvatar_Beta_1(Clone)", GameBoot.Get<GameObject>(GameAvatarManager.Instance, "avatarObject").name);
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		static string Snapshot(LoadedBlock field)
+		{
+			return string.Join(" ", field.enumerable.Where(b => b != null).Select(b => b.x + "," + b.y + ":" + b.blockType + ":" + b.blockStatus));
+		}
+
+		[Fact]
+		public void APausedGameIsSavedAndANewGameManagerRestoresItsFieldAndScore()
+		{
+			LoadedBlock field = PlayASquare();
+			Assert.True(StandIn.StepUntil(() => GameInfomationManager.GetScore() > 0, 150));
+			File.Delete(Global.GameResumePath);
+			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 150));	// GameManager.Serialize on the two-bar beat
+			string before = Snapshot(field);
+
+			GameSceneBuilder.LoadGame();
+			StandIn.Step(4);
+
+			Assert.NotSame(field, Field());
+			Assert.Equal(before, Snapshot(Field()));
+			Assert.Equal(40, GameInfomationManager.GetScore());
+			Assert.Equal("12", Shown(Find<ClearCondition>(), "clearPersentage"));
+			Assert.False(GameStateManager.IsInGame());	// waits in the pause window
+			Find<OptionWindow>().OnCloseButton();
+			Assert.True(GameStateManager.IsInGame());
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		static OneGameScore Finished(int score, int lumi, int round)
+		{
+			var game = new OneGameScore { lumiInGame = lumi, roundNum = round, PackageId = 1, GameMode = PlayerData.eGameMode.ALBUM, GameLevel = PlayerData.eGameLevel.EASY, SkinId = -1 };
+			game.AddNewSkin();
+			game.scoreDetailEachSkin[0].basicScore = score;
+			return game;
+		}
+
+		[Fact]
+		public void FinishedGamesGiveStatisticsTheBestOfTheirKeyKeptAcrossAReload()
+		{
+			GameSceneBuilder.Start();
+			var statistics = new ScoreStatistics();
+			statistics.Refresh();
+
+			Assert.True(statistics.Update(Finished(4000, 5, 2)));
+			Assert.True(statistics.Update(Finished(6000, 3, 1)));	// a replay: more points, fewer lumi and rounds
+
+			var reloaded = new ScoreStatistics();
+			reloaded.Refresh();
+			foreach (var access in new[] { new StatisticsDataAccess(statistics), new StatisticsDataAccess(reloaded) }) {
+				Assert.Equal(6000, access.GetHiscore(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.EASY, -1));
+				Assert.Equal(2, access.GetRoundNum(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.EASY, -1));
+				Assert.Equal(5, access.GetLumiGameMode(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.EASY, -1));
+				Assert.Equal(5, access.GetAllLumi());
+				Assert.Equal(2, access.GetSoloChallengePlayTimes());
+				Assert.Equal(0, access.GetHiscore(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.NORMAL, -1));
+			}
+		}
+
+		[Fact]
+		public void TheResultRaisesTheAvatarThroughEveryLevelItsCumulativeExpReaches()
+		{
+			GameSceneBuilder.Start();
+			for (int i = 0; i < 150; i++) {
+				GameInfomationManager.AddScore(2, 0);	// 150 waves of 2 squares at 40: 12000 points, 300 exp at level 1's base score 40
+			}
+			GameSceneBuilder.Load("PlayResult", typeof(ResultAvatarLevelUp));
+			var panel = Find<ResultAvatarLevelUp>();
+
+			panel.Init();
+
+			Assert.Equal(3, PlayerData.GetAvatarStatus(1).Level);	// level 2 from 100 exp, level 3 from 300
+			Assert.Equal(300, PlayerData.GetAvatarStatus(1).Exp);
+			Assert.True(StandIn.StepUntil(() => Shown(panel, "levelText") == "Lv.1 → Lv.3", 1000));
+			Assert.Equal("SKILL LEVEL UP", Shown(panel, "slideRewardLevelText"));
+			Assert.Equal(1f, GameBoot.Get<Image>(panel, "expGauge").fillAmount);	// the last level
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		[Fact]
+		public void TheOpeningBlockTakesEachQuarterTurnOfEachPattern()
+		{
+			GameSceneBuilder.Start();
+			CreateBlock create = Find<CreateBlock>();
+			var layouts = new HashSet<string>();
+
+			for (int seed = 0; seed < 200; seed++) {
+				UnityEngine.Random.InitState(seed);
+				create.waitBlock = new GameObject("Queue").AddComponent<WaitBlock>();
+				create.CreateWaitBlock(true);
+				layouts.Add(string.Concat(create.waitBlock.enumerable.Select(b => (int)b.blockType)));
+			}
+
+			// 2112 and 1221 turn into each other; 1222 and 1121 give four layouts each.
+			Assert.Equal(10, layouts.Count);
+		}
+
+		[Fact]
+		public void TheResultCountsAScoreOfZeroAsZero()
+		{
+			GameSceneBuilder.Start();
+			Text score = new GameObject("Score", typeof(Text), typeof(ScoreCounter)).GetComponent<Text>();
+			StandIn.Step();
+			Assert.Equal("0", score.text);
+		}
+	}
+}
