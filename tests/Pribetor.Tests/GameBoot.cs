@@ -13,7 +13,6 @@ namespace Pribetor.Tests
 	static class GameBoot
 	{
 		internal static readonly string Repo = FindRepo();
-		static bool registered;
 
 		/// <summary>A new launch of the app (from an empty data folder when fresh), stepped until the title shows tap-to-start.</summary>
 		internal static void ToTitle(bool online = true, bool fresh = false)
@@ -39,10 +38,7 @@ namespace Pribetor.Tests
 			StandIn.MapUrl("https://cdn.example/", cdn);
 			StandIn.MapUrl("https://patch-cdn.example/", cdn);
 			StandIn.Reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-			if (!registered) {
-				SceneTable.Register();
-				registered = true;
-			}
+			SceneTable.Register();
 			SceneManager.LoadScene("SplashScene");
 		}
 
