@@ -29,11 +29,15 @@ namespace Pribetor.Tests
 				foreach (string dir in new[] { Application.persistentDataPath, Application.temporaryCachePath }) { Directory.Delete(dir, true); }
 			}
 			// A new launch is a new process. Only that starts these statics afresh: GlobalInitializer's flags and steps (kept
-			// across ReStart), the masters AssetBundleResouces loads once a process, and the master and preloads held from them.
+			// across ReStart), the masters AssetBundleResouces loads once a process, the master and preloads held from them, and
+			// the version file's values.
 			foreach (Type t in new[] { typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager) }) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsInitOnly)) { f.SetValue(null, null); }
 			}
+			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			// The maintenance message of the last version file read, which a new process starts without.
+			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
 			StandIn.MapUrl("https://cdn.example/", cdn);
 			StandIn.MapUrl("https://patch-cdn.example/", cdn);
