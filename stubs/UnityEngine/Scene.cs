@@ -199,7 +199,8 @@ namespace UnityEngine.SceneManagement
 		public static bool UnloadScene(string sceneName)
 		{
 			SceneData s = SceneData.loaded.FirstOrDefault(x => x.name == sceneName);
-			if (s == null) { StandIn.Report(new ArgumentException("Scene to unload is invalid")); return false; }
+			// The obsolete call answers false for a scene that is not loaded.
+			if (s == null) { return false; }
 			s.Unload();
 			return true;
 		}
