@@ -1,7 +1,7 @@
 // Stand-in for Mobcast Coffee UI's ScrollSnap: snaps its scroll view's content to one child (a page). Setting
 // snapIndex centres that child at once; when nothing centres a child (before the first snap, or after the content
-// was moved), the next LateUpdate snaps to the nearest one. Each snap raises onSnap (the screens' OnSnap handlers,
-// wired in the Inspector in the game). No pointer drags here.
+// was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. Each snap raises
+// onSnap (the screens' OnSnap handlers, wired in the Inspector in the game). No pointer drags here.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -20,10 +20,10 @@ namespace Mobcast.Coffee.UI
 
 		int index = -1;
 
-		/// <summary>The centred child, or -1 when none is.</summary>
+		/// <summary>The centred child; before the first snap the nearest page, and -1 when there is none.</summary>
 		public int snapIndex
 		{
-			get { return index; }
+			get { return index < 0 && scrollRect != null && content != null && content.childCount > 0 ? Nearest() : index; }
 			set { Snap(content.childCount == 0 ? -1 : Mathf.Clamp(value, 0, content.childCount - 1)); }
 		}
 
@@ -53,13 +53,18 @@ namespace Mobcast.Coffee.UI
 			if (isDragging || content.childCount == 0 || !isNeedSnap) {
 				return;
 			}
+			Snap(Nearest());
+		}
+
+		int Nearest()
+		{
 			int nearest = 0;
 			for (int i = 1; i < content.childCount; i++) {
 				if (Mathf.Abs(content.GetChild(i).localPosition.x + content.localPosition.x) < Mathf.Abs(content.GetChild(nearest).localPosition.x + content.localPosition.x)) {
 					nearest = i;
 				}
 			}
-			Snap(nearest);
+			return nearest;
 		}
 
 		void Snap(int i)

@@ -35,9 +35,9 @@ namespace Pribetor.Tests
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsInitOnly)) { f.SetValue(null, null); }
 			}
 			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+			// The store PurchaseManager initialized, which answers the manager of that launch.
+			foreach (string f in new[] { "storeController", "storeExtensionProvider" }) { typeof(PurchaseManager).GetField(f, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null); }
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			// The maintenance message of the last version file read, which a new process starts without.
-			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
 			StandIn.MapUrl("https://cdn.example/", cdn);
 			StandIn.MapUrl("https://patch-cdn.example/", cdn);
