@@ -144,8 +144,5 @@ namespace Pribetor.Tests
 				return part.GetComponent(type);
 			}
 		}
-
-		internal static void Set(object target, string field, object value) { GameBoot.Set(target, field, value); }
-		internal static T Get<T>(object target, string field) { return GameBoot.Get<T>(target, field); }
 	}
 }
