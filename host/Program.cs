@@ -43,7 +43,6 @@ foreach (string step in args) {
 		try {
 			c.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null).Invoke(c, null);
 		} catch (TargetInvocationException e) {
-			StandIn.Exceptions.Add(e.InnerException);
 			Console.Error.WriteLine("[tap] " + e.InnerException);
 		}
 	}

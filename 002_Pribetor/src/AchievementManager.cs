@@ -1013,8 +1013,7 @@ public static class AchievementManager
     /// </summary>
     public static void CheckAvatarLevelAchievement()
     {
-        // Only the currently selected avatar's level is checked. Its rewards are handed out here, as EndGame's
-        // DistributeReward has already run (re-granting that game's rewards leaves them as they are).
+        // Only the currently selected avatar's level is checked.
         CheckAchievementAvatarLevel(PlayerData.GetSelectAvatarId());
         DistributeReward();
         SaveState();

@@ -11,13 +11,6 @@ public class AvatarLevelTableMaster : ScriptableObject
 	[SerializeField]
 	private List<AvatarLevelTable> avatarLevelTableList = new List<AvatarLevelTable>();
 
-	public List<AvatarLevelTable> AvatarLevelTableList { get { return avatarLevelTableList; } }
-
-	public void ImportCsv(AvatarLevelTable avatarLevelTable)
-	{
-		avatarLevelTableList.Add(avatarLevelTable);
-	}
-
 	/// <summary>
 	/// Returns null when the table has no such level.
 	/// </summary>
@@ -60,17 +53,6 @@ public class AvatarLevelTableMaster : ScriptableObject
 		private int skillId2;
 		[SerializeField]
 		private int lumi;
-
-		public AvatarLevelTable(int _avatarLevelTableId, int _level, int _exp, int _scoreValue, int _skillId1, int _skillId2, int _lumi)
-		{
-			this.avatarLevelTableId = _avatarLevelTableId;
-			this.level = _level;
-			this.exp = _exp;
-			this.scoreValue = _scoreValue;
-			this.skillId1 = _skillId1;
-			this.skillId2 = _skillId2;
-			this.lumi = _lumi;
-		}
 
 		public int AvatarLevelTableId { get { return avatarLevelTableId; } }
 		public int Level { get { return level; } }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// Avatar table: level range, level table and texts of each avatar, filled row by row through ImportCsv.
+/// Avatar table: level range, level table and texts of each avatar.
 /// </summary>
 public class AvatarMaster : ScriptableObject
 {
@@ -11,11 +11,6 @@ public class AvatarMaster : ScriptableObject
 	private List<Avatar> avatarList = new List<Avatar>();
 
 	public List<Avatar> AvatarList { get { return avatarList; } }
-
-	public void ImportCsv(Avatar avatar)
-	{
-		avatarList.Add(avatar);
-	}
 
 	/// <summary>
 	/// Returns null when the id is missing.
@@ -44,19 +39,6 @@ public class AvatarMaster : ScriptableObject
 		private string avatarDescription;
 		[SerializeField]
 		private string avatarDescriptionCondition;
-
-		public Avatar(int _avatarId, int _minLevel, int _maxLevel, int _avatarLevelTableId, string _displayName, string _avatarName,
-			string _avatarDescription, string _avatarDescriptionCondition)
-		{
-			this.avatarId = _avatarId;
-			this.minLevel = _minLevel;
-			this.maxLevel = _maxLevel;
-			this.avatarLevelTableId = _avatarLevelTableId;
-			this.displayName = _displayName;
-			this.avatarName = _avatarName;
-			this.avatarDescription = _avatarDescription;
-			this.avatarDescriptionCondition = _avatarDescriptionCondition;
-		}
 
 		public int AvatarId { get { return avatarId; } }
 		public int MinLevel { get { return minLevel; } }

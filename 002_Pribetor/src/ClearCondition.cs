@@ -221,7 +221,6 @@ public class ClearCondition : MonoBehaviour
         squareNum = resumeData.squareNum;
         sequenceSquareNum = resumeData.sequenceSquareNum;
         isClear = resumeData.isClear;
-        // OneGameInfo is not saved: it gets the section's squares back, or the recount would subtract them.
         SingletonMonoBehaviour<OneGameInfo>.Instance.SetSquare(sequenceSquareNum);
 
         // Recomputes the gauge display from the restored counts.

@@ -17,8 +17,7 @@ public static class DownloadAndInitializeStatus
 		var keys = lines.Where(c => c.IndexOf("#") != 0);
 		foreach (var line in keys)
 		{
-			// A line with no ':' makes texts[1] throw for the version and message keys; the value
-			// runs to the end of the line, ':' included.
+			// A line with no ':' makes texts[1] throw for the version and message keys.
 			var texts = line.Split(new[] { ':' }, 2).Select(c => c.Trim()).ToList();
 			switch (texts[0])
 			{

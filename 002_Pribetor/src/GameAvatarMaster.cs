@@ -12,11 +12,6 @@ public class GameAvatarMaster : ScriptableObject
 
 	public List<GameAvatar> GameAvatarList { get { return gameAvatarList; } }
 
-	public void ImportCsv(GameAvatar gameAvatar)
-	{
-		gameAvatarList.Add(gameAvatar);
-	}
-
 	/// <summary>
 	/// Returns null when the id is missing.
 	/// </summary>
@@ -49,14 +44,6 @@ public class GameAvatarMaster : ScriptableObject
 		private int stage;
 		[SerializeField]
 		private string avatarPrefab;
-
-		public GameAvatar(int _gameAvatarId, int _avatarId, int _stage, string _avatarPrefab)
-		{
-			this.gameAvatarId = _gameAvatarId;
-			this.avatarId = _avatarId;
-			this.stage = _stage;
-			this.avatarPrefab = _avatarPrefab;
-		}
 
 		public int GameAvatarId { get { return gameAvatarId; } }
 		public int AvatarId { get { return avatarId; } }

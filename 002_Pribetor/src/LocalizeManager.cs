@@ -83,7 +83,6 @@ public static class LocalizeManager {
     public static SystemLanguage GetCurrentLang()
     {
         SystemLanguage lang = SystemLanguage.English;
-        // The stored value (English when none is stored) is the current language.
         int langValue = PlayerPrefs.GetInt(prefsKey, (int)lang);
         return (SystemLanguage)langValue;
     }

@@ -5,22 +5,15 @@ using System.Linq;
 /// </summary>
 public static class SoundManager
 {
-	private static SoundMaster soundMaster;
-
 	public static bool Initialize()
 	{
-		soundMaster = AssetBundleResouces.GetSoundMaster();
-		return soundMaster != null;
+		return AssetBundleResouces.GetSoundMaster() != null;
 	}
 
 	/// <summary>null for an unknown id.</summary>
 	public static SoundMaster.Sound GetSound(int soundId)
 	{
-		if (soundMaster == null)
-		{
-			Initialize();
-		}
-		return soundMaster.SoundList.FirstOrDefault(s => s.Id == soundId);
+		return AssetBundleResouces.GetSoundMaster().SoundList.FirstOrDefault(s => s.Id == soundId);
 	}
 
 	/// <summary>The cue sheet name of the sound.</summary>

@@ -11,11 +11,6 @@ public class SoundMaster : ScriptableObject
 
 	public List<Sound> SoundList { get { return soundList; } }
 
-	public void ImportCsv(Sound sound)
-	{
-		soundList.Add(sound);
-	}
-
 	[System.Serializable]
 	public class Sound
 	{
@@ -25,13 +20,6 @@ public class SoundMaster : ScriptableObject
 		private string name;
 		[SerializeField]
 		private string detail;
-
-		public Sound(int _id, string _name, string _detail)
-		{
-			this.id = _id;
-			this.name = _name;
-			this.detail = _detail;
-		}
 
 		public int Id { get { return id; } }
 		/// <summary>Cue sheet name.</summary>

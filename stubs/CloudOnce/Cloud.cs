@@ -27,13 +27,13 @@ namespace Pribetor.CloudOnce
 			Action complete = null;
 			complete = () => {
 				StandIn.Frame -= complete;
-				if (autoSignIn) { SignIn(autoCloudLoad); }
+				if (autoSignIn) { SignIn(autoCloudLoad, null); }
 				if (OnInitializeComplete != null) { OnInitializeComplete(); }
 			};
 			StandIn.Frame += complete;
 		}
 
-		public static void SignIn(bool autoCloudLoad, Action<bool> callback = null)
+		public static void SignIn(bool autoCloudLoad, Action<bool> callback)
 		{
 			IsSignedIn = true;
 			if (OnSignedInChanged != null) { OnSignedInChanged(true); }
@@ -44,6 +44,12 @@ namespace Pribetor.CloudOnce
 		{
 			IsSignedIn = false;
 			if (OnSignedInChanged != null) { OnSignedInChanged(false); }
+		}
+
+		/// <summary>A platform request succeeds only while signed in.</summary>
+		static CloudRequestResult<bool> SignedInResult()
+		{
+			return new CloudRequestResult<bool>(IsSignedIn, IsSignedIn ? null : "Not signed in.");
 		}
 
 		public static class Storage
@@ -73,11 +79,10 @@ namespace Pribetor.CloudOnce
 			/// <summary>The ids unlocked on the platform, in order.</summary>
 			public static IReadOnlyList<string> Unlocked { get { return unlocked; } }
 
-			public static void UnlockAchievement(string id, Action<CloudRequestResult<bool>> onComplete = null)
+			public static void UnlockAchievement(string id, Action<CloudRequestResult<bool>> onComplete)
 			{
-				CloudRequestResult<bool> result = new CloudRequestResult<bool>(IsSignedIn, IsSignedIn ? null : "Not signed in.");
 				if (IsSignedIn && !unlocked.Contains(id)) { unlocked.Add(id); }
-				if (onComplete != null) { onComplete(result); }
+				if (onComplete != null) { onComplete(SignedInResult()); }
 			}
 
 			public static void ShowOverlay()
@@ -92,14 +97,14 @@ namespace Pribetor.CloudOnce
 			/// <summary>The best score submitted to each leaderboard id.</summary>
 			public static IReadOnlyDictionary<string, long> Scores { get { return scores; } }
 
-			public static void SubmitScore(string id, long score, Action<CloudRequestResult<bool>> onComplete = null)
+			public static void SubmitScore(string id, long score, Action<CloudRequestResult<bool>> onComplete)
 			{
 				long best;
 				if (IsSignedIn && (!scores.TryGetValue(id, out best) || score > best)) { scores[id] = score; }
-				if (onComplete != null) { onComplete(new CloudRequestResult<bool>(IsSignedIn, IsSignedIn ? null : "Not signed in.")); }
+				if (onComplete != null) { onComplete(SignedInResult()); }
 			}
 
-			public static void ShowOverlay(string id = "")
+			public static void ShowOverlay(string id)
 			{
 			}
 		}

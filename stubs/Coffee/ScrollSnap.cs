@@ -1,10 +1,8 @@
 // Stand-in for Mobcast Coffee UI's ScrollSnap: snaps its scroll view's content to one child (a page). Setting
 // snapIndex centres that child at once; when nothing centres a child (before the first snap, or after the content
-// was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. Each snap raises
-// onSnap (the screens' OnSnap handlers, wired in the Inspector in the game). No pointer drags here.
-using System;
+// was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. No pointer drags
+// here. The screens' OnSnap handlers are wired in the Inspector in the game; nothing wires them here.
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Mobcast.Coffee.UI
@@ -12,11 +10,7 @@ namespace Mobcast.Coffee.UI
 	[RequireComponent(typeof(ScrollRect))]
 	public class ScrollSnap : MonoBehaviour
 	{
-		[Serializable]
-		public class SnapEvent : UnityEvent<ScrollSnap> { }
-
 		public ScrollRect scrollRect;
-		public SnapEvent onSnap = new SnapEvent();
 
 		int index = -1;
 
@@ -29,7 +23,7 @@ namespace Mobcast.Coffee.UI
 
 		public GameObject snapObject { get { return 0 <= index ? content.GetChild(index).gameObject : null; } }
 		public bool isNeedSnap { get { return index < 0 || content.localPosition.x != -content.GetChild(index).localPosition.x; } }
-		public bool isDragging { get; private set; }
+		public bool isDragging { get { return false; } }
 		public bool canNextSnap { get { return 0 <= index && index < content.childCount - 1; } }
 		public bool canPrevSnap { get { return 0 < index; } }
 
@@ -50,7 +44,7 @@ namespace Mobcast.Coffee.UI
 
 		void LateUpdate()
 		{
-			if (isDragging || content.childCount == 0 || !isNeedSnap) {
+			if (content.childCount == 0 || !isNeedSnap) {
 				return;
 			}
 			Snap(Nearest());
@@ -75,7 +69,6 @@ namespace Mobcast.Coffee.UI
 			index = i;
 			Vector3 p = content.localPosition;
 			content.localPosition = new Vector3(-content.GetChild(i).localPosition.x, p.y, p.z);
-			onSnap.Invoke(this);
 		}
 	}
 }

@@ -7,9 +7,9 @@ public static class CriAtom
 	static readonly Dictionary<string, CriAtomCueSheet> cueSheets = new Dictionary<string, CriAtomCueSheet>();
 
 	/// <summary>Registers a sheet; registering a name again replaces the earlier sheet.</summary>
-	public static CriAtomCueSheet AddCueSheet(string name, string acbFile, string awbFile, CriFsBinder binder = null)
+	public static CriAtomCueSheet AddCueSheet(string name, string acbFile, string awbFile)
 	{
-		var sheet = new CriAtomCueSheet { name = name, acbFile = acbFile, awbFile = awbFile, acb = new CriAtomExAcb() };
+		var sheet = new CriAtomCueSheet { name = name, acbFile = acbFile, acb = new CriAtomExAcb() };
 		cueSheets[name] = sheet;
 		return sheet;
 	}
@@ -20,37 +20,25 @@ public static class CriAtom
 		CriAtomCueSheet sheet;
 		return name != null && cueSheets.TryGetValue(name, out sheet) ? sheet : null;
 	}
-
-	/// <summary>null when no sheet of that name is registered (a player started on it reports Error).</summary>
-	public static CriAtomExAcb GetAcb(string cueSheetName)
-	{
-		CriAtomCueSheet sheet = GetCueSheet(cueSheetName);
-		return sheet == null ? null : sheet.acb;
-	}
 }
 
 public class CriAtomCueSheet
 {
-	public string name = "";
-	public string acbFile = "";
-	public string awbFile = "";
+	public string name;
+	public string acbFile;
 	public CriAtomExAcb acb;
 }
 
 public static class CriAtomEx
 {
-	/// <summary>The ACF last registered (its path only).</summary>
-	internal static string acfPath;
-
+	/// <summary>The ACF is not read.</summary>
 	public static void RegisterAcf(CriFsBinder binder, string acfPath)
 	{
-		CriAtomEx.acfPath = acfPath;
 	}
 
 	public struct CueInfo
 	{
 		public int id;
-		public string name;
 		/// <summary>The cue's user data text; the stand-in's cues carry their tempo (BPM) here.</summary>
 		public string userData;
 		public ushort numBlocks;
@@ -72,7 +60,7 @@ public class CriAtomExAcb
 
 	public bool GetCueInfo(int cueId, out CriAtomEx.CueInfo info)
 	{
-		info = new CriAtomEx.CueInfo { id = cueId, name = "", userData = DefaultBpm.ToString(), numBlocks = DefaultBlocks };
+		info = new CriAtomEx.CueInfo { id = cueId, userData = DefaultBpm.ToString(), numBlocks = DefaultBlocks };
 		return true;
 	}
 }

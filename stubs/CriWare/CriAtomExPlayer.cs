@@ -14,7 +14,6 @@ public class CriAtomExPlayer : IDisposable
 	CriAtomExAcb acb;
 	int cueId;
 	int firstBlockIndex;
-	float volume = 1f;
 	bool error;
 	internal int stops;
 	CriAtomExPlayback.Voice last;
@@ -32,8 +31,6 @@ public class CriAtomExPlayer : IDisposable
 	}
 
 	public void SetFirstBlockIndex(int index) { firstBlockIndex = index; }
-
-	public void SetVolume(float volume) { this.volume = volume; }
 
 	public CriAtomExPlayback Start()
 	{
@@ -70,12 +67,8 @@ public class CriAtomExPlayer : IDisposable
 		return last.startFrame == Time.frameCount ? Status.Prep : Status.Playing;
 	}
 
-	/// <summary>Clears what the Set* calls set (volume, first block).</summary>
-	public void ResetParameters()
-	{
-		volume = 1f;
-		firstBlockIndex = 0;
-	}
+	/// <summary>Clears what SetFirstBlockIndex set.</summary>
+	public void ResetParameters() { firstBlockIndex = 0; }
 
 	public void Dispose() { Stop(); }
 }

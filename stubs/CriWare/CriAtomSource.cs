@@ -14,11 +14,7 @@ public class CriAtomSource : MonoBehaviour
 
 	public string cueSheet { get { return _cueSheet; } set { _cueSheet = value; } }
 
-	public float volume
-	{
-		get { return _volume; }
-		set { _volume = value; player.SetVolume(value); }
-	}
+	public float volume { get { return _volume; } set { _volume = value; } }
 
 	public bool androidUseLowLatencyVoicePool
 	{
@@ -35,9 +31,11 @@ public class CriAtomSource : MonoBehaviour
 		}
 	}
 
+	/// <summary>A cue of a sheet that is not registered reports Error.</summary>
 	public CriAtomExPlayback Play(int cueId)
 	{
-		player.SetCue(CriAtom.GetAcb(cueSheet), cueId);
+		CriAtomCueSheet sheet = CriAtom.GetCueSheet(cueSheet);
+		player.SetCue(sheet == null ? null : sheet.acb, cueId);
 		return player.Start();
 	}
 

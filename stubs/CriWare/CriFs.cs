@@ -67,20 +67,16 @@ public class CriFsBinder : IDisposable
 	}
 }
 
-/// <summary>A request of the file system. The stand-in does the work when the request is made.</summary>
+/// <summary>A request of the file system. The stand-in does the work when the request is made, so it is done at once.</summary>
 public class CriFsRequest
 {
-	public bool isDone { get; protected set; }
-	public string error { get; protected set; }
+	public string error { get; private set; }
 
-	public YieldInstruction WaitForDone(MonoBehaviour mb) { return mb.StartCoroutine(CheckDone()); }
+	public YieldInstruction WaitForDone(MonoBehaviour mb) { return mb.StartCoroutine(Done()); }
 
-	IEnumerator CheckDone()
-	{
-		while (!isDone) { yield return null; }
-	}
+	static IEnumerator Done() { yield break; }
 
-	public virtual void Stop() { }
+	public void Stop() { }
 
 	internal void Run(Action work)
 	{
@@ -89,7 +85,6 @@ public class CriFsRequest
 		} catch (Exception e) {
 			error = e.Message;
 		}
-		isDone = true;
 	}
 }
 

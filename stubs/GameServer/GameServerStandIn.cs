@@ -18,9 +18,6 @@ public class GameServerStandIn
 	// The address to set into BaseServer's serialized m_Url.
 	public string Url { get; private set; }
 
-	// HTTP status of each reply; the WWW stand-in reports it as RESPONSE_CODE.
-	public int StatusCode = 200;
-
 	// When set, every reply field holds a string, so the game cannot read the reply into its ResponseData.
 	public bool Unreadable;
 
@@ -69,7 +66,7 @@ public class GameServerStandIn
 			Forms.Add(form);
 		}
 		var reply = Reply(form["id"]);
-		context.Response.StatusCode = reply == null ? 404 : StatusCode;
+		context.Response.StatusCode = reply == null ? 404 : 200;
 		if (reply != null)
 		{
 			var bytes = MessagePackSerializer.Serialize<object>(Unreadable ? reply.ToDictionary(p => p.Key, p => (object)"unreadable") : reply, ContractlessStandardResolver.Options);

@@ -13,15 +13,12 @@ public enum AndroidPermission
 
 public static class UniAndroidPermission
 {
-	public static void RequestPremission(AndroidPermission permission, Action onAllow = null, Action onDeny = null)
+	public static void RequestPremission(AndroidPermission permission)
 	{
-		RequestPremissions(new List<AndroidPermission> { permission }, onAllow, onDeny);
 	}
 
-	public static void RequestPremissions(List<AndroidPermission> permissions, Action onAllow = null, Action onDeny = null)
+	public static void RequestPremissions(List<AndroidPermission> permissions, Action onAllow, Action onDeny)
 	{
-		if (onAllow != null) {
-			onAllow();
-		}
+		onAllow();
 	}
 }

@@ -12,9 +12,6 @@ namespace UniRx
 		[NonSerialized]
 		readonly List<IObserver<T>> observers = new List<IObserver<T>>();
 
-		public ReactiveProperty() { }
-		public ReactiveProperty(T initialValue) { value = initialValue; }
-
 		public T Value
 		{
 			get { return value; }
@@ -35,9 +32,5 @@ namespace UniRx
 	}
 
 	[Serializable]
-	public class BoolReactiveProperty : ReactiveProperty<bool>
-	{
-		public BoolReactiveProperty() { }
-		public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
-	}
+	public class BoolReactiveProperty : ReactiveProperty<bool> { }
 }

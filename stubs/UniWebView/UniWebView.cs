@@ -1,9 +1,8 @@
 // Stand-in for the UniWebView plug-in (v2 API), a native web view: a renderer that draws nothing and fetches
-// nothing. Load records the URL (url) in its history and reports OnLoadComplete with success on the next frame;
-// the Android back key (escape) goes back in the history, or asks OnWebViewShouldClose and closes the view.
+// nothing. Load records the URL (url) and reports OnLoadComplete with success on the next frame. No one follows a
+// link in the page, so there is no page to go back to, and no back key closes the view.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
@@ -39,10 +38,8 @@ public class UniWebView : MonoBehaviour
 	public bool toolBarShow;
 	public bool backButtonEnable = true;
 
-	readonly List<string> history = new List<string>();
-
 	/// <summary>The URL loaded last (null before any).</summary>
-	public string url { get { return history.Count > 0 ? history[history.Count - 1] : null; } }
+	public string url { get; private set; }
 
 	public void SetHeaderField(string key, string value)
 	{
@@ -50,28 +47,21 @@ public class UniWebView : MonoBehaviour
 
 	public void Load(string aUrl)
 	{
-		history.Add(aUrl);
+		url = aUrl;
 		StartCoroutine(ReportLoaded());
 	}
 
 	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction)
 	{
-		if (finishAction != null) {
-			finishAction();
-		}
 	}
 
 	public bool CanGoBack()
 	{
-		return history.Count > 1;
+		return false;
 	}
 
 	public void GoBack()
 	{
-		if (CanGoBack()) {
-			history.RemoveAt(history.Count - 1);
-			StartCoroutine(ReportLoaded());
-		}
 	}
 
 	IEnumerator ReportLoaded()
@@ -79,18 +69,6 @@ public class UniWebView : MonoBehaviour
 		yield return null;
 		if (OnLoadComplete != null) {
 			OnLoadComplete(this, true, null);
-		}
-	}
-
-	void Update()
-	{
-		if (!backButtonEnable || !Input.GetKeyUp(KeyCode.Escape)) {
-			return;
-		}
-		if (CanGoBack()) {
-			GoBack();
-		} else if (OnWebViewShouldClose == null || OnWebViewShouldClose(this)) {
-			Destroy(this);
 		}
 	}
 }

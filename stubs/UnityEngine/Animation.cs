@@ -29,7 +29,7 @@ namespace UnityEngine
 	public class Animator : MonoBehaviour
 	{
 		internal const float StateLength = 1f;
-		Dictionary<string, object> parameters;
+		Dictionary<string, bool> bools;
 		int stateHash;
 		float stateTime;
 		bool stopped;
@@ -42,16 +42,17 @@ namespace UnityEngine
 			if (!stopped) { stateTime += Time.deltaTime * speed; }
 		}
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		// A state is known by its name's hash; a state played without a time starts from its beginning.
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
-			Play(StringToHash(stateName), layer, normalizedTime);
+			Play(stateName.GetHashCode(), layer, normalizedTime);
 		}
 
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			stopped = false;
 			stateHash = stateNameHash;
-			stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength;
+			stateTime = normalizedTime * StateLength;
 		}
 
 		public void Stop() { stopped = true; }
@@ -61,23 +62,12 @@ namespace UnityEngine
 			return new AnimatorStateInfo { hash = stateHash, time = stateTime };
 		}
 
-		// Made on first use, so a clone of a prefab never shares the prefab's parameters.
-		Dictionary<string, object> Parameters { get { return parameters ?? (parameters = new Dictionary<string, object>()); } }
-		public void SetBool(string name, bool value) { Parameters[name] = value; }
-		public bool GetBool(string name) { object v; return Parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-		public void SetTrigger(string name) { Parameters[name] = true; }
-		public void SetFloat(string name, float value) { Parameters[name] = value; }
-
-		// Unity's hash of a state or parameter name: the CRC-32 of its UTF-8 bytes.
-		public static int StringToHash(string name)
-		{
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name)) {
-				crc ^= b;
-				for (int k = 0; k < 8; k++) { crc = (crc >> 1) ^ (0xEDB88320 & (0u - (crc & 1))); }
-			}
-			return (int)~crc;
-		}
+		// The bool parameters are kept for GetBool (made on first use, so a clone of a prefab never shares the prefab's);
+		// triggers and floats drive transitions, which do not exist here.
+		public void SetBool(string name, bool value) { (bools ?? (bools = new Dictionary<string, bool>()))[name] = value; }
+		public bool GetBool(string name) { bool v; return bools != null && bools.TryGetValue(name, out v) && v; }
+		public void SetTrigger(string name) { }
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class Animation : Behaviour

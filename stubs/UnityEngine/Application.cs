@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Application reports the product's own settings (identifier, Android) and the data
-// folders set through StandIn; OpenURL and Quit are only recorded in StandIn.
+// folders set through StandIn; OpenURL is only recorded in StandIn, Quit does nothing.
 using System.IO;
 
 namespace UnityEngine
@@ -18,6 +18,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static void OpenURL(string url) { StandIn.LastOpenedUrl = url; }
-		public static void Quit() { StandIn.QuitRequested = true; }
+		public static void Quit() { }
 	}
 }

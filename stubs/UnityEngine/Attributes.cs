@@ -4,33 +4,23 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
-	public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-	public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+	public abstract class PropertyAttribute : Attribute { }
+	public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+	public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
+	public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+	public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } }
 
-	public class UnityException : Exception { public UnityException() { } public UnityException(string message) : base(message) { } }
+	public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
 	public interface ISerializationCallbackReceiver
 	{
@@ -41,14 +31,13 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+	/// <summary>Declared so that `using UnityEngine.Serialization;` compiles; the game renames no field through it.</summary>
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
 
 namespace UnityEngine.Assertions
 {
-	public static class Assert
-	{
-		public static void IsTrue(bool condition) { }
-	}
+	/// <summary>Declared so that `using UnityEngine.Assertions;` compiles; the game asserts nothing through it.</summary>
+	public static class Assert { }
 }

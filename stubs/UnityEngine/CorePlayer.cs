@@ -12,17 +12,16 @@ namespace UnityEngine
 {
 	internal static class Player
 	{
-		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int suspend;
-		internal static readonly List<Component> suspended = new List<Component>();
-		internal static double levelLoadTime;
+		static readonly List<Component> suspended = new List<Component>();
 
 		// ---------- messages ----------
-		internal static MethodInfo FindMethod(Type type, string name)
+		static MethodInfo FindMethod(Type type, string name)
 		{
 			string key = type.FullName + ":" + name;
 			MethodInfo m;
@@ -49,8 +48,6 @@ namespace UnityEngine
 		}
 
 		// ---------- lifecycle ----------
-		internal static void Created(GameObject go) { MakeRoot(go, null); }
-
 		internal static void Added(Component c)
 		{
 			if (c is MonoBehaviour mb) { behaviours.Add(mb); }
@@ -117,20 +114,17 @@ namespace UnityEngine
 		}
 
 		// ---------- scenes and roots ----------
-		internal static void MakeRoot(GameObject go, SceneData scene)
+		/// <summary>Makes the object a root of its scene (a new object's: the scene being built, else the active one).</summary>
+		internal static void MakeRoot(GameObject go)
 		{
-			scene = scene ?? go.sceneData ?? SceneData.building ?? SceneData.Active;
-			go.sceneData = scene;
-			if (!scene.roots.Contains(go)) { scene.roots.Add(go); }
+			go.sceneData = go.sceneData ?? SceneData.building ?? SceneData.Active;
+			if (!go.sceneData.roots.Contains(go)) { go.sceneData.roots.Add(go); }
 		}
 
 		internal static void Detach(Transform t)
 		{
 			if (t.parentT != null) { t.parentT.children.Remove(t); } else if (t.gameObject.sceneData != null) { t.gameObject.sceneData.roots.Remove(t.gameObject); }
-			t.gameObject.sceneData = t.gameObject.sceneData ?? SceneData.Active;
 		}
-
-		internal static int RootIndex(GameObject go) { return go.sceneData != null ? go.sceneData.roots.IndexOf(go) : 0; }
 
 		internal static IEnumerable<GameObject> AllObjects()
 		{
@@ -143,23 +137,8 @@ namespace UnityEngine
 
 		internal static IEnumerable<Object> FindObjectsOfType(Type type)
 		{
-			return AllObjects().Where(g => g.activeInHierarchy)
-				.SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabledFlag)).Cast<Object>()
-					.Concat(type.IsInstanceOfType(g) ? new Object[] { g } : new Object[0]));
-		}
-
-		internal static GameObject Find(string name)
-		{
-			if (name.Contains("/")) {
-				string trimmed = name.TrimStart('/');
-				string first = trimmed.Split('/')[0];
-				foreach (GameObject r in SceneData.All.SelectMany(s => s.roots).Where(r => r.name == first && r.activeInHierarchy)) {
-					Transform t = trimmed.Length > first.Length ? r.transform.Find(trimmed.Substring(first.Length + 1)) : r.transform;
-					if (t != null && t.gameObject.activeInHierarchy) { return t.gameObject; }
-				}
-				return null;
-			}
-			return AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+			return AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+				.Where(c => !c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabledFlag));
 		}
 
 		internal static void DontDestroyOnLoad(Object target)
@@ -255,7 +234,6 @@ namespace UnityEngine
 			SceneData.LoadPending();
 			Time.frameCount++;
 			Time.now += Time.deltaTime;
-			Time.real += StandIn.FrameTime;
 			while (pendingStart.Count > 0) {
 				MonoBehaviour[] starting = pendingStart.ToArray();
 				pendingStart.Clear();
@@ -292,52 +270,40 @@ namespace UnityEngine
 		}
 
 		// ---------- Instantiate ----------
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position)
+		/// <summary>Copies a GameObject (or a component's object) with its children and components, as Unity does.</summary>
+		internal static Object Clone(Object original, Vector3? position)
 		{
 			if (original == null) { throw new ArgumentException("The Object you want to instantiate is null."); }
-			if (original is GameObject || original is Component) {
-				GameObject source = original is Component oc ? oc.gameObject : (GameObject)original;
-				var map = new Dictionary<object, object>();
-				suspend++;
-				GameObject copy;
-				try {
-					copy = CloneTree(source, map);
-					foreach (var pair in map.ToArray()) {
-						if (pair.Key is Component c && !(c is Transform)) { CopyFields(c, (Component)pair.Value, map); }
-					}
-					copy.name = source.name + "(Clone)";
-					if (parent != null) { copy.transform.SetParent(parent, worldPositionStays); }
-					if (position.HasValue) { copy.transform.position = position.Value; }
-				} finally {
-					Resume();
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			suspend++;
+			try {
+				GameObject copy = CloneTree(source, map);
+				foreach (var pair in map.ToArray()) {
+					if (pair.Key is Component c && !(c is Transform)) { CopyFields(c, (Component)pair.Value, map); }
 				}
-				return (Object)map[original];
+				copy.name = source.name + "(Clone)";
+				if (position.HasValue) { copy.transform.position = position.Value; }
+			} finally {
+				Resume();
 			}
-			var clone = (Object)CloneShallow(original);
-			clone.instanceId = ++cloneIds + 1000000000;
-			clone.name = original.name + "(Clone)";
-			return clone;
+			return (Object)map[original];
 		}
-		static int cloneIds;
-
-		static object CloneShallow(object o) { return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null); }
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
 		{
 			var copy = new GameObject(source.name);
 			copy.active = source.active;
 			copy.tag = source.tag;
-			copy.layer = source.layer;
 			map[source] = copy;
-			Transform st = source.transform, ct = copy.transform;
-			ct.localPosition = st.localPosition; ct.localRotation = st.localRotation; ct.localScale = st.localScale;
-			if (st is RectTransform sr && ct is RectTransform cr) { cr.sizeDelta = sr.sizeDelta; cr.anchorMin = sr.anchorMin; cr.anchorMax = sr.anchorMax; cr.pivot = sr.pivot; }
+			var st = (RectTransform)source.transform;
+			var ct = (RectTransform)copy.transform;
+			ct.localPosition = st.localPosition; ct.localEulerAngles = st.localEulerAngles; ct.localScale = st.localScale;
+			ct.sizeDelta = st.sizeDelta; ct.pivot = st.pivot;
 			map[st] = ct;
 			foreach (Component c in source.components.Skip(1).Where(c => !c.destroyed)) {
-				Component n = (Component)CloneShallow(c);
-				n.instanceId = ++cloneIds + 1000000000;
+				var n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.gameObject = copy;
-				if (n is MonoBehaviour mb) { mb.awoken = mb.onEnabled = mb.started = false; ResetCoroutines(mb); }
 				copy.components.Add(n);
 				map[c] = n;
 			}
@@ -349,41 +315,58 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static void ResetCoroutines(MonoBehaviour mb)
-		{
-			typeof(MonoBehaviour).GetField("coroutines", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mb, new List<Coroutine>());
-		}
-
+		/// <summary>
+		/// Copies what Unity copies: the enabled flag and the serialized fields (all fields of a stand-in, which hold its
+		/// serialized state), references into the copied objects pointing at their copies. Other fields keep the values
+		/// the new component's constructor gave them.
+		/// </summary>
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
+			if (from is Behaviour b) { ((Behaviour)to).enabledFlag = b.enabledFlag; }
+			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					object v = f.GetValue(from);
-					if (v == null) { continue; }
-					object mapped;
-					if (v is Object && map.TryGetValue(v, out mapped)) {
-						f.SetValue(to, mapped);
-					} else if (v is Events.UnityEventBase) {
-						f.SetValue(to, Activator.CreateInstance(v.GetType()));
-					} else if (v is IList list && !(v is Array) && list.GetType().IsGenericType && IsSerialized(f)) {
-						var copy = (IList)Activator.CreateInstance(list.GetType());
-						foreach (object item in list) { copy.Add(item != null && map.TryGetValue(item, out mapped) ? mapped : item); }
-						f.SetValue(to, copy);
-					} else if (v is Array arr && IsSerialized(f)) {
-						var copy = (Array)arr.Clone();
-						for (int i = 0; i < copy.Length; i++) {
-							object item = copy.GetValue(i);
-							if (item != null && map.TryGetValue(item, out mapped)) { copy.SetValue(mapped, i); }
-						}
-						f.SetValue(to, copy);
-					}
+					if (t.Assembly == typeof(Object).Assembly || IsSerialized(f)) { f.SetValue(to, Copy(f.GetValue(from), map)); }
 				}
 			}
+		}
+
+		static object Copy(object v, Dictionary<object, object> map)
+		{
+			object mapped;
+			if (v is Object && map.TryGetValue(v, out mapped)) { return mapped; }
+			if (v is Events.UnityEventBase) { return Activator.CreateInstance(v.GetType()); }
+			if (v is Array arr) {
+				var copy = (Array)arr.Clone();
+				for (int i = 0; i < copy.Length; i++) { copy.SetValue(Copy(copy.GetValue(i), map), i); }
+				return copy;
+			}
+			if (v is IList list && v.GetType().IsGenericType) {
+				var copy = (IList)Activator.CreateInstance(v.GetType());
+				foreach (object item in list) { copy.Add(Copy(item, map)); }
+				return copy;
+			}
+			return v;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
 		{
 			return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+		}
+
+		/// <summary>The item type of an array or List, else null.</summary>
+		internal static Type ItemType(Type t)
+		{
+			return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+		}
+
+		/// <summary>What Unity puts in an unassigned serialized field of plain data: "", an empty array or list, or a new
+		/// serializable object; null for anything else.</summary>
+		internal static object Empty(Type t)
+		{
+			if (t == typeof(string)) { return ""; }
+			if (t.IsArray) { return Array.CreateInstance(t.GetElementType(), 0); }
+			bool data = ItemType(t) != null || t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
+			return data && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : null;
 		}
 	}
 }

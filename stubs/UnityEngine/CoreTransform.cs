@@ -1,33 +1,27 @@
 // Stand-in for the Unity engine: Transform and RectTransform. Parent, children and sibling order are kept;
 // positions, rotations and scales are stored as given (world position = parent's world position + local position).
-using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-	public partial class Transform : Component, IEnumerable
+	public partial class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
+		public Vector3 localEulerAngles { get; set; }
 
-		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+		public Transform parent { get { return parentT; } }
 		public Transform root { get { Transform t = this; while (t.parentT != null) { t = t.parentT; } return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 position
 		{
 			get { return parentT == null ? localPosition : parentT.position + localPosition; }
 			set { localPosition = parentT == null ? value : value - parentT.position; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -38,41 +32,22 @@ namespace UnityEngine
 			Vector3 world = position;
 			Player.Detach(this);
 			parentT = p;
-			if (p != null) { p.children.Add(this); } else { Player.MakeRoot(gameObject, null); }
+			if (p != null) { p.children.Add(this); } else { Player.MakeRoot(gameObject); }
 			if (worldPositionStays) { position = world; }
 			Player.ActiveChanged(gameObject, was);
 		}
 
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/')) {
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) { return null; }
-			}
-			return t;
-		}
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) { if (t == p) { return true; } } return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) { c.SetParent(null); } }
-		public int GetSiblingIndex() { return parentT != null ? parentT.children.IndexOf(this) : Player.RootIndex(gameObject); }
 		public void SetSiblingIndex(int index)
 		{
 			if (parentT == null) { return; }
 			parentT.children.Remove(this);
 			parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void Translate(Vector3 translation) { localPosition += translation; }
-		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
-		public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
 	}
 
 	public partial class RectTransform : Transform
 	{
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
@@ -88,18 +63,12 @@ namespace UnityEngine
 			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
 		}
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-			corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-		}
 		public void GetWorldCorners(Vector3[] corners)
 		{
-			GetLocalCorners(corners);
+			Rect r = rect;
+			corners[0] = new Vector3(r.x, r.y); corners[1] = new Vector3(r.x, r.y + r.height);
+			corners[2] = new Vector3(r.x + r.width, r.y + r.height); corners[3] = new Vector3(r.x + r.width, r.y);
 			for (int i = 0; i < 4; i++) { corners[i] = position + Vector3.Scale(corners[i], lossyScale); }
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size); }
-		public enum Axis { Horizontal, Vertical }
 	}
 }

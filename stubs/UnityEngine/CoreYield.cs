@@ -7,17 +7,12 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double now, real;
-		public static float deltaTime { get { return StandIn.FrameTime * timeScale; } }
-		public static float unscaledDeltaTime { get { return StandIn.FrameTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
+		internal static double now;
+		public static float deltaTime { get { return StandIn.FrameTime; } }
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get { return (float)now; } }
-		public static float timeSinceLevelLoad { get { return (float)(now - Player.levelLoadTime); } }
-		public static float unscaledTime { get { return (float)real; } }
-		public static float realtimeSinceStartup { get { return (float)real; } }
+		public static float realtimeSinceStartup { get { return (float)now; } }
 		public static int frameCount { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
 	}
 
 	public class YieldInstruction { }
@@ -36,15 +31,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Time.real + time; }
-		public override bool keepWaiting { get { return Time.real < until - 1e-6; } }
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
@@ -64,9 +51,6 @@ namespace UnityEngine
 	{
 		internal Func<bool> done;
 		public bool isDone { get { return done == null || done(); } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	/// <summary>A running coroutine: a stack of nested enumerators and what the top one waits for.</summary>
@@ -98,7 +82,7 @@ namespace UnityEngine
 			if (finished) { return false; }
 			if (wait is WaitForEndOfFrame) { return endOfFrame; }
 			if (endOfFrame) { return false; }
-			if (wait == null || wait is WaitForFixedUpdate) { return Time.frameCount > waitFrame; }
+			if (wait == null) { return Time.frameCount > waitFrame; }
 			if (wait is WaitForSeconds) { return Time.now >= waitUntil - 1e-6; }
 			if (wait is Coroutine c) { return c.finished; }
 			if (wait is CustomYieldInstruction y) { return !y.keepWaiting; }

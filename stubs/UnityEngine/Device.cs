@@ -1,13 +1,13 @@
 // Stand-in for the Unity engine: Screen, SystemInfo, SystemLanguage and the immediate-mode GUI. The device is
-// a fixed Android phone (screen size from StandIn.ScreenWidth/ScreenHeight); GUI calls draw nothing.
+// a fixed Android phone with a 1080x1920 portrait screen; GUI calls draw nothing.
 namespace UnityEngine
 {
 	public enum SystemLanguage { English = 10, Japanese = 22 }
 
 	public static class Screen
 	{
-		public static int width { get { return StandIn.ScreenWidth; } }
-		public static int height { get { return StandIn.ScreenHeight; } }
+		public static int width { get { return 1080; } }
+		public static int height { get { return 1920; } }
 	}
 
 	public static class SystemInfo

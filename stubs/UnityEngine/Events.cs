@@ -14,15 +14,12 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized]
 		internal readonly List<Delegate> calls = new List<Delegate>();
-
-		public void RemoveAllListeners() { calls.Clear(); }
 	}
 
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToArray()) { call(); }
@@ -33,7 +30,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
 		public void Invoke(T0 arg0)
 		{
 			foreach (UnityAction<T0> call in calls.ToArray()) { call(arg0); }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input. There is no touch screen, mouse or keyboard: the touches and the keys
-// pressed and released this frame are the ones a test sets through StandIn.Touches, StandIn.KeysDown and StandIn.KeysUp.
+// pressed this frame are the ones a test sets through StandIn.Touches and StandIn.KeysDown; no key is released.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -21,6 +21,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return StandIn.KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return StandIn.KeysUp.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 }

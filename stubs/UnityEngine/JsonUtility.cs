@@ -32,9 +32,8 @@ namespace UnityEngine
 
 		static bool IsSerializable(Type t)
 		{
-			if (t.IsArray) { return t.GetArrayRank() == 1 && IsElement(t.GetElementType()); }
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { return IsElement(t.GetGenericArguments()[0]); }
-			return IsElement(t);
+			Type item = Player.ItemType(t);
+			return item == null ? IsElement(t) : (!t.IsArray || t.GetArrayRank() == 1) && IsElement(item);
 		}
 
 		static bool IsElement(Type t)
@@ -43,11 +42,7 @@ namespace UnityEngine
 				|| t.Assembly != typeof(object).Assembly && !t.IsGenericType && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
-		static bool IsEngineObject(Type t)
-		{
-			Type e = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : t;
-			return typeof(Object).IsAssignableFrom(e);
-		}
+		static bool IsEngineObject(Type t) { return typeof(Object).IsAssignableFrom(Player.ItemType(t) ?? t); }
 
 		class UnityContractResolver : DefaultContractResolver
 		{
@@ -107,17 +102,8 @@ namespace UnityEngine
 			public object GetValue(object target)
 			{
 				object v = inner.GetValue(target);
-				if (type == typeof(string)) { return v ?? ""; }
-				Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-				if (item != null) {
-					if (v == null) { return Array.CreateInstance(item, 0); }
-					return item == typeof(string) ? ((IEnumerable<string>)v).Select(x => x ?? "").ToArray() : v;
-				}
-				if (v == null && type.IsClass && type != owner && type.IsDefined(typeof(SerializableAttribute), false)
-					&& type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
-					return Activator.CreateInstance(type, true);
-				}
-				return v;
+				if (v == null) { return type != owner ? Player.Empty(type) : null; }
+				return Player.ItemType(type) == typeof(string) ? ((IEnumerable<string>)v).Select(x => x ?? "").ToArray() : v;
 			}
 		}
 

@@ -14,9 +14,8 @@ namespace UnityEngine
 		public int maxParticles { get; set; } = 1000;
 		public Color startColor { get; set; } = Color.white;
 		public int particleCount { get { return 0; } }
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 		public int GetParticles(Particle[] particles) { return 0; }
 		public void SetParticles(Particle[] particles, int size) { }
 	}

@@ -2,17 +2,18 @@
 // unpaid: the store initializes with the products the game adds, each is available to purchase, every purchase ends
 // in OnPurchaseFailed and restore finds nothing. Only StandIn.SetProductPaid (a test's own call) makes a product
 // paid for; its purchase then comes back through ProcessPurchase with a receipt this store issued, the only kind
-// of receipt CrossPlatformValidator accepts. Results come on the next frame, as a store answers later.
+// of receipt CrossPlatformValidator accepts; a new store starts with nothing paid. Results come on the next frame,
+// as a store answers later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum ProductType { NonConsumable }
+	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public interface IStoreListener
 	{
@@ -28,11 +29,9 @@ namespace UnityEngine.Purchasing
 		void InitiatePurchase(Product product);
 	}
 
-	public interface IStoreExtension { }
-	public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
-	public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
-	public interface IStoreConfiguration { }
-	public interface IGooglePlayConfiguration : IStoreConfiguration { void SetPublicKey(string key); }
+	public interface IExtensionProvider { T GetExtension<T>(); }
+	public interface IAppleExtensions { void RestoreTransactions(Action<bool> callback); }
+	public interface IGooglePlayConfiguration { void SetPublicKey(string key); }
 	public interface IPurchasingModule { }
 
 	public class StandardPurchasingModule : IPurchasingModule
@@ -42,10 +41,9 @@ namespace UnityEngine.Purchasing
 
 	public class ProductDefinition
 	{
-		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		internal ProductDefinition(string id) { this.id = id; }
 		public string id { get; private set; }
 		public string storeSpecificId { get { return id; } }
-		public ProductType type { get; private set; }
 		public override bool Equals(object obj) { return obj is ProductDefinition d && d.id == id; }
 		public override int GetHashCode() { return id.GetHashCode(); }
 	}
@@ -93,12 +91,12 @@ namespace UnityEngine.Purchasing
 
 		ConfigurationBuilder() { products = new HashSet<ProductDefinition>(); }
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
-		public T Configure<T>() where T : IStoreConfiguration { return (T)(object)store; }
+		public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
+		public T Configure<T>() { return (T)(object)store; }
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -108,6 +106,7 @@ namespace UnityEngine.Purchasing
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			StandInStore store = builder.store;
+			StandInStore.paid.Clear();
 			store.listener = listener;
 			store.products = new ProductCollection(builder.products.Select(d => new Product(d)).ToArray());
 			StandInStore.NextFrame(() => listener.OnInitialized(store, store));
@@ -138,7 +137,7 @@ namespace UnityEngine.Purchasing
 			});
 		}
 
-		public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
+		public T GetExtension<T>() { return (T)(object)this; }
 		public void RestoreTransactions(Action<bool> callback) { NextFrame(() => callback(true)); }
 		public void SetPublicKey(string key) { }
 
@@ -155,7 +154,6 @@ namespace UnityEngine.Purchasing.Security
 {
 	public class IAPSecurityException : Exception
 	{
-		public IAPSecurityException() { }
 		public IAPSecurityException(string message) : base(message) { }
 	}
 

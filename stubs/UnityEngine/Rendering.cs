@@ -27,7 +27,7 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		Mesh m_Mesh;
-		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } set { m_Mesh = value; } }
+		public Mesh mesh { get { return m_Mesh ?? (m_Mesh = new Mesh()); } }
 	}
 
 	public static class RectTransformUtility

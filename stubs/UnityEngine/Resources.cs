@@ -24,24 +24,19 @@ namespace UnityEngine
 				so.name = Path.GetFileName(path);
 				return so;
 			}
-			return IsArt(type) ? StandIn.Asset(type, Path.GetFileName(path)) : null;
+			return StandIn.IsArt(type) ? StandIn.Blank(type, Path.GetFileName(path)) : null;
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			T[] found = StandIn.resources.Where(p => (p.Key == path || p.Key.StartsWith(path + "/")) && p.Value is T).Select(p => (T)p.Value).ToArray();
-			if (found.Length > 0 || !IsArt(typeof(T))) { return found; }
+			if (found.Length > 0 || !StandIn.IsArt(typeof(T))) { return found; }
 			string file = DataFile(path);
 			string[] names = file != null ? JsonConvert.DeserializeObject<string[]>(File.ReadAllText(file)) : new[] { Path.GetFileName(path) };
-			return names.Select(n => (T)StandIn.Asset(typeof(T), n)).ToArray();
+			return names.Select(n => (T)StandIn.Blank(typeof(T), n)).ToArray();
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-
-		static bool IsArt(Type type)
-		{
-			return type != typeof(Object) && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type) && !typeof(ScriptableObject).IsAssignableFrom(type);
-		}
 
 		static string DataFile(string path)
 		{

@@ -17,10 +17,8 @@ namespace UnityEngine
 		internal static SceneData active, building;
 		internal static readonly Dictionary<string, KeyValuePair<Type[], string[]>> table = new Dictionary<string, KeyValuePair<Type[], string[]>>();
 		static readonly List<KeyValuePair<SceneData, LoadSceneMode>> pending = new List<KeyValuePair<SceneData, LoadSceneMode>>();
-		static int handles;
 
 		internal readonly string name;
-		internal readonly int handle = ++handles;
 		internal readonly List<GameObject> roots = new List<GameObject>();
 		internal bool isLoaded;
 
@@ -62,7 +60,6 @@ namespace UnityEngine
 			if (mode == LoadSceneMode.Single) {
 				foreach (SceneData s in loaded.ToArray()) { s.Unload(); }
 				active = scene;
-				Player.levelLoadTime = Time.now;
 			}
 			loaded.Add(scene);
 			scene.isLoaded = true;
@@ -99,10 +96,11 @@ namespace UnityEngine
 			if (!filled.Add(c)) { return; }
 			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!Player.IsSerialized(f)) { continue; }
 					object current = f.GetValue(c);
 					// An empty list of art counts as unassigned: the scene file would hold its art.
-					bool emptyArt = current is IList l && l.Count == 0 && IsArt(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType ? f.FieldType.GetGenericArguments()[0] : typeof(object));
-					if (!Player.IsSerialized(f)) { continue; }
+					Type item = Player.ItemType(f.FieldType);
+					bool emptyArt = current is IList l && l.Count == 0 && item != null && StandIn.IsArt(item);
 					if (current is Array held && !emptyArt) {
 						// A fixed-size array's empty slots are unassigned too.
 						for (int i = 0; i < held.Length; i++) {
@@ -119,7 +117,6 @@ namespace UnityEngine
 
 		static object Placeholder(List<GameObject> roots, Component owner, Type type, string name, HashSet<Component> filled)
 		{
-			if (type == typeof(string)) { return ""; }
 			if (type == typeof(GameObject)) { return Child(owner, name); }
 			if (typeof(Transform).IsAssignableFrom(type)) { return Child(owner, name).transform; }
 			if (typeof(Component).IsAssignableFrom(type)) {
@@ -131,28 +128,15 @@ namespace UnityEngine
 				}
 				return found;
 			}
-			if (typeof(ScriptableObject).IsAssignableFrom(type)) { return type.IsAbstract ? null : ScriptableObject.CreateInstance(type); }
-			if (typeof(Object).IsAssignableFrom(type)) {
-				if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) { return null; }
-				var asset = (Object)Activator.CreateInstance(type, true);
-				asset.name = name;
-				return asset;
-			}
-			if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
-				// A list of art holds one blank asset; any other list is empty.
-				Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-				object art = IsArt(item) ? Placeholder(roots, owner, item, name, filled) : null;
-				if (type.IsArray) { Array a = Array.CreateInstance(item, art != null ? 1 : 0); if (art != null) { a.SetValue(art, 0); } return a; }
-				var list = (IList)Activator.CreateInstance(type);
-				if (art != null) { list.Add(art); }
-				return list;
-			}
-			if (type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
-				&& type.GetConstructor(Type.EmptyTypes) != null) { return Activator.CreateInstance(type); }
-			return null;
+			if (typeof(Object).IsAssignableFrom(type)) { return StandIn.Blank(type, name); }
+			// A list of art holds one blank asset; other plain data starts empty.
+			Type item = Player.ItemType(type);
+			object art = item != null && StandIn.IsArt(item) ? StandIn.Blank(item, name) : null;
+			if (art == null) { return Player.Empty(type); }
+			IList list = type.IsArray ? Array.CreateInstance(item, 1) : (IList)Activator.CreateInstance(type);
+			if (type.IsArray) { list[0] = art; } else { list.Add(art); }
+			return list;
 		}
-
-		static bool IsArt(Type t) { return typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject) && !typeof(ScriptableObject).IsAssignableFrom(t); }
 
 		static GameObject Child(Component owner, string name)
 		{
@@ -173,22 +157,17 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 		public string name { get { return data != null ? data.name : null; } }
 		public bool isLoaded { get { return data != null && data.isLoaded; } }
-		public int handle { get { return data != null ? data.handle : 0; } }
-		public int buildIndex { get { return -1; } }
-		public int rootCount { get { return data != null ? data.roots.Count : 0; } }
-		public bool IsValid() { return data != null; }
 		public GameObject[] GetRootGameObjects() { return data != null ? data.roots.Where(g => !g.destroyed).ToArray() : new GameObject[0]; }
 		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
 		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
 		public override bool Equals(object o) { return o is Scene s && s.data == data; }
-		public override int GetHashCode() { return data != null ? data.handle : 0; }
+		public override int GetHashCode() { return data != null ? data.GetHashCode() : 0; }
 	}
 
 	public static class SceneManager
 	{
 		public static int sceneCount { get { return SceneData.loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(SceneData.Active); }
-		public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) { return false; } SceneData.active = scene.data; return true; }
 		public static Scene GetSceneAt(int index) { return new Scene(SceneData.loaded[index]); }
 		public static Scene GetSceneByName(string name) { return new Scene(SceneData.loaded.FirstOrDefault(s => s.name == name)); }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -204,6 +183,5 @@ namespace UnityEngine.SceneManagement
 			s.Unload();
 			return true;
 		}
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { UnloadScene(sceneName); return new AsyncOperation(); }
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the data settings of UnityEngine.StandIn (data folders, Resources root and
-// registered resources, URL map, reachability) and what the game asked of Application (last URL opened, quit).
+// Stand-in for the Unity engine: the data settings of UnityEngine.StandIn (data folders, registered resources, URL
+// map, reachability), what the game asked of Application (the last URL opened) and the blank assets it is given.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,10 +18,8 @@ namespace UnityEngine
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		/// <summary>The last URL given to Application.OpenURL.</summary>
 		public static string LastOpenedUrl;
-		/// <summary>Set when the game calls Application.Quit.</summary>
-		public static bool QuitRequested;
-		/// <summary>The folder Resources.Load reads &lt;path&gt;.json from; default: the repository's 002_Pribetor/Resources.</summary>
-		public static string ResourcesPath = FindResources();
+		/// <summary>The folder Resources.Load reads &lt;path&gt;.json from: the repository's 002_Pribetor/Resources.</summary>
+		internal static readonly string ResourcesPath = FindResources();
 
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static readonly Dictionary<string, string> urlMap = new Dictionary<string, string>();
@@ -45,16 +43,23 @@ namespace UnityEngine
 		{
 			Object registered;
 			if (resources.TryGetValue(name, out registered) && type.IsInstanceOfType(registered)) { return registered; }
-			if (type == typeof(GameObject)) {
-				var go = new GameObject(name, true) { prefab = true };
-				go.AttachTransform(new RectTransform());
-				return go;
-			}
+			return type == typeof(GameObject) ? new GameObject(name, true) : Blank(type, name);
+		}
+
+		/// <summary>A blank ScriptableObject or art of that name; null for a component or a type that can't be made.</summary>
+		internal static Object Blank(Type type, string name)
+		{
 			if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(Object)
 				|| type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) { return null; }
 			Object asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
 			asset.name = name;
 			return asset;
+		}
+
+		/// <summary>Art: an asset that is not a GameObject, a component or a ScriptableObject (a Sprite, a Texture, ...).</summary>
+		internal static bool IsArt(Type t)
+		{
+			return typeof(Object).IsAssignableFrom(t) && t != typeof(Object) && t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t);
 		}
 
 		static string FindResources()

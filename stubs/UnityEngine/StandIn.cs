@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		/// <summary>Exceptions thrown by the game's callbacks and coroutines (Unity logs them and goes on).</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
-		public static bool LogExceptions = true;
 
 		/// <summary>Raised once each frame after the Update messages.</summary>
 		public static event Action Frame;
@@ -48,8 +47,7 @@ namespace UnityEngine
 		/// </summary>
 		public static GameObject RegisterPrefab(string path, params Type[] components)
 		{
-			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true) { prefab = true };
-			go.AttachTransform(new RectTransform());
+			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true);
 			var added = new List<Component>();
 			foreach (Type t in components) { added.Add(go.AddComponent(t)); }
 			var filled = new HashSet<Component>();
@@ -64,7 +62,7 @@ namespace UnityEngine
 		internal static void Report(Exception e)
 		{
 			Exceptions.Add(e);
-			if (LogExceptions) { Console.Error.WriteLine("[stand-in] " + e); }
+			Console.Error.WriteLine("[stand-in] " + e);
 		}
 
 		internal static void RaiseFrame()

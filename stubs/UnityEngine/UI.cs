@@ -22,7 +22,7 @@ namespace UnityEngine.UI
 
 	public abstract class Graphic : UIBehaviour
 	{
-		public virtual Color color { get; set; } = Color.white;
+		public Color color { get; set; } = Color.white;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 
 		protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
@@ -47,14 +47,12 @@ namespace UnityEngine.UI
 	{
 		string m_Text = string.Empty;
 
-		public virtual string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
 		// An estimate for the default 14-point font: half the font size per character.
-		public virtual float preferredWidth { get { return m_Text.Length * 14 * 0.5f; } }
+		public float preferredWidth { get { return m_Text.Length * 14 * 0.5f; } }
 	}
 
-	public abstract class BaseMeshEffect : UIBehaviour { }
-	public class Shadow : BaseMeshEffect { }
-	public class Outline : Shadow { }
+	public class Outline : UIBehaviour { }
 
 	public class Selectable : UIBehaviour
 	{
@@ -66,32 +64,16 @@ namespace UnityEngine.UI
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent { }
 
-		ButtonClickedEvent m_OnClick;
-
-		// Made on first use, so a clone of a prefab never shares the prefab's listeners.
-		public ButtonClickedEvent onClick { get { return m_OnClick ?? (m_OnClick = new ButtonClickedEvent()); } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
 	public class Slider : Selectable
 	{
-		[Serializable]
-		public class SliderEvent : UnityEvent<float> { }
+		float m_MaxValue = 1f, m_Value;
 
-		float m_MinValue, m_MaxValue = 1f, m_Value;
-		SliderEvent m_OnValueChanged;
-
-		public SliderEvent onValueChanged { get { return m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); } set { m_OnValueChanged = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-		public virtual float value { get { return m_Value; } set { Set(value); } }
-
-		void Set(float input)
-		{
-			float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_Value == v) { return; }
-			m_Value = v;
-			onValueChanged.Invoke(v);
-		}
+		// The value stays within 0 (the default minValue) and maxValue.
+		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; m_Value = Mathf.Clamp(m_Value, 0f, value); } }
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, 0f, m_MaxValue); } }
 	}
 
 	public class InputField : Selectable
@@ -103,18 +85,13 @@ namespace UnityEngine.UI
 
 	public class Dropdown : Selectable
 	{
-		[Serializable]
 		public class OptionData
 		{
-			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
 			public string text { get; set; }
 		}
 
-		[SerializeField]
-		List<OptionData> m_Options = new List<OptionData>();
-
-		public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
+		public List<OptionData> options { get; } = new List<OptionData>();
 		public int value { get; set; }
 	}
 

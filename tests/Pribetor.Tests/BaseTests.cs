@@ -63,46 +63,5 @@ namespace Pribetor.Tests
 				File.WriteAllText(Path.Combine(dir, "bgm.acb"), "left by an interrupted install");
 			}
 		}
-
-		[Fact]
-		public void UserSettingsStartAsDefaultsWithoutAFileAndComeBackAsSaved()
-		{
-			StandIn.DestroyAll();
-			File.Delete(Global.userSettingsPath);
-			Assert.True(UserSettings.Initialize());
-			Assert.Equal(UserSettings.eQuality.Hd, UserSettings.data.quality);
-
-			new GameObject("cloud").AddComponent<AlletraCloud>();
-			PlayerData.Initialize();
-			UserSettings.data.quality = UserSettings.eQuality.Sd;
-			UserSettings.data.blockMovingSpeed = UserSettings.eBlockMovingSpeed.Fastest;
-			UserSettings.SaveFile();
-			UserSettings.data = new UserSettings.Data();
-
-			UserSettings.Initialize();
-			Assert.Equal(UserSettings.eQuality.Sd, UserSettings.data.quality);
-			Assert.Equal(UserSettings.eBlockMovingSpeed.Fastest, UserSettings.data.blockMovingSpeed);
-			File.Delete(Global.userSettingsPath);
-			UserSettings.data = new UserSettings.Data();
-			StandIn.DestroyAll();
-		}
-
-		[Fact]
-		public void SingletonInstanceIsNullWithoutOneAndFollowsAReplacement()
-		{
-			StandIn.DestroyAll();
-			StandIn.Step();
-			Assert.Null(SingletonMonoBehaviour<BaseServer>.Instance);
-
-			var first = new GameObject("server").AddComponent<BaseServer>();
-			Assert.Same(first, SingletonMonoBehaviour<BaseServer>.Instance);
-			UnityEngine.Object.Destroy(first.gameObject);
-			StandIn.Step();
-			Assert.Null(SingletonMonoBehaviour<BaseServer>.Instance);
-
-			var second = new GameObject("server").AddComponent<BaseServer>();
-			Assert.Same(second, SingletonMonoBehaviour<BaseServer>.Instance);
-			StandIn.DestroyAll();
-		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -101,8 +100,7 @@ namespace Pribetor.Tests
 			PackageManager.SetRegionInfo();
 			AchievementManager.SetRegionInfo();
 
-			Directory.CreateDirectory(Global.soundBaseDir);
-			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
+			GameSceneBuilder.SoundFolder();
 
 			// The out-game singletons first; the popups open once the player data is loaded.
 			StandIn.RegisterScene("CloudScene", new[] {
@@ -120,7 +118,7 @@ namespace Pribetor.Tests
 			SceneManager.LoadScene("CloudPopups", LoadSceneMode.Additive);
 			StandIn.Step();
 			// The dialog prefab the popup loader loads by path.
-			typeof(PopupMenuLoader).GetField("popupDialogPref", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(PopupMenuLoader.Instance, "CloudDialog");
+			GameBoot.Set(PopupMenuLoader.Instance, "popupDialogPref", "CloudDialog");
 			StandIn.RegisterResource("CloudDialog", Object.FindObjectOfType<DialogPopup>().gameObject);
 			AlletraCloud.Instance.UpdateAutoSignIn(autoSignIn);
 			AlletraCloud.Instance.Initialize();

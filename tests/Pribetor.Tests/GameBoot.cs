@@ -3,8 +3,10 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Pribetor.Tests
@@ -29,14 +31,10 @@ namespace Pribetor.Tests
 				foreach (string dir in new[] { Application.persistentDataPath, Application.temporaryCachePath }) { Directory.Delete(dir, true); }
 			}
 			// A new launch is a new process. Only that starts these statics afresh: GlobalInitializer's flags and steps (kept
-			// across ReStart), the masters AssetBundleResouces loads once a process, the master and preloads held from them, and
-			// the version file's values.
-			foreach (Type t in new[] { typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager) }) {
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsInitOnly)) { f.SetValue(null, null); }
-			}
+			// across ReStart), the masters AssetBundleResouces loads once a process, the master and preloads held from them, the
+			// store PurchaseManager initialized (which answers the manager of that launch), and the version file's values.
+			NewProcess(typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager), typeof(PurchaseManager));
 			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			// The store PurchaseManager initialized, which answers the manager of that launch.
-			foreach (string f in new[] { "storeController", "storeExtensionProvider" }) { typeof(PurchaseManager).GetField(f, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null); }
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
 			StandIn.MapUrl("https://cdn.example/", cdn);
@@ -44,6 +42,14 @@ namespace Pribetor.Tests
 			StandIn.Reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 			SceneTable.Register();
 			SceneManager.LoadScene("SplashScene");
+		}
+
+		/// <summary>Starts the private statics of these classes afresh, as a new process does.</summary>
+		internal static void NewProcess(params Type[] types)
+		{
+			foreach (Type t in types) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => !f.IsInitOnly)) { f.SetValue(null, null); }
+			}
 		}
 
 		internal static bool TapToStartShown()
@@ -55,6 +61,35 @@ namespace Pribetor.Tests
 		/// <summary>A serialized or private field, as the scene file or the class holds it.</summary>
 		internal static T Get<T>(object target, string field) { return (T)Field(target.GetType(), field).GetValue(target); }
 		internal static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
+
+		/// <summary>Gives each Text and CompositeToggle field of the component a part of its own under it, as its prefab file
+		/// holds them (the placeholders of one type share one).</summary>
+		internal static T Parts<T>(T c) where T : Component
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Text) || f.FieldType == typeof(CompositeToggle))) {
+				var part = new GameObject(f.Name);
+				part.transform.SetParent(c.transform, false);
+				f.SetValue(c, part.AddComponent(f.FieldType));
+			}
+			return c;
+		}
+
+		/// <summary>
+		/// Registers the screen's scene again with a root that sets what its scene file holds beyond the placeholders, once every
+		/// object of the scene has woken and before the screen starts. The next launch registers the host's table again.
+		/// </summary>
+		internal static void Hold<T>(Action<T> set) where T : MonoBehaviour
+		{
+			Holds.Set = roots => set(roots.Select(r => r.GetComponent<T>()).First(c => c != null));
+			StandIn.RegisterScene(typeof(T).Name, new[] { typeof(SceneTable).GetNestedType("SceneFields", BindingFlags.NonPublic), typeof(Holds), typeof(T) });
+		}
+
+		/// <summary>Starts before the screen: its root comes first.</summary>
+		class Holds : MonoBehaviour
+		{
+			internal static Action<GameObject[]> Set;
+			void Start() { Set(gameObject.scene.GetRootGameObjects()); }
+		}
 
 		static FieldInfo Field(Type type, string name)
 		{

@@ -31,8 +31,7 @@ namespace Pribetor.Tests
 			Directory.CreateDirectory(Global.PackageDirPath);
 			File.Copy(Path.Combine(cdn, "master_intl.lab"), Global.MasterAssetBundlePath, true);
 			File.Copy(Path.Combine(cdn, "package001.lab"), Global.PackageAssetBundlePath(1), true);
-			Directory.CreateDirectory(Global.soundBaseDir);
-			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
+			SoundFolder();
 			foreach (string f in new[] { Global.playerDataPath, Global.userSettingsPath, Global.statisticsDataPath, Global.GameLogPath, Global.GameResumePath }) { File.Delete(f); }
 
 			StandIn.RegisterScene("PlayOut", new[] { typeof(PlaySoundManager), typeof(AssetBundlePackageResouces), typeof(AlletraCloud) });
@@ -75,6 +74,13 @@ namespace Pribetor.Tests
 			StandIn.StepUntil(() => loaded, 100);
 			UnityEngine.Random.InitState(seed);
 			return LoadGame();
+		}
+
+		/// <summary>The sound folder as the start-up leaves it: an ACF for the sound layer to find.</summary>
+		internal static void SoundFolder()
+		{
+			Directory.CreateDirectory(Global.soundBaseDir);
+			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
 		}
 
 		/// <summary>(Re)loads the game scene on top of the out-game one.</summary>

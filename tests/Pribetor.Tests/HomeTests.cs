@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,7 +34,6 @@ namespace Pribetor.Tests
 		{
 			StandIn.SceneLoaded -= OnSceneLoaded;
 			StandIn.DestroyAll();
-			SceneTable.Register();
 		}
 
 		void OnSceneLoaded(string name, LoadSceneMode mode)
@@ -48,7 +46,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void ThePackageAndLevelChosenReachTheGameAndALockedLevelDoesNotStart()
 		{
-			UIHomeScene home = Home();
+			Home();
 			PackageStateManager.UnLockLevel(1);	// Normal, as clearing Easy does
 			Tap(1);
 			UISelectModeScene select = Screen<UISelectModeScene>(4);
@@ -78,7 +76,7 @@ namespace Pribetor.Tests
 				slots.Add((RectTransform)slot.transform);
 			}
 			GameBoot.Set(list.GetComponent<SingleSkinListView>(), "contentsTransformList", slots);
-			Hold<UISingleSkinScene>(s => GameBoot.Set(s, "contentPrefab", list));
+			GameBoot.Hold<UISingleSkinScene>(s => GameBoot.Set(s, "contentPrefab", list));
 			home.OnSingleSkin();
 			UISingleSkinScene single = Screen<UISingleSkinScene>(0);
 			var play = GameBoot.Get<GameObject>(single, "playButtonObject");
@@ -111,11 +109,8 @@ namespace Pribetor.Tests
 			Assert.False(GameBoot.Get<GameObject>(pickUp, "playButtonObject").activeSelf);
 			Assert.True(GameBoot.Get<GameObject>(GameBoot.Get<PickUpSkinView>(pickUp, "pickUpSkinView"), "purchaseButton").activeSelf);
 
-			// The dialog prefab's title, apart from its other texts.
-			DialogPopup prefab = Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>();
-			var title = new GameObject("titleText");
-			title.transform.SetParent(prefab.transform, false);
-			GameBoot.Set(prefab, "titleText", title.AddComponent<Text>());
+			// The dialog prefab's texts, each a Text of its own (its title apart from its message).
+			GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>());
 			pickUp.OnClickPurchaseButton();
 			DialogPopup dialog = null;
 			Assert.True(StandIn.StepUntil(() => (dialog = Object.FindObjectOfType<DialogPopup>()) != null, 30));
@@ -134,7 +129,7 @@ namespace Pribetor.Tests
 		UIHomeScene Home()
 		{
 			GameObject page = StandIn.RegisterPrefab("Test/HomePackage", typeof(Image), typeof(HomePackage));
-			Hold<UIHomeScene>(s => GameBoot.Set(s, "contentPrefab", page));
+			GameBoot.Hold<UIHomeScene>(s => GameBoot.Set(s, "contentPrefab", page));
 			Object.FindObjectOfType<UITitleScene>().OnTouch();
 			return Screen<UIHomeScene>(0);
 		}
@@ -149,7 +144,7 @@ namespace Pribetor.Tests
 		/// <summary>A screen once started; its scene's scroll view holds the given number of pages.</summary>
 		static T Screen<T>(int pages) where T : MonoBehaviour
 		{
-			if (pages > 0) { Hold<T>(s => { for (int i = 0; i < pages; i++) { new GameObject("Page" + i).transform.SetParent(Content(s), false); } }); }
+			if (pages > 0) { GameBoot.Hold<T>(s => { for (int i = 0; i < pages; i++) { new GameObject("Page" + i).transform.SetParent(Content(s), false); } }); }
 			T screen = null;
 			Assert.True(StandIn.StepUntil(() => (screen = Object.FindObjectOfType<T>()) != null, 100), typeof(T).Name + " not loaded");
 			StandIn.Step();
@@ -157,19 +152,5 @@ namespace Pribetor.Tests
 		}
 
 		static Transform Content(MonoBehaviour screen) { return GameBoot.Get<ScrollSnap>(screen, "selector").scrollRect.content; }
-
-		/// <summary>The screen's scene, with a root that sets what the scene file holds before the screen starts.</summary>
-		static void Hold<T>(Action<T> set) where T : MonoBehaviour
-		{
-			Holds.Set = roots => set(roots.Select(r => r.GetComponent<T>()).First(c => c != null));
-			StandIn.RegisterScene(typeof(T).Name, new[] { typeof(SceneTable).GetNestedType("SceneFields", BindingFlags.NonPublic), typeof(Holds), typeof(T) });
-		}
-
-		/// <summary>Starts before the screen (its root comes first), once every object of the scene has woken.</summary>
-		class Holds : MonoBehaviour
-		{
-			internal static Action<GameObject[]> Set;
-			void Start() { Set(gameObject.scene.GetRootGameObjects()); }
-		}
 	}
 }

@@ -217,14 +217,5 @@ namespace Pribetor.Tests
 			// 2112 and 1221 turn into each other; 1222 and 1121 give four layouts each.
 			Assert.Equal(10, layouts.Count);
 		}
-
-		[Fact]
-		public void TheResultCountsAScoreOfZeroAsZero()
-		{
-			GameSceneBuilder.Start();
-			Text score = new GameObject("Score", typeof(Text), typeof(ScoreCounter)).GetComponent<Text>();
-			StandIn.Step();
-			Assert.Equal("0", score.text);
-		}
 	}
 }

@@ -161,7 +161,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void DebugModeShowsTheQualityAndUnlocksEveryShippedAvatar()
 		{
-			Parts(StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup)).GetComponent<DebugModePopup>());
+			GameBoot.Parts(StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup)).GetComponent<DebugModePopup>());
 			var manager = new GameObject("DebugModeButton").AddComponent<DebugModeManager>();
 			// The debug button's handler is private: the button object's event calls it.
 			var popup = Open<DebugModePopup>(() => typeof(DebugModeManager).GetMethod("TogglePopUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null));
@@ -224,29 +224,15 @@ namespace Pribetor.Tests
 		}
 
 		/// <summary>The popup's registered prefab, with a Text or toggle of its own in each such field, as its prefab file holds them.</summary>
-		static T Prefab<T>() where T : Component
-		{
-			var popup = Resources.Load<GameObject>("Popup/" + typeof(T).Name).GetComponent<T>();
-			Parts(popup);
-			return popup;
-		}
+		static T Prefab<T>() where T : Component { return GameBoot.Parts(Resources.Load<GameObject>("Popup/" + typeof(T).Name).GetComponent<T>()); }
 
 		/// <summary>A prefab of a part that a popup instantiates from one of its GameObject fields.</summary>
 		static GameObject Part(Component popup, string field, Type part)
 		{
 			GameObject prefab = StandIn.RegisterPrefab("Parts/" + part.Name, part);
-			Parts(prefab.GetComponent(part));
+			GameBoot.Parts(prefab.GetComponent(part));
 			if (popup != null) { GameBoot.Set(popup, field, prefab); }
 			return prefab;
-		}
-
-		static void Parts(Component c)
-		{
-			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Text) || f.FieldType == typeof(CompositeToggle))) {
-				var part = new GameObject(f.Name);
-				part.transform.SetParent(c.transform, false);
-				f.SetValue(c, part.AddComponent(f.FieldType));
-			}
 		}
 
 		static T Get<T>(object target, string field) { return GameBoot.Get<T>(target, field); }

@@ -29,6 +29,8 @@ namespace Pribetor.Tests
 		static PurchaseManager Boot()
 		{
 			StandIn.DestroyAll();
+			// The store lives as long as the process: each test starts with the one its own manager sets up.
+			GameBoot.NewProcess(typeof(PurchaseManager));
 			new GameObject("AlletraCloud").AddComponent<AlletraCloud>();
 			Directory.CreateDirectory(Global.PackageDirPath);
 			File.Delete(Global.purchasedManagementPath);
@@ -41,10 +43,6 @@ namespace Pribetor.Tests
 			RegionManager.Initialize();
 			Assert.True(PurchaseManager.InitializeAssetBundle());
 			PurchaseManager.InitializeLoacalData();
-			// The store lives as long as the process: each test starts with the one its own manager sets up.
-			foreach (string field in new[] { "storeController", "storeExtensionProvider" }) {
-				typeof(PurchaseManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			}
 			PurchaseManager manager = new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
 			manager.InitializePurchasing();
 			Assert.False(manager.IsInitialized()); // the store answers later: purchases are not free

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -19,7 +18,7 @@ namespace Pribetor.Tests
 			StandIn.DestroyAll();
 			server.Start();
 			var baseServer = new GameObject("BaseServer").AddComponent<BaseServer>();
-			typeof(BaseServer).GetField("m_Url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(baseServer, server.Url);
+			GameBoot.Set(baseServer, "m_Url", server.Url);
 			screen = new GameObject("TestServer").AddComponent<TestServer>();
 			BaseAPI<AppData.ResponseData>.data = null;
 		}

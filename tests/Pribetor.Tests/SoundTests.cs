@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,8 +20,7 @@ namespace Pribetor.Tests
 		void Build()
 		{
 			StandIn.DestroyAll();
-			Directory.CreateDirectory(Global.soundBaseDir);
-			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
+			GameSceneBuilder.SoundFolder();
 			StandIn.RegisterScene("SoundTests", new[] { typeof(PlaySoundManager) });
 			SceneManager.LoadScene("SoundTests");
 			StandIn.Step();
@@ -77,7 +74,7 @@ namespace Pribetor.Tests
 			Build();
 			PlaySoundManager.PlayBgm();
 			LuminesSe se = PlaySoundManager.Instance.GetComponentInChildren<LuminesSe>();
-			var waiting = (IList)typeof(LuminesSe).GetField("waiting", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(se);
+			var waiting = GameBoot.Get<IList>(se, "waiting");
 
 			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);
 			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);

@@ -169,13 +169,7 @@ namespace Pribetor.Tests
 		/// <summary>Once the base scene has registered the popup prefabs: the dialog's texts, each a Text of its own (its placeholders share one).</summary>
 		static void DialogTexts(string scene, LoadSceneMode mode)
 		{
-			if (scene != "UITitleScene") { return; }
-			var dialog = Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>();
-			foreach (string field in new[] { "titleText", "messageText", "noText", "yesText" }) {
-				var part = new GameObject(field, typeof(Text));
-				part.transform.SetParent(dialog.transform, false);
-				GameBoot.Set(dialog, field, part.GetComponent<Text>());
-			}
+			if (scene == "UITitleScene") { GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>()); }
 		}
 
 		static DialogPopup Dialog() { return Object.FindObjectOfType<DialogPopup>(); }

@@ -96,11 +96,8 @@ namespace Pribetor.Tests
 			SceneChanger.BackFromGame();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIWelcomeScene>() != null, 300));
 			StandIn.Step();
-			// The dialog prefab holds a Text of its own for its title.
-			GameObject dialog = StandIn.RegisterPrefab("Popup/DialogPopup", typeof(DialogPopup));
-			GameObject title = StandIn.RegisterPrefab("Test/DialogTitle", typeof(Text));
-			title.transform.SetParent(dialog.transform);
-			GameBoot.Set(dialog.GetComponent<DialogPopup>(), "titleText", title.GetComponent<Text>());
+			// The dialog prefab holds a Text of its own for each text, its title too.
+			GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>());
 			var welcome = Object.FindObjectOfType<UIWelcomeScene>();
 			GameBoot.Set(welcome, "avatarTransformList", new List<RectTransform> { new GameObject("1").AddComponent<RectTransform>(), new GameObject("2").AddComponent<RectTransform>() });
 			welcome.OnAvatar(2);
@@ -149,8 +146,7 @@ namespace Pribetor.Tests
 			GameBoot.Set(page.GetComponent<UISetAvatarIconContents>(), "avatarIcons", icons);
 			foreach (string model in new[] { "GameAvatar_Alpha_2", "GameAvatar_Beta_2" }) { StandIn.RegisterPrefab(model, typeof(Animator), typeof(AvatarAnimator)); }
 			((IDictionary)typeof(AssetBundleAvatar).GetField("gameAvatarPrefabObjectDic", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			ScreenHolds.Act = () => GameBoot.Set(Object.FindObjectOfType<UISetAvatarScene>(), "avatarIconContents", page.GetComponent<UISetAvatarIconContents>());
-			StandIn.RegisterScene("UISetAvatarScene", new[] { typeof(SceneTable).GetNestedType("SceneFields", BindingFlags.NonPublic), typeof(ScreenHolds), typeof(UISetAvatarScene) });
+			GameBoot.Hold<UISetAvatarScene>(s => GameBoot.Set(s, "avatarIconContents", page.GetComponent<UISetAvatarIconContents>()));
 
 			Object.FindObjectOfType<CommonMenuScene>().OnSelectAvterButton();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UISetAvatarScene>() != null, 300));
@@ -170,13 +166,5 @@ namespace Pribetor.Tests
 		static UITitleScene Title() { return Object.FindObjectOfType<UITitleScene>(); }
 
 		static string DialogTitle() { return GameBoot.Get<Text>(Object.FindObjectOfType<DialogPopup>(), "titleText").text; }
-
-		/// <summary>Wakes after the scene's objects exist and before the screen starts: sets what the screen's scene file holds.</summary>
-		class ScreenHolds : MonoBehaviour
-		{
-			internal static Action Act;
-
-			void Awake() { Act(); }
-		}
 	}
 }
