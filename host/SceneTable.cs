@@ -96,6 +96,12 @@ public static class SceneTable
 				Set(tool, "evExitScreenStaging", exit);
 				Set(tool, "useFooter", MenuScreens.Contains(scene));
 				Set(tool, "useHeader", MenuScreens.Contains(scene));
+				// The page selector's snap event calls the screen's arrow handler, as the scene file wires it.
+				MethodInfo onSnap = screen.GetType().GetMethod("OnSnap");
+				if (onSnap != null) {
+					var selector = (Mobcast.Coffee.UI.ScrollSnap)Field(screen.GetType(), "selector").GetValue(screen);
+					selector.onSnap.AddListener((UnityAction<Mobcast.Coffee.UI.ScrollSnap>)Delegate.CreateDelegate(typeof(UnityAction<Mobcast.Coffee.UI.ScrollSnap>), screen, onSnap));
+				}
 			}
 		}
 
@@ -110,12 +116,13 @@ public static class SceneTable
 			return go;
 		}
 
-		static void Set(object target, string field, object value)
+		static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
+
+		static FieldInfo Field(Type t, string field)
 		{
-			Type t = target.GetType();
 			FieldInfo f = null;
 			for (; f == null; t = t.BaseType) { f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
-			f.SetValue(target, value);
+			return f;
 		}
 	}
 }

@@ -1,8 +1,10 @@
 // Stand-in for Mobcast Coffee UI's ScrollSnap: snaps its scroll view's content to one child (a page). Setting
 // snapIndex centres that child at once; when nothing centres a child (before the first snap, or after the content
-// was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. No pointer drags
-// here. The screens' OnSnap handlers are wired in the Inspector in the game; nothing wires them here.
+// was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. Each snap raises
+// onSnap, the event the screens' OnSnap handlers listen to. No pointer drags here.
+using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Mobcast.Coffee.UI
@@ -10,7 +12,11 @@ namespace Mobcast.Coffee.UI
 	[RequireComponent(typeof(ScrollRect))]
 	public class ScrollSnap : MonoBehaviour
 	{
+		[Serializable]
+		public class SnapEvent : UnityEvent<ScrollSnap> { }
+
 		public ScrollRect scrollRect;
+		public SnapEvent onSnap = new SnapEvent();
 
 		int index = -1;
 
@@ -69,6 +75,7 @@ namespace Mobcast.Coffee.UI
 			index = i;
 			Vector3 p = content.localPosition;
 			content.localPosition = new Vector3(-content.GetChild(i).localPosition.x, p.y, p.z);
+			onSnap.Invoke(this);
 		}
 	}
 }
