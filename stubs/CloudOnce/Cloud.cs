@@ -24,13 +24,10 @@ namespace Pribetor.CloudOnce
 		{
 			Cloud.cloudSaveEnabled = cloudSaveEnabled;
 			// The platform answers on a later frame, as the real service does.
-			Action complete = null;
-			complete = () => {
-				StandIn.Frame -= complete;
+			StandIn.NextFrame(() => {
 				if (autoSignIn) { SignIn(autoCloudLoad, null); }
 				if (OnInitializeComplete != null) { OnInitializeComplete(); }
-			};
-			StandIn.Frame += complete;
+			});
 		}
 
 		public static void SignIn(bool autoCloudLoad, Action<bool> callback)

@@ -109,7 +109,7 @@ namespace UnityEngine.Purchasing
 			StandInStore.paid.Clear();
 			store.listener = listener;
 			store.products = new ProductCollection(builder.products.Select(d => new Product(d)).ToArray());
-			StandInStore.NextFrame(() => listener.OnInitialized(store, store));
+			StandIn.NextFrame(() => listener.OnInitialized(store, store));
 		}
 	}
 
@@ -126,7 +126,7 @@ namespace UnityEngine.Purchasing
 
 		public void InitiatePurchase(Product product)
 		{
-			NextFrame(() => {
+			StandIn.NextFrame(() => {
 				if (!paid.Contains(product.definition.id)) {
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 					return;
@@ -138,15 +138,8 @@ namespace UnityEngine.Purchasing
 		}
 
 		public T GetExtension<T>() { return (T)(object)this; }
-		public void RestoreTransactions(Action<bool> callback) { NextFrame(() => callback(true)); }
+		public void RestoreTransactions(Action<bool> callback) { StandIn.NextFrame(() => callback(true)); }
 		public void SetPublicKey(string key) { }
-
-		internal static void NextFrame(Action action)
-		{
-			Action once = null;
-			once = () => { StandIn.Frame -= once; action(); };
-			StandIn.Frame += once;
-		}
 	}
 }
 

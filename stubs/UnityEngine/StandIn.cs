@@ -65,6 +65,14 @@ namespace UnityEngine
 			Console.Error.WriteLine("[stand-in] " + e);
 		}
 
+		/// <summary>Runs the action once, in the next frame's Update phase (a service answering later).</summary>
+		internal static void NextFrame(Action action)
+		{
+			Action once = null;
+			once = () => { Frame -= once; action(); };
+			Frame += once;
+		}
+
 		internal static void RaiseFrame()
 		{
 			if (Frame == null) { return; }
