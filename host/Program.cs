@@ -1,8 +1,13 @@
-// The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene
-// and runs the player loop. Steps: N (frames) | Type.Method (a tap on the button calling that public method of the
-// live Type) | Type.field=text (types into the InputField in that serialized field). No steps: up to tap-to-start.
+// The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene (or
+// the scene of the table named first) and runs the player loop. --offline starts without a network. Steps: N (frames) |
+// Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
+// int, bool or string the button gives) | Type.field=text (types into the InputField in that serialized field; for
+// a page selector, swipes it to that page) |
+// touch:x,y;x,y;... (a finger down at the first point, moved through the others, lifted; a frame each) | key:Name (a
+// key pressed for a frame and released the next). No steps: up to tap-to-start.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,35 +25,82 @@ StandIn.MapUrl("https://cdn.example/", cdn);
 StandIn.MapUrl("https://patch-cdn.example/", cdn);
 SceneTable.Register();
 
+var steps = args.ToList();
+if (steps.Remove("--offline")) { StandIn.Reachability = NetworkReachability.NotReachable; }
+string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0] : null;
+if (first != null) { steps.RemoveAt(0); }
+
 var changes = new List<string>();
 StandIn.SceneLoaded += (name, mode) => changes.Add(name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
-SceneManager.LoadScene("SplashScene");
+SceneManager.LoadScene(first ?? "SplashScene");
 
-if (args.Length == 0) {
+if (steps.Count == 0 && first == null) {
 	const int limit = 20000;
 	bool shown = StandIn.StepUntil(TapToStart, limit);
 	Print(shown ? "tap-to-start shown at frame " + Time.frameCount : "tap-to-start not shown within " + limit + " frames");
 }
-foreach (string step in args) {
+foreach (string step in steps) {
 	int frames;
 	if (int.TryParse(step, out frames)) {
 		StandIn.Step(frames);
+	} else if (step.StartsWith("touch:")) {
+		Vector2[] path = step.Substring(6).Split(';').Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToArray();
+		for (int i = 0; i < path.Length; i++) {
+			StandIn.Touches = new[] { new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+			StandIn.Step();
+		}
+		StandIn.Touches = new[] { new Touch { position = path[path.Length - 1], phase = TouchPhase.Ended } };
+		StandIn.Step();
+		StandIn.Touches = new Touch[0];
+	} else if (step.StartsWith("key:")) {
+		KeyCode key;
+		if (!Enum.TryParse(step.Substring(4), out key)) { return Refuse(step, "no such key"); }
+		StandIn.KeysDown.Add(key);
+		StandIn.Step();
+		StandIn.KeysDown.Remove(key);
+		StandIn.KeysUp.Add(key);
+		StandIn.Step();
+		StandIn.KeysUp.Remove(key);
 	} else if (step.Contains('=')) {
 		string[] target = step.Substring(0, step.IndexOf('=')).Split('.');
 		Component c = Live(target[0]);
-		((InputField)Field(c.GetType(), target[1]).GetValue(c)).text = step.Substring(step.IndexOf('=') + 1);
+		FieldInfo field = c == null ? null : Field(c.GetType(), target[1]);
+		string value = step.Substring(step.IndexOf('=') + 1);
+		int page;
+		if (field != null && field.FieldType == typeof(InputField)) {
+			((InputField)field.GetValue(c)).text = value;
+		} else if (field != null && field.FieldType == typeof(Mobcast.Coffee.UI.ScrollSnap) && int.TryParse(value, out page)) {
+			((Mobcast.Coffee.UI.ScrollSnap)field.GetValue(c)).snapIndex = page;
+		} else {
+			return Refuse(step, c == null ? "no live " + target[0] : "no input field or page selector " + target[1]);
+		}
 	} else {
-		string[] target = step.Split('.');
-		Component c = Live(target[0]);
+		int open = step.IndexOf('(');
+		string[] target = (open < 0 ? step : step.Substring(0, open)).Split('.');
+		string[] values = open < 0 ? new string[0] : step.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries);
+		Component c = target.Length == 2 ? Live(target[0]) : null;
+		// The billing manager's handlers are the store's, not a button's: no tap reaches them.
+		if (c == null || c is PurchaseManager) { return Refuse(step, "no live screen, popup or button handler " + target[0]); }
+		MethodInfo handler = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.FirstOrDefault(m => m.Name == target[1] && m.ReturnType == typeof(void) && m.GetParameters().Length == values.Length && m.GetParameters().All(p => p.ParameterType == typeof(int) || p.ParameterType == typeof(bool) || p.ParameterType == typeof(string)));
+		if (handler == null) { return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments"); }
 		try {
-			c.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null).Invoke(c, null);
+			handler.Invoke(c, handler.GetParameters().Select((p, i) => Convert.ChangeType(values[i].Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
 		} catch (TargetInvocationException e) {
 			Console.Error.WriteLine("[tap] " + e.InnerException);
+		} catch (FormatException) {
+			return Refuse(step, "arguments not of the handler's types");
 		}
 	}
 	Print(step + " (frame " + Time.frameCount + ")");
 }
 return 0;
+
+int Refuse(string step, string why)
+{
+	Console.WriteLine("== " + step + ": refused (" + why + ")");
+	return 1;
+}
 
 bool TapToStart()
 {
@@ -58,10 +110,8 @@ bool TapToStart()
 
 Component Live(string typeName)
 {
-	Type type = typeof(SplashScene).Assembly.GetType(typeName) ?? typeof(SplashScene).Assembly.GetTypes().First(t => t.Name == typeName);
-	var c = (Component)UnityEngine.Object.FindObjectOfType(type);
-	if (c == null) { throw new InvalidOperationException("no live " + typeName); }
-	return c;
+	Type type = typeof(SplashScene).Assembly.GetType(typeName) ?? typeof(SplashScene).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+	return type != null && typeof(Component).IsAssignableFrom(type) ? (Component)UnityEngine.Object.FindObjectOfType(type) : null;
 }
 
 FieldInfo Field(Type type, string name)
@@ -70,7 +120,7 @@ FieldInfo Field(Type type, string name)
 		FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		if (f != null) { return f; }
 	}
-	throw new MissingFieldException(name);
+	return null;
 }
 
 void Print(string title)
@@ -84,6 +134,11 @@ void Print(string title)
 			foreach (Text t in root.GetComponentsInChildren<Text>()) {
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
+			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
+			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
+	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
+	StandIn.LastOpenedUrl = null;
 }

@@ -2,14 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
 /// The scene table: for each scene the code loads, the game's components on its root objects and the plain
-/// objects it looks up by name; the stand-in fills their unassigned references with blank placeholders. Nothing
-/// calls DontDestroyOnLoad for the singletons, so the out-game ones live in OutGameScene, the base scene that
+/// objects it looks up by name, and what the scene and its prefabs hold beyond them that the code reads or that runs
+/// by itself, in its plainest form; the stand-in fills their other unassigned references with blank placeholders.
+/// Nothing calls DontDestroyOnLoad for the singletons, so the out-game ones live in OutGameScene, the base scene that
 /// stays loaded under every out-game screen and under the additive Game scene; the in-game ones live in Game.
 /// </summary>
 public static class SceneTable
@@ -17,18 +19,26 @@ public static class SceneTable
 	/// <summary>The screens that show the common menu (its help and mode buttons name these screens).</summary>
 	static readonly string[] MenuScreens = { "UIHomeScene", "UISelectModeScene", "UISingleSkinScene", "UIResultScene", "UIPickUpScene" };
 
-	/// <summary>PopupMenuLoader's prefab path fields and the component on each prefab.</summary>
-	static readonly Dictionary<string, Type> Popups = new Dictionary<string, Type> {
-		{ "popupMenuSettingPref", typeof(SettingPopupMenu) }, { "popupMenuRankingPref", typeof(RankingPopoup) },
-		{ "popupMenuAchievementsPref", typeof(Achievements) }, { "popupDialogPref", typeof(DialogPopup) },
-		{ "popupPlayHistoryPref", typeof(UserInfoPopup) }, { "popupOptionTopPref", typeof(OptionMenuTopPopup) },
-		{ "popupOptionSettingPref", typeof(OptionMenuSettingsPopup) }, { "popupOptionLanguagePref", typeof(OptionMenuLanguagePopup) },
-		{ "popupOptionHowToPlayPref", typeof(HowToPlayListPopup) }, { "popupOptionHowToPlayDescriptionPref", typeof(HowToPlayDescriptionPopup) },
-		{ "popupOptionHelpPref", typeof(HelpListPopup) }, { "popupOptionHelpDescriptionPref", typeof(HelpDescriptionPopup) },
-		{ "popupOptionSupportPref", typeof(OptionMenuSupportPopup) }, { "popupOptionOtherSettingPref", typeof(OptionMenuOthersSettingPopup) },
-		{ "popupOptionGameDataPref", typeof(OptionMenuGamedataPopup) }, { "popupOptionQuitPref", typeof(QuitPopupMenu) },
-		{ "popupTutorialPref", typeof(TutorialPopup) }, { "popupTutorialInGameScreenPref", typeof(TouchAction) },
-		{ "popupPackagePref", typeof(PackagePopup) }, { "loadPref", typeof(LoadPopup) }, { "titleDataRestorePref", typeof(TitleGameDataRestorePopup) },
+	/// <summary>PopupMenuLoader's prefab path fields and the components on each prefab.</summary>
+	static readonly Dictionary<string, Type[]> Popups = new Dictionary<string, Type[]> {
+		{ "popupMenuSettingPref", new[] { typeof(SettingPopupMenu) } }, { "popupMenuRankingPref", new[] { typeof(RankingPopoup) } },
+		{ "popupMenuAchievementsPref", new[] { typeof(Achievements) } }, { "popupDialogPref", new[] { typeof(DialogPopup) } },
+		{ "popupPlayHistoryPref", new[] { typeof(UserInfoPopup), typeof(ChangeUserNameWithUserInfo) } },
+		{ "popupOptionTopPref", new[] { typeof(OptionMenuTopPopup) } }, { "popupOptionSettingPref", new[] { typeof(OptionMenuSettingsPopup) } },
+		{ "popupOptionLanguagePref", new[] { typeof(OptionMenuLanguagePopup) } }, { "popupOptionHowToPlayPref", new[] { typeof(HowToPlayListPopup) } },
+		{ "popupOptionHowToPlayDescriptionPref", new[] { typeof(HowToPlayDescriptionPopup) } }, { "popupOptionHelpPref", new[] { typeof(HelpListPopup) } },
+		{ "popupOptionHelpDescriptionPref", new[] { typeof(HelpDescriptionPopup) } }, { "popupOptionSupportPref", new[] { typeof(OptionMenuSupportPopup) } },
+		{ "popupOptionOtherSettingPref", new[] { typeof(OptionMenuOthersSettingPopup) } }, { "popupOptionGameDataPref", new[] { typeof(OptionMenuGamedataPopup) } },
+		{ "popupOptionQuitPref", new[] { typeof(QuitPopupMenu) } }, { "popupTutorialPref", new[] { typeof(TutorialPopup) } },
+		{ "popupTutorialInGameScreenPref", new[] { typeof(TouchAction) } }, { "popupPackagePref", new[] { typeof(PackagePopup) } },
+		{ "loadPref", new[] { typeof(LoadPopup) } }, { "titleDataRestorePref", new[] { typeof(TitleGameDataRestorePopup) } },
+	};
+
+	/// <summary>What each scene holds beyond its root components and their placeholders, set as the scene wakes.</summary>
+	static readonly Dictionary<string, Action<GameObject[], SceneFields>> Holds = new Dictionary<string, Action<GameObject[], SceneFields>> {
+		{ "OutGameScene", OutGame }, { "UIHomeScene", Home }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
+		{ "UIWelcomeScene", Welcome }, { "UISetAvatarScene", SetAvatar },
+		{ "Game", (roots, scene) => Root<PauseButton>(roots).name = "Pause" },
 	};
 
 	public static void Register()
@@ -46,12 +56,152 @@ public static class SceneTable
 			typeof(UISingleSkinScene), typeof(UIPickUpScene), typeof(UIResultScene), typeof(UIRewardScene), typeof(UISetAvatarScene) }) {
 			StandIn.RegisterScene(screen.Name, new[] { typeof(SceneFields), screen });
 		}
+		StandIn.RegisterScene("UIHomeScene", new[] { typeof(SceneFields), typeof(UIHomeScene), typeof(SyncSelectorForHome) });
+		StandIn.RegisterScene("UISelectModeScene", new[] { typeof(SceneFields), typeof(UISelectModeScene), typeof(SyncSelector) });
 		// PlayerBlock and Grid are found by their objects' names.
 		StandIn.RegisterScene("Game", new[] {
 			typeof(SceneFields), typeof(GameManager), typeof(GameStateManager), typeof(GameSkinManager), typeof(OneGameInfo),
 			typeof(UiManager), typeof(Timer), typeof(StateEffectManager), typeof(EffectManager), typeof(SkillStarter),
 			typeof(PlayerBlock), typeof(Grid), typeof(PauseButton),
 		});
+		// The avatars' models in the package bundles, with the animator their users start.
+		foreach (string model in new[] { "Alpha", "Beta", "Gamma" }.SelectMany(a => new[] { "GameAvatar_" + a + "_1", "GameAvatar_" + a + "_2" })) {
+			StandIn.RegisterPrefab(model, typeof(Animator), typeof(AvatarAnimator));
+		}
+	}
+
+	static void OutGame(GameObject[] roots, SceneFields scene)
+	{
+		roots.First(r => r.name == "SceneBarrier").AddComponent<Image>();
+		// The intro shown over the title while the first download runs.
+		GameObject intro = scene.Prefab("Intro", typeof(Animator), typeof(IntroPrefab));
+		var tapOk = new GameObject("TapOKText");
+		tapOk.transform.SetParent(intro.transform, false);
+		tapOk.AddComponent<Text>();
+		tapOk.SetActive(false);
+		Set(intro.GetComponent<IntroPrefab>(), "TapOKText", tapOk.GetComponent<Text>());
+		Set(Root<IntroDownload>(roots), "introPrefab", intro);
+		// The popups PopupMenuLoader loads by the paths the scene gives it, and the rows and parts their prefabs hold.
+		PopupMenuLoader loader = Root<PopupMenuLoader>(roots);
+		var popups = new Dictionary<Type, GameObject>();
+		foreach (var popup in Popups) {
+			Set(loader, popup.Key, "Popup/" + popup.Value[0].Name);
+			popups[popup.Value[0]] = StandIn.RegisterPrefab("Popup/" + popup.Value[0].Name, popup.Value);
+		}
+		Set(popups[typeof(Achievements)].GetComponent<Achievements>(), "content", StandIn.Prefab("Achievement", typeof(AchievementDetail)));
+		Set(popups[typeof(UserInfoPopup)].GetComponent<UserInfoPopup>(), "linePrefab", StandIn.Prefab("Line", typeof(UserInfoLine)));
+		Set(popups[typeof(HelpListPopup)].GetComponent<HelpListPopup>(), "helpPartsPrefab", StandIn.Prefab("HelpParts", typeof(HelpParts)));
+		Set(popups[typeof(HowToPlayListPopup)].GetComponent<HowToPlayListPopup>(), "howToPlayPartsPrefab", StandIn.Prefab("HowToPlayParts", typeof(HowToPlayParts)));
+		Set(popups[typeof(PackagePopup)].GetComponentInChildren<PackageSkinList>(true), "skinContentObj", StandIn.Prefab("Skin", typeof(PackageSkinDescription)));
+		// A ranking: its pack or skin, and five rows.
+		GameObject ranking = StandIn.Prefab("Ranking", typeof(RankingPopupData));
+		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5).Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
+		Set(popups[typeof(RankingPopoup)].GetComponent<RankingPopoup>(), "rankingPopupDataObject", ranking);
+	}
+
+	/// <summary>Home: a page per package from the page prefab, 800 apart; the arrows and the page's labels follow the snap.</summary>
+	static void Home(GameObject[] roots, SceneFields scene)
+	{
+		var home = Root<UIHomeScene>(roots);
+		Set(home, "contentPrefab", StandIn.Prefab("HomePackage", typeof(Image), typeof(HomePackage)));
+		Set(home, "offset", 800f);
+		var sync = Root<SyncSelectorForHome>(roots);
+		Set(sync, "selector", Get<ScrollSnap>(home, "selector").GetComponent<ScrollRect>());
+		Set(sync, "gameObjectList", new List<GameObject> { Get<PackageLumiCount>(home, "lumiCount").gameObject, Get<Image>(home, "logoImage").gameObject });
+		OnSnap(home, sync);
+	}
+
+	/// <summary>Mode select: a page a level, each with its hi-score, lock and toggle; play, record and ranking follow the page's lock.</summary>
+	static void SelectMode(GameObject[] roots, SceneFields scene)
+	{
+		var select = Root<UISelectModeScene>(roots);
+		var selector = Get<ScrollSnap>(select, "selector");
+		var locks = new List<GameObject>();
+		var toggles = new List<CompositeToggle>();
+		for (int level = 1; level <= 4; level++) {
+			GameObject page = Under(Content(selector), new GameObject("Page" + level));
+			page.transform.localPosition = new Vector3(800 * level, 0, 0);
+			Set(Under(page, new GameObject("HiScore" + level, typeof(Text), typeof(SettingHiScore))).GetComponent<SettingHiScore>(), "gameLevel", (PlayerData.eGameLevel)level);
+			locks.Add(Under(page, new GameObject("Lock" + level, typeof(Animator))));
+			toggles.Add(Under(page, new GameObject("Level" + level, typeof(CompositeToggle))).GetComponent<CompositeToggle>());
+		}
+		Set(select, "LockGameObject", locks);
+		Set(select, "levelToggleList", toggles);
+		var sync = Root<SyncSelector>(roots);
+		Set(sync, "selector", selector);
+		Set(sync, "playButtonObject", Get<GameObject>(select, "playButton"));
+		Set(sync, "recButtonObject", Get<GameObject>(select, "RecButtonObject"));
+		OnSnap(select, sync);
+	}
+
+	/// <summary>Single skin: a list prefab of a slot a skin (the most a package holds), 800 apart; the view's lumi lamps.</summary>
+	static void SingleSkin(GameObject[] roots, SceneFields scene)
+	{
+		var single = Root<UISingleSkinScene>(roots);
+		GameObject list = StandIn.Prefab("SkinList", typeof(SingleSkinListView));
+		Set(list.GetComponent<SingleSkinListView>(), "contentsTransformList", Enumerable.Range(0, 3).Select(i => (RectTransform)Under(list, StandIn.Prefab("Skin" + i, typeof(Image), typeof(SingleSkin))).transform).ToList());
+		Set(single, "contentPrefab", list);
+		Set(single, "spriteList", new List<Sprite>());
+		Set(single, "offset", 800f);
+		var view = Get<SingleSkinView>(single, "singleSkinView");
+		Set(view, "lumi", Enumerable.Range(0, 3).Select(i => Under(view.gameObject, new GameObject("Lumi" + i, typeof(Image))).GetComponent<Image>()).ToArray());
+		Get<GameObject>(view, "webButton").AddComponent<Button>();
+		OnSnap(single, single);
+	}
+
+	/// <summary>Welcome: a slot for each of the two avatars to choose from.</summary>
+	static void Welcome(GameObject[] roots, SceneFields scene)
+	{
+		var welcome = Root<UIWelcomeScene>(roots);
+		Set(welcome, "avatarTransformList", Enumerable.Range(1, 2).Select(i => (RectTransform)Under(welcome.gameObject, new GameObject("Avatar" + i)).transform).ToList());
+	}
+
+	/// <summary>Avatars: the page of three icons the screen copies, 800 apart, the two skill rows, the page guide on the snap.</summary>
+	static void SetAvatar(GameObject[] roots, SceneFields scene)
+	{
+		var avatars = Root<UISetAvatarScene>(roots);
+		GameObject page = StandIn.Prefab("Page", typeof(UISetAvatarIconContents));
+		Set(page.GetComponent<UISetAvatarIconContents>(), "avatarIcons", Enumerable.Range(0, 3).Select(i => Under(page, StandIn.Prefab("Icon" + i, typeof(UISetAvatarIcon))).GetComponent<UISetAvatarIcon>()).ToList());
+		Set(avatars, "avatarIconContents", page.GetComponent<UISetAvatarIconContents>());
+		Set(avatars, "offset", 800f);
+		var skills = Get<UISetAvatarSkillContents>(avatars, "avatarSkillContents");
+		Set(skills, "avatarSkills", Enumerable.Range(0, 2).Select(i => Under(skills.gameObject, StandIn.Prefab("Skill" + i, typeof(UISetAvatarSkill))).GetComponent<UISetAvatarSkill>()).ToList());
+		Set(Get<ScrollGuide>(avatars, "scrollGuide"), "snap", Get<ScrollSnap>(avatars, "selector"));
+		OnSnap(avatars, avatars);
+	}
+
+	/// <summary>The screen's page selector raises its snap event on the component's OnSnap, as the scene file wires it.</summary>
+	static void OnSnap(MonoBehaviour screen, MonoBehaviour listener)
+	{
+		MethodInfo onSnap = listener.GetType().GetMethod("OnSnap");
+		Get<ScrollSnap>(screen, "selector").onSnap.AddListener((UnityAction<ScrollSnap>)Delegate.CreateDelegate(typeof(UnityAction<ScrollSnap>), listener, onSnap));
+	}
+
+	/// <summary>The scroll view's content object, as the scene file holds it under the selector.</summary>
+	static GameObject Content(ScrollSnap selector)
+	{
+		var scroll = selector.GetComponent<ScrollRect>();
+		if (scroll.content == null) { scroll.content = (RectTransform)Under(selector.gameObject, new GameObject("Content")).transform; }
+		return scroll.content.gameObject;
+	}
+
+	static GameObject Under(GameObject parent, GameObject child)
+	{
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	static T Root<T>(GameObject[] roots) { return roots.Select(r => r.GetComponent<T>()).First(c => c != null); }
+
+	static T Get<T>(object target, string field) { return (T)Field(target.GetType(), field).GetValue(target); }
+
+	static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
+
+	static FieldInfo Field(Type t, string field)
+	{
+		FieldInfo f = null;
+		for (; f == null; t = t.BaseType) { f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
+		return f;
 	}
 
 	/// <summary>
@@ -65,27 +215,9 @@ public static class SceneTable
 			gameObject.SetActive(false);
 			GameObject[] roots = gameObject.scene.GetRootGameObjects();
 			string scene = gameObject.scene.name;
-			if (scene == "OutGameScene") {
-				roots.First(r => r.name == "SceneBarrier").AddComponent<Image>();
-				// The intro shown over the title while the first download runs.
-				GameObject intro = Prefab("Intro", typeof(Animator), typeof(IntroPrefab));
-				var tapOk = new GameObject("TapOKText");
-				tapOk.transform.SetParent(intro.transform, false);
-				tapOk.AddComponent<Text>();
-				tapOk.SetActive(false);
-				Set(intro.GetComponent<IntroPrefab>(), "TapOKText", tapOk.GetComponent<Text>());
-				Set(Root<IntroDownload>(roots), "introPrefab", intro);
-				// The popups PopupMenuLoader loads by the paths the scene gives it.
-				PopupMenuLoader loader = Root<PopupMenuLoader>(roots);
-				foreach (var popup in Popups) {
-					Set(loader, popup.Key, "Popup/" + popup.Value.Name);
-					StandIn.RegisterPrefab("Popup/" + popup.Value.Name, popup.Value);
-				}
-			} else if (scene == "Game") {
-				Root<PauseButton>(roots).name = "Pause";
-			} else {
+			var screen = roots.Select(r => r.GetComponent<IUIScene>()).FirstOrDefault(c => c != null) as MonoBehaviour;
+			if (screen != null) {
 				// An out-game screen: its AddSceneTool, on the same object, names the scene and stages its entry and exit.
-				var screen = (MonoBehaviour)Root<IUIScene>(roots);
 				var tool = screen.gameObject.AddComponent<AddSceneTool>();
 				var entry = new UnityEvent();
 				entry.AddListener(((IUIScene)screen).OnEntryScreenStaging);
@@ -96,33 +228,18 @@ public static class SceneTable
 				Set(tool, "evExitScreenStaging", exit);
 				Set(tool, "useFooter", MenuScreens.Contains(scene));
 				Set(tool, "useHeader", MenuScreens.Contains(scene));
-				// The page selector's snap event calls the screen's arrow handler, as the scene file wires it.
-				MethodInfo onSnap = screen.GetType().GetMethod("OnSnap");
-				if (onSnap != null) {
-					var selector = (Mobcast.Coffee.UI.ScrollSnap)Field(screen.GetType(), "selector").GetValue(screen);
-					selector.onSnap.AddListener((UnityAction<Mobcast.Coffee.UI.ScrollSnap>)Delegate.CreateDelegate(typeof(UnityAction<Mobcast.Coffee.UI.ScrollSnap>), screen, onSnap));
-				}
 			}
+			Action<GameObject[], SceneFields> hold;
+			if (Holds.TryGetValue(scene, out hold)) { hold(roots, this); }
 		}
 
-		static T Root<T>(GameObject[] roots) { return roots.Select(r => r.GetComponent<T>()).First(c => c != null); }
-
 		/// <summary>A prefab: an object under this inactive one, so its components wake only in its copies.</summary>
-		GameObject Prefab(string name, params Type[] components)
+		internal GameObject Prefab(string name, params Type[] components)
 		{
 			var go = new GameObject(name);
 			go.transform.SetParent(transform, false);
 			foreach (Type t in components) { go.AddComponent(t); }
 			return go;
-		}
-
-		static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
-
-		static FieldInfo Field(Type t, string field)
-		{
-			FieldInfo f = null;
-			for (; f == null; t = t.BaseType) { f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
-			return f;
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input. There is no touch screen, mouse or keyboard: the touches and the keys
-// pressed this frame are the ones a test sets through StandIn.Touches and StandIn.KeysDown; no key is released.
+// pressed or released this frame are the ones the host or a test sets through StandIn.Touches, KeysDown and KeysUp.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -19,8 +19,8 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])StandIn.Touches.Clone(); } }
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKey(KeyCode key) { return StandIn.KeysDown.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return StandIn.KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return StandIn.KeysUp.Contains(key); }
 	}
 }

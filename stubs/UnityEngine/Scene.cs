@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: scenes. Engine scenes are not written: a scene is built from the table that the
 // host or a test registers through StandIn.RegisterScene (the game's components on its root objects and the names
-// of plain objects looked up by name). Each root component's unassigned serialized fields get blank placeholders.
+// of plain objects looked up by name). Each root component's unassigned serialized fields get blank placeholders:
+// a UI part an object of its own, a field of the game's own type the scene's instance, art a blank asset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -121,7 +122,10 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(type)) { return Child(owner, name).transform; }
 			if (typeof(Component).IsAssignableFrom(type)) {
 				if (type.IsAbstract) { return null; }
-				Component found = roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(x => type.IsInstanceOfType(x));
+				// A UI part (a component of the engine or a library, but the scene's camera and canvas) is an object of its
+				// own under its owner, one a field, as the scene file holds it; a field of the game's own type names the scene's.
+				bool part = type.Assembly == typeof(Object).Assembly && type != typeof(Camera) && type != typeof(Canvas);
+				Component found = part ? null : roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)).FirstOrDefault(x => type.IsInstanceOfType(x));
 				if (found == null) {
 					found = Child(owner, name).AddComponent(type);
 					Fill(roots, found, filled);

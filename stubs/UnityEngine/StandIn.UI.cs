@@ -7,7 +7,9 @@ namespace UnityEngine
 	{
 		/// <summary>The touches Input reports (none by default).</summary>
 		public static Touch[] Touches = new Touch[0];
-		/// <summary>The keys Input.GetKeyDown reports as pressed.</summary>
+		/// <summary>The keys Input.GetKeyDown and GetKey report as pressed (held) this frame.</summary>
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		/// <summary>The keys Input.GetKeyUp reports as released this frame.</summary>
+		public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
 	}
 }

@@ -41,18 +41,27 @@ namespace UnityEngine
 			SceneData.table[name] = new KeyValuePair<Type[], string[]>(rootComponents, namedObjects);
 		}
 
+		public static bool IsSceneRegistered(string name) { return SceneData.table.ContainsKey(name); }
+
 		/// <summary>
 		/// A prefab that Resources.Load(path) returns: an object outside every scene holding these components, whose
 		/// unassigned serialized fields get blank placeholders as a scene's root components do. Its copies wake; it doesn't.
 		/// </summary>
 		public static GameObject RegisterPrefab(string path, params Type[] components)
 		{
-			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1), true);
+			GameObject go = Prefab(path.Substring(path.LastIndexOf('/') + 1), components);
+			RegisterResource(path, go);
+			return go;
+		}
+
+		/// <summary>A prefab that a scene or another prefab holds in a field: as RegisterPrefab, not loaded by path.</summary>
+		public static GameObject Prefab(string name, params Type[] components)
+		{
+			var go = new GameObject(name, true);
 			var added = new List<Component>();
 			foreach (Type t in components) { added.Add(go.AddComponent(t)); }
 			var filled = new HashSet<Component>();
 			foreach (Component c in added) { SceneData.Fill(new List<GameObject> { go }, c, filled); }
-			RegisterResource(path, go);
 			return go;
 		}
 
