@@ -3,10 +3,8 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Pribetor.Tests
@@ -61,35 +59,6 @@ namespace Pribetor.Tests
 		/// <summary>A serialized or private field, as the scene file or the class holds it.</summary>
 		internal static T Get<T>(object target, string field) { return (T)Field(target.GetType(), field).GetValue(target); }
 		internal static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
-
-		/// <summary>Gives each Text and CompositeToggle field of the component a part of its own under it, as its prefab file
-		/// holds them (the placeholders of one type share one).</summary>
-		internal static T Parts<T>(T c) where T : Component
-		{
-			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(Text) || f.FieldType == typeof(CompositeToggle))) {
-				var part = new GameObject(f.Name);
-				part.transform.SetParent(c.transform, false);
-				f.SetValue(c, part.AddComponent(f.FieldType));
-			}
-			return c;
-		}
-
-		/// <summary>
-		/// Registers the screen's scene again with a root that sets what its scene file holds beyond the placeholders, once every
-		/// object of the scene has woken and before the screen starts. The next launch registers the host's table again.
-		/// </summary>
-		internal static void Hold<T>(Action<T> set) where T : MonoBehaviour
-		{
-			Holds.Set = roots => set(roots.Select(r => r.GetComponent<T>()).First(c => c != null));
-			StandIn.RegisterScene(typeof(T).Name, new[] { typeof(SceneTable).GetNestedType("SceneFields", BindingFlags.NonPublic), typeof(Holds), typeof(T) });
-		}
-
-		/// <summary>Starts before the screen: its root comes first.</summary>
-		class Holds : MonoBehaviour
-		{
-			internal static Action<GameObject[]> Set;
-			void Start() { Set(gameObject.scene.GetRootGameObjects()); }
-		}
 
 		static FieldInfo Field(Type type, string name)
 		{

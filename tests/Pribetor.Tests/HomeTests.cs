@@ -12,8 +12,7 @@ namespace Pribetor.Tests
 {
 	/// <summary>
 	/// Home, mode select, single skin and pick-up: the screens a registered player picks a game on, each in its scene as
-	/// the host's table builds it, with what the scene file holds beyond the placeholders (the pages of its scroll views
-	/// and the prefabs it fills them from) set by a root that starts before the screen.
+	/// the host's table builds it.
 	/// </summary>
 	[Collection("Game")]
 	public class HomeTests : IDisposable
@@ -49,14 +48,20 @@ namespace Pribetor.Tests
 			Home();
 			PackageStateManager.UnLockLevel(1);	// Normal, as clearing Easy does
 			Tap(1);
-			UISelectModeScene select = Screen<UISelectModeScene>(4);
+			UISelectModeScene select = Screen<UISelectModeScene>();
 			var selector = GameBoot.Get<ScrollSnap>(select, "selector");
 
-			selector.snapIndex = 2;	// Hard: still locked
+			var play = GameBoot.Get<GameObject>(select, "playButton");
+
+			selector.snapIndex = 2;	// Hard: still locked, its play button hidden
+			StandIn.Step();
+			Assert.False(play.activeSelf);
 			select.OnPlayButton();
 			Assert.False(StandIn.StepUntil(() => started != null, 300));
 
 			selector.snapIndex = 1;
+			StandIn.Step();
+			Assert.True(play.activeSelf);
 			select.OnPlayButton();
 			Assert.True(StandIn.StepUntil(() => started != null, 300));
 			Assert.Equal(new[] { "ALBUM", "1", "NORMAL", "-1" }, started);
@@ -67,18 +72,8 @@ namespace Pribetor.Tests
 		{
 			UIHomeScene home = Home();
 			SkinManager.SetUnlocked(2);	// as an achievement's reward does
-			// The skin list prefab: a slot (its image, button and SingleSkin) for each skin of a package.
-			GameObject list = StandIn.RegisterPrefab("Test/SkinList", typeof(SingleSkinListView));
-			var slots = new List<RectTransform>();
-			for (int i = 0; i < 3; i++) {
-				GameObject slot = StandIn.RegisterPrefab("Test/Skin", typeof(Image), typeof(Button), typeof(SingleSkin));
-				slot.transform.SetParent(list.transform, false);
-				slots.Add((RectTransform)slot.transform);
-			}
-			GameBoot.Set(list.GetComponent<SingleSkinListView>(), "contentsTransformList", slots);
-			GameBoot.Hold<UISingleSkinScene>(s => GameBoot.Set(s, "contentPrefab", list));
 			home.OnSingleSkin();
-			UISingleSkinScene single = Screen<UISingleSkinScene>(0);
+			UISingleSkinScene single = Screen<UISingleSkinScene>();
 			var play = GameBoot.Get<GameObject>(single, "playButtonObject");
 
 			Choose(3);
@@ -96,21 +91,16 @@ namespace Pribetor.Tests
 			UIHomeScene home = Home();
 			GameBoot.Get<ScrollSnap>(home, "selector").snapIndex = 1;	// package 2's page
 			StandIn.Step();
-			// The package popup prefab's skin rows.
-			PackageSkinList rows = Resources.Load<GameObject>("Popup/PackagePopup").GetComponentInChildren<PackageSkinList>(true);
-			GameBoot.Set(rows, "skinContentObj", StandIn.RegisterPrefab("Test/PackageSkin", typeof(PackageSkinDescription)));
 			Tap(2);	// unpaid: its package popup, not the mode select
 			StandIn.Step(5);
 			Assert.NotNull(Object.FindObjectOfType<PackagePopup>());
 			Assert.Null(Object.FindObjectOfType<UISelectModeScene>());
 			Assert.True(GameBoot.Get<GameObject>(home, "pickUpButtonOff").activeSelf);
 			home.OnPickUpOff();
-			UIPickUpScene pickUp = Screen<UIPickUpScene>(0);
+			UIPickUpScene pickUp = Screen<UIPickUpScene>();
 			Assert.False(GameBoot.Get<GameObject>(pickUp, "playButtonObject").activeSelf);
 			Assert.True(GameBoot.Get<GameObject>(GameBoot.Get<PickUpSkinView>(pickUp, "pickUpSkinView"), "purchaseButton").activeSelf);
 
-			// The dialog prefab's texts, each a Text of its own (its title apart from its message).
-			GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>());
 			pickUp.OnClickPurchaseButton();
 			DialogPopup dialog = null;
 			Assert.True(StandIn.StepUntil(() => (dialog = Object.FindObjectOfType<DialogPopup>()) != null, 30));
@@ -125,13 +115,11 @@ namespace Pribetor.Tests
 			GameBoot.Get<Button>(Object.FindObjectsOfType<SingleSkin>().First(s => s.SkinId == skinId), "button").onClick.Invoke();
 		}
 
-		/// <summary>The home screen, reached by a tap on the title, with a page prefab per package.</summary>
+		/// <summary>The home screen, reached by a tap on the title.</summary>
 		UIHomeScene Home()
 		{
-			GameObject page = StandIn.RegisterPrefab("Test/HomePackage", typeof(Image), typeof(HomePackage));
-			GameBoot.Hold<UIHomeScene>(s => GameBoot.Set(s, "contentPrefab", page));
 			Object.FindObjectOfType<UITitleScene>().OnTouch();
-			return Screen<UIHomeScene>(0);
+			return Screen<UIHomeScene>();
 		}
 
 		/// <summary>A tap on the home page of a package, through its button.</summary>
@@ -141,16 +129,13 @@ namespace Pribetor.Tests
 			GameBoot.Get<Button>(page, "button").onClick.Invoke();
 		}
 
-		/// <summary>A screen once started; its scene's scroll view holds the given number of pages.</summary>
-		static T Screen<T>(int pages) where T : MonoBehaviour
+		/// <summary>A screen once started.</summary>
+		static T Screen<T>() where T : MonoBehaviour
 		{
-			if (pages > 0) { GameBoot.Hold<T>(s => { for (int i = 0; i < pages; i++) { new GameObject("Page" + i).transform.SetParent(Content(s), false); } }); }
 			T screen = null;
 			Assert.True(StandIn.StepUntil(() => (screen = Object.FindObjectOfType<T>()) != null, 100), typeof(T).Name + " not loaded");
 			StandIn.Step();
 			return screen;
 		}
-
-		static Transform Content(MonoBehaviour screen) { return GameBoot.Get<ScrollSnap>(screen, "selector").scrollRect.content; }
 	}
 }

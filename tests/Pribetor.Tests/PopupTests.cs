@@ -31,7 +31,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void BlockSpeedQualityNotificationAndCloudSaveAreReadBackAfterARestart()
 		{
-			Prefab<OptionMenuOthersSettingPopup>();
 			var top = Open<OptionMenuTopPopup>(Menu().OnSettingButton);
 			Get<CompositeToggle>(top, "notificationToggle").booleanValue = false;
 			Get<CompositeToggle>(Open<OptionMenuGamedataPopup>(top.OnGamedataButton), "activeCloudSaveToggle").booleanValue = true;
@@ -42,7 +41,6 @@ namespace Pribetor.Tests
 			others.OnClose();
 
 			GameBoot.ToTitle();
-			Prefab<OptionMenuOthersSettingPopup>();
 			top = Open<OptionMenuTopPopup>(() => PopupMenuLoader.LoadPopupMenu(PopupMenuLoader.ePopupType.OptionTop));
 			Assert.False(Get<CompositeToggle>(top, "notificationToggle").booleanValue);
 			Assert.True(Get<CompositeToggle>(Open<OptionMenuGamedataPopup>(top.OnGamedataButton), "activeCloudSaveToggle").booleanValue);
@@ -55,7 +53,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void AnAppliedLanguageReturnsToTheTitleAndIsReadBackAtTheNextLaunch()
 		{
-			Prefab<QuitPopupMenu>();
 			var language = Open<OptionMenuLanguagePopup>(Open<OptionMenuTopPopup>(Menu().OnSettingButton).OnLanguageButton);
 			language.OnSelectJ();
 			var quit = Open<QuitPopupMenu>(language.OnApplyButton);
@@ -85,7 +82,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void AchievementsListTheShippedAvatarAchievementsAndDescribeTheFirst()
 		{
-			Part(Prefab<Achievements>(), "content", typeof(AchievementDetail));
 			var popup = Open<Achievements>(Menu().OnAchievementButton);
 			Assert.True(StandIn.StepUntil(() => Get<Text>(popup, "title").text != "", 100));
 			Assert.Equal(2, popup.GetComponentsInChildren<AchievementDetail>(true).Length);
@@ -96,22 +92,17 @@ namespace Pribetor.Tests
 		[Fact]
 		public void TheRankingOfASkinShowsItsShippedDefaultScores()
 		{
-			GameObject data = Part(Prefab<RankingPopoup>(), "rankingPopupDataObject", typeof(RankingPopupData));
-			var rows = Enumerable.Range(0, 3).Select(_ => Part(null, null, typeof(RankingPopupParts)).GetComponent<RankingPopupParts>()).ToList();
-			rows.ForEach(r => r.transform.SetParent(data.transform, false));
-			GameBoot.Set(data.GetComponent<RankingPopupData>(), "parts", rows);
 			PopupMenuLoader.LoadRankingPopup(PlayerData.eGameMode.SINGLE_SKIN, 1, PlayerData.eGameLevel.EASY);
 			StandIn.Step();
-			rows = Object.FindObjectOfType<RankingPopoup>().GetComponentsInChildren<RankingPopupParts>(true).ToList();
+			var rows = Object.FindObjectOfType<RankingPopoup>().GetComponentsInChildren<RankingPopupParts>(true).ToList();
 			Assert.Equal("Gus", Get<Text>(rows[0], "playerName").text);
 			Assert.Equal("6,000", Get<Text>(rows[0], "score").text);
-			Assert.Equal(new[] { true, false, false }, rows.Select(r => r.gameObject.activeSelf));
+			Assert.Equal(new[] { true, false, false, false, false }, rows.Select(r => r.gameObject.activeSelf));
 		}
 
 		[Fact]
 		public void ThePlayHistoryListsEveryRecordWithItsShippedTitle()
 		{
-			Part(Prefab<UserInfoPopup>(), "linePrefab", typeof(UserInfoLine));
 			var lines = Open<UserInfoPopup>(Menu().OnPlayerInfoButton).GetComponentsInChildren<UserInfoLine>(true);
 			Assert.Equal(17, lines.Length);
 			Assert.Equal("Total play time", Get<Text>(lines[0], "titleText").text);
@@ -120,10 +111,28 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
+		public void ThePlayHistoryRenamesThePlayerButRefusesAnEmptyOrBlockedName()
+		{
+			var rename = Open<UserInfoPopup>(Menu().OnPlayerInfoButton).GetComponent<ChangeUserNameWithUserInfo>();
+			rename.OnStartNameInputButton();
+			var input = Get<InputField>(rename, "nameInputArea");
+			foreach (var refused in new[] { new[] { "", "ERROR_NO_NAME_TITLE" }, new[] { "Mr ngword", "ERROR_CONTAIN_BLOCK_WORD_NAME_TITLE" } }) {
+				input.text = refused[0];
+				var dialog = Open<DialogPopup>(rename.OnSaveNameButton);
+				Assert.Equal(LocalizeManager.Text(refused[1]), Get<Text>(dialog, "titleText").text);
+				dialog.OnCancelClick();
+				Assert.Equal("Player", PlayerData.GetPlayerName());
+			}
+
+			input.text = "Ann";
+			rename.OnSaveNameButton();
+			Assert.Equal("Ann", PlayerData.GetPlayerName());
+			Assert.Equal("Ann", Get<Text>(rename, "nameText").text);
+		}
+
+		[Fact]
 		public void HelpListsTheShippedEntriesAndATapShowsItsDescription()
 		{
-			Part(Prefab<HelpListPopup>(), "helpPartsPrefab", typeof(HelpParts));
-			Prefab<HelpDescriptionPopup>();
 			var entries = Open<HelpListPopup>(Menu().OnHelpButton).GetComponentsInChildren<HelpParts>(true);
 			Assert.Equal(14, entries.Length);
 			Assert.Equal("Basics", Get<Text>(entries[0], "titleText").text);
@@ -135,8 +144,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void HowToPlayListsTheShippedEntriesAndATapShowsItsDescription()
 		{
-			Part(Prefab<HowToPlayListPopup>(), "howToPlayPartsPrefab", typeof(HowToPlayParts));
-			Prefab<HowToPlayDescriptionPopup>();
 			var entries = Open<HowToPlayListPopup>(Open<OptionMenuTopPopup>(Menu().OnSettingButton).OnHowtoplayButton).GetComponentsInChildren<HowToPlayParts>(true);
 			Assert.Equal(new[] { "Move", "Clear", "Chain" }, entries.Select(e => Get<Text>(e, "titleText").text));
 			var description = Open<HowToPlayDescriptionPopup>(Get<Button>(entries[1], "button").onClick.Invoke);
@@ -146,8 +153,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void TheTutorialShowsItsShippedPagesAndClosesAfterTheLast()
 		{
-			Part(Prefab<HowToPlayListPopup>(), "howToPlayPartsPrefab", typeof(HowToPlayParts));
-			Prefab<TutorialPopup>();
 			var list = Open<HowToPlayListPopup>(() => PopupMenuLoader.LoadPopupMenu(PopupMenuLoader.ePopupType.HowToPlay));
 			var tutorial = Open<TutorialPopup>(list.OnTutorial);
 			Assert.Equal("Move", Get<Text>(tutorial, "title1").text);
@@ -161,7 +166,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void DebugModeShowsTheQualityAndUnlocksEveryShippedAvatar()
 		{
-			GameBoot.Parts(StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup)).GetComponent<DebugModePopup>());
+			StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup));
 			var manager = new GameObject("DebugModeButton").AddComponent<DebugModeManager>();
 			// The debug button's handler is private: the button object's event calls it.
 			var popup = Open<DebugModePopup>(() => typeof(DebugModeManager).GetMethod("TogglePopUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null));
@@ -186,8 +191,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void HelpOpenedFromAPopupClosesBackToItAndHelpFromTheMenuClosesAll()
 		{
-			Part(Prefab<HelpListPopup>(), "helpPartsPrefab", typeof(HelpParts));
-			Prefab<HelpDescriptionPopup>();
 			var achievements = Open<Achievements>(Menu().OnAchievementButton);
 			var description = Open<HelpDescriptionPopup>(() => achievements.OnHelp(10));
 			Assert.Equal("Achievements", Get<Text>(description, "titleText").text);
@@ -221,18 +224,6 @@ namespace Pribetor.Tests
 			tap();
 			StandIn.Step();
 			return Object.FindObjectOfType<T>();
-		}
-
-		/// <summary>The popup's registered prefab, with a Text or toggle of its own in each such field, as its prefab file holds them.</summary>
-		static T Prefab<T>() where T : Component { return GameBoot.Parts(Resources.Load<GameObject>("Popup/" + typeof(T).Name).GetComponent<T>()); }
-
-		/// <summary>A prefab of a part that a popup instantiates from one of its GameObject fields.</summary>
-		static GameObject Part(Component popup, string field, Type part)
-		{
-			GameObject prefab = StandIn.RegisterPrefab("Parts/" + part.Name, part);
-			GameBoot.Parts(prefab.GetComponent(part));
-			if (popup != null) { GameBoot.Set(popup, field, prefab); }
-			return prefab;
 		}
 
 		static T Get<T>(object target, string field) { return GameBoot.Get<T>(target, field); }

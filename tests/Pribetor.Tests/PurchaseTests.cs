@@ -7,48 +7,24 @@ using Xunit;
 
 namespace Pribetor.Tests
 {
-	/// <summary>Packs are bought through PurchaseManager over the billing stand-in, which answers unpaid.</summary>
+	/// <summary>Packs are bought through the launched game's PurchaseManager over the billing stand-in, which answers unpaid.</summary>
 	[Collection("Game")]
-	public class PurchaseTests
+	public class PurchaseTests : IDisposable
 	{
-		const string Declined = "com.example.game.intl.pack001";
+		// Package 2's pack and its trial, on sale in the player's region in the master the content server ships.
+		const string Declined = "com.example.game.intl.pack002.trial";
 		const string Paid = "com.example.game.intl.pack002";
 
-		// The master bundle as the game downloads it: two packs on sale in the player's region (4), each with its Android product id.
-		const string Master = @"{
-	""PurchaseMaster"": { ""version"": 1, ""purchaseList"": [
-		{ ""id"": 101, ""regionId"": 4, ""type"": 1, ""packageId"": 1, ""purchaseAndroidId"": """ + Declined + @""" },
-		{ ""id"": 102, ""regionId"": 4, ""type"": 1, ""packageId"": 2, ""purchaseAndroidId"": """ + Paid + @""" } ] },
-	""PackageMaster"": { ""packageList"": [ { ""id"": 1 }, { ""id"": 2 } ] },
-	""RegionMaster"": { ""regionList"": [ { ""regionId"": 4, ""regionName"": ""Global"", ""packageIdList"": [ 1, 2 ] } ] },
-	""CountryMaster"": { }
-}";
-
-		/// <summary>What GlobalInitializer and the scene set up: masters from the master bundle, no purchase record,
-		/// the cloud save, and a manager whose store has initialized.</summary>
+		/// <summary>A new launch of the app from an empty data folder, to the title: its store has initialized.</summary>
 		static PurchaseManager Boot()
 		{
-			StandIn.DestroyAll();
-			// The store lives as long as the process: each test starts with the one its own manager sets up.
-			GameBoot.NewProcess(typeof(PurchaseManager));
-			new GameObject("AlletraCloud").AddComponent<AlletraCloud>();
-			Directory.CreateDirectory(Global.PackageDirPath);
-			File.Delete(Global.purchasedManagementPath);
-			File.WriteAllText(Global.MasterAssetBundlePath, Master);
-			AssetBundleResouces.InitMasterAssets();
-			File.Delete(Global.MasterAssetBundlePath);
-			LocalizeManager.Initialize();
-			PlayerData.Initialize();
-			PackageManager.InitializeAssetBundle();
-			RegionManager.Initialize();
-			Assert.True(PurchaseManager.InitializeAssetBundle());
-			PurchaseManager.InitializeLoacalData();
-			PurchaseManager manager = new GameObject("PurchaseManager").AddComponent<PurchaseManager>();
-			manager.InitializePurchasing();
-			Assert.False(manager.IsInitialized()); // the store answers later: purchases are not free
-			Assert.True(StandIn.StepUntil(manager.IsInitialized, 5));
+			GameBoot.ToTitle(fresh: true);
+			PurchaseManager manager = PurchaseManager.Instance;
+			Assert.True(manager.IsInitialized());
 			return manager;
 		}
+
+		public void Dispose() { StandIn.DestroyAll(); }
 
 		[Fact]
 		public void BuyingAPackIsDeclinedAndLeavesItUnpaid()
@@ -62,7 +38,7 @@ namespace Pribetor.Tests
 			Assert.False(ok.Value);
 			Assert.Equal(LocalizeManager.Text("PURCHASE_FAILED_DESC"), text);
 			Assert.False(manager.IsBusy);
-			Assert.False(PurchaseManager.IsPaiedPack(1));
+			Assert.False(PurchaseManager.IsPaied(2, PurchaseMaster.Purchase.eType.PackTrial));
 		}
 
 		[Fact]
@@ -77,7 +53,7 @@ namespace Pribetor.Tests
 				Assert.False(manager.HasReceipt(purchase.PurchaseAndroidId));
 			}
 			Assert.Empty(PurchaseManager.GetValidPurchasedList());
-			Assert.False(PurchaseManager.IsPaiedPack(1) || PurchaseManager.IsPaiedPack(2));
+			Assert.False(PurchaseManager.IsPaiedPack(2));
 		}
 
 		[Fact]
@@ -92,9 +68,9 @@ namespace Pribetor.Tests
 			Assert.True(ok.Value);
 			Assert.Equal(string.Empty, text);
 			Assert.True(PurchaseManager.IsPaiedPack(2));
-			Assert.False(PurchaseManager.IsPaiedPack(1));
-			// A restart reads the record back from its file.
-			PurchaseManager.InitializeLoacalData();
+			Assert.False(PurchaseManager.IsPaied(2, PurchaseMaster.Purchase.eType.PackTrial));
+			// The next launch reads the record back from its file.
+			GameBoot.ToTitle();
 			Assert.True(PurchaseManager.IsPaiedPack(2));
 		}
 
@@ -112,7 +88,7 @@ namespace Pribetor.Tests
 			Assert.Equal(PurchaseProcessingResult.Complete, manager.ProcessPurchase(args));
 			Assert.False(ok.Value);
 			Assert.Equal("レシートが正しくありません", text);
-			Assert.False(PurchaseManager.IsPaiedPack(1));
+			Assert.False(PurchaseManager.IsPaied(2, PurchaseMaster.Purchase.eType.PackTrial));
 			StandIn.Step(); // the store's own answer
 		}
 	}

@@ -20,11 +20,8 @@ namespace Pribetor.Tests
 	{
 		static readonly string Served = Path.Combine(GameBoot.Repo, "stubs", "cdn", "AB", "1", "Android");
 
-		public StartupTests() { StandIn.SceneLoaded += DialogTexts; }
-
 		public void Dispose()
 		{
-			StandIn.SceneLoaded -= DialogTexts;
 			StandIn.DestroyAll();
 			StandIn.ClearUrlMap();
 			StandIn.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -164,12 +161,6 @@ namespace Pribetor.Tests
 
 			Dialog().OnCancelClick();	// "No" drops the saved game
 			Assert.False(File.Exists(Global.GameResumePath));
-		}
-
-		/// <summary>Once the base scene has registered the popup prefabs: the dialog's texts, each a Text of its own (its placeholders share one).</summary>
-		static void DialogTexts(string scene, LoadSceneMode mode)
-		{
-			if (scene == "UITitleScene") { GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>()); }
 		}
 
 		static DialogPopup Dialog() { return Object.FindObjectOfType<DialogPopup>(); }

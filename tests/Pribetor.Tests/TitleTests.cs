@@ -96,10 +96,7 @@ namespace Pribetor.Tests
 			SceneChanger.BackFromGame();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIWelcomeScene>() != null, 300));
 			StandIn.Step();
-			// The dialog prefab holds a Text of its own for each text, its title too.
-			GameBoot.Parts(Resources.Load<GameObject>("Popup/DialogPopup").GetComponent<DialogPopup>());
 			var welcome = Object.FindObjectOfType<UIWelcomeScene>();
-			GameBoot.Set(welcome, "avatarTransformList", new List<RectTransform> { new GameObject("1").AddComponent<RectTransform>(), new GameObject("2").AddComponent<RectTransform>() });
 			welcome.OnAvatar(2);
 			welcome.OnNextButton();
 
@@ -135,19 +132,6 @@ namespace Pribetor.Tests
 			PlayerData.RegisterPlayer("Ann");
 			Title().OnTouch();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<CommonMenuScene>() != null, 300));
-			// What the screen's scene file and the package hold: a page of three icons, and the avatars' models.
-			GameObject page = StandIn.RegisterPrefab("Test/AvatarPage", typeof(UISetAvatarIconContents));
-			var icons = new List<UISetAvatarIcon>();
-			for (int i = 0; i < 3; i++) {
-				GameObject icon = StandIn.RegisterPrefab("Test/AvatarIcon", typeof(UISetAvatarIcon));
-				icon.transform.SetParent(page.transform);
-				icons.Add(icon.GetComponent<UISetAvatarIcon>());
-			}
-			GameBoot.Set(page.GetComponent<UISetAvatarIconContents>(), "avatarIcons", icons);
-			foreach (string model in new[] { "GameAvatar_Alpha_2", "GameAvatar_Beta_2" }) { StandIn.RegisterPrefab(model, typeof(Animator), typeof(AvatarAnimator)); }
-			((IDictionary)typeof(AssetBundleAvatar).GetField("gameAvatarPrefabObjectDic", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			GameBoot.Hold<UISetAvatarScene>(s => GameBoot.Set(s, "avatarIconContents", page.GetComponent<UISetAvatarIconContents>()));
-
 			Object.FindObjectOfType<CommonMenuScene>().OnSelectAvterButton();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UISetAvatarScene>() != null, 300));
 			StandIn.Step();
