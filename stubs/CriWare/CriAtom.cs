@@ -46,21 +46,20 @@ public static class CriAtomEx
 }
 
 /// <summary>
-/// A loaded cue sheet: a blank placeholder. Every cue id answers with the same fixed defaults: a block sequence of
-/// DefaultBlocks (4) blocks, each DefaultBlockBars (4) bars of 4/4 at DefaultBpm (120) BPM, so a block lasts 8 s
-/// and loops until the next block is asked for.
+/// A loaded cue sheet: a blank placeholder. Every cue id answers with the same fixed values: a block sequence of
+/// 4 blocks, each 4 bars of 4/4 at 120 BPM, so a block lasts 8 s and loops until the next block is asked for.
 /// </summary>
 public class CriAtomExAcb
 {
-	public const int DefaultBpm = 120;
-	public const int DefaultBlocks = 4;
-	public const int DefaultBlockBars = 4;
+	const int Bpm = 120;
+	const int Blocks = 4;
+	const int BlockBars = 4;
 
-	internal const long BlockMsec = DefaultBlockBars * 4 * 60000L / DefaultBpm;
+	internal const long BlockMsec = BlockBars * 4 * 60000L / Bpm;
 
 	public bool GetCueInfo(int cueId, out CriAtomEx.CueInfo info)
 	{
-		info = new CriAtomEx.CueInfo { id = cueId, userData = DefaultBpm.ToString(), numBlocks = DefaultBlocks };
+		info = new CriAtomEx.CueInfo { id = cueId, userData = Bpm.ToString(), numBlocks = Blocks };
 		return true;
 	}
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class CriAtomExPlayer : IDisposable
 {
-	public enum Status { Stop, Prep, Playing, PlayEnd, Error }
+	public enum Status { Stop, Prep, Playing, Error }
 
 	CriAtomExAcb acb;
 	int cueId;

@@ -4,7 +4,7 @@ using System;
 /// <summary>The estimate is done at once and finds no latency.</summary>
 public static class CriAtomExLatencyEstimator
 {
-	public enum Status { Stop, Processing, Done, Error }
+	public enum Status { Done }
 
 	public struct EstimatorInfo
 	{
@@ -26,19 +26,17 @@ public static class CriAtomExLatencyEstimator
 /// <summary>Nothing is heard, so every level it reports is zero.</summary>
 public class CriAtomExPlayerOutputAnalyzer : IDisposable
 {
-	public enum Type { LevelMeter, SpectrumAnalyzer, PcmCapture }
+	public enum Type { SpectrumAnalyzer }
 
+	/// <summary>The band count is not kept: the levels asked for fill the caller's own array.</summary>
 	public struct Config
 	{
-		public int num_spectrum_analyzer_bands;
-
-		public Config(int num_spectrum_analyzer_bands = 8)
+		public Config(int num_spectrum_analyzer_bands)
 		{
-			this.num_spectrum_analyzer_bands = num_spectrum_analyzer_bands;
 		}
 	}
 
-	public CriAtomExPlayerOutputAnalyzer(Type[] types, Config[] configs = null) { }
+	public CriAtomExPlayerOutputAnalyzer(Type[] types, Config[] configs) { }
 
 	public bool AttachExPlayer(CriAtomExPlayer player) { return true; }
 

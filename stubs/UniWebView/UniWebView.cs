@@ -5,18 +5,13 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public enum UniWebViewTransitionEdge { None, Top, Left, Bottom, Right }
+public enum UniWebViewTransitionEdge { None }
 
+/// <summary>The view's margins; nothing is drawn, so they are not kept.</summary>
 public class UniWebViewEdgeInsets
 {
-	public int top, left, bottom, right;
-
 	public UniWebViewEdgeInsets(int aTop, int aLeft, int aBottom, int aRight)
 	{
-		top = aTop;
-		left = aLeft;
-		bottom = aBottom;
-		right = aRight;
 	}
 }
 
@@ -34,7 +29,7 @@ public class UniWebView : MonoBehaviour
 	public event LoadCompleteDelegate OnLoadComplete;
 	public event WebViewShouldCloseDelegate OnWebViewShouldClose;
 
-	public UniWebViewEdgeInsets insets = new UniWebViewEdgeInsets(0, 0, 0, 0);
+	public UniWebViewEdgeInsets insets;
 	public bool toolBarShow;
 	public bool backButtonEnable = true;
 

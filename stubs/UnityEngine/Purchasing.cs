@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
 {
@@ -48,12 +49,13 @@ namespace UnityEngine.Purchasing
 		public override int GetHashCode() { return id.GetHashCode(); }
 	}
 
-	/// <summary>The store's catalogue data, as Unity IAP's fake store gives it.</summary>
+	/// <summary>The stand-in's catalogue: every product costs 0.99 USD, shown as the price text "USD 0.99", and is
+	/// titled by its product id.</summary>
 	public class ProductMetadata
 	{
-		public string localizedPriceString = "$0.01";
+		public string localizedPriceString = "USD 0.99";
 		public string localizedTitle;
-		public decimal localizedPrice = 0.01m;
+		public decimal localizedPrice = 0.99m;
 		public string isoCurrencyCode = "USD";
 	}
 
@@ -62,7 +64,7 @@ namespace UnityEngine.Purchasing
 		internal Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			metadata = new ProductMetadata { localizedTitle = "Fake title for " + definition.id };
+			metadata = new ProductMetadata { localizedTitle = definition.id };
 		}
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
@@ -131,7 +133,7 @@ namespace UnityEngine.Purchasing
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 					return;
 				}
-				product.receipt = "{\"Store\":\"StandInStore\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"Payload\":\"" + product.definition.id + "\"}";
+				product.receipt = JsonConvert.SerializeObject(new { store = "stand-in", transaction = Guid.NewGuid().ToString("N"), product = product.definition.id });
 				issued.Add(product.receipt);
 				listener.ProcessPurchase(new PurchaseEventArgs(product));
 			});

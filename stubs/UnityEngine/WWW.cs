@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: WWW and WWWForm do real requests: http(s) through HttpClient in the background
 // (isDone turns true when the response has been read), file:// from disk. The URL is first rewritten by the
 // StandIn URL map; while StandIn.Reachability is NotReachable every non-file request fails as on an offline device.
+// WWWForm sends text fields, url-encoded; the game adds no binary data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,52 +95,22 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
-		class Part
-		{
-			public string name, value, fileName, mimeType;
-			public Encoding encoding;
-			public byte[] content;
-		}
-
-		readonly List<Part> parts = new List<Part>();
-		readonly string boundary = Guid.NewGuid().ToString("N");
-		bool containsFiles;
+		readonly List<string> fields = new List<string>();
 
 		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddField(string fieldName, string value, Encoding e)
 		{
-			parts.Add(new Part { name = fieldName, value = value, encoding = e, content = e.GetBytes(value), mimeType = "text/plain; charset=\"" + e.WebName + "\"" });
+			fields.Add(HttpUtility.UrlEncode(fieldName, e) + "=" + HttpUtility.UrlEncode(value, e));
 		}
 
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+		/// <summary>Only BaseServer's FormAddBinaryData calls it, and nothing calls that: the game sends no files.</summary>
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
 		{
-			containsFiles = true;
-			parts.Add(new Part { name = fieldName, content = contents, fileName = fileName ?? fieldName + ".dat", mimeType = mimeType ?? "application/octet-stream" });
+			throw new NotSupportedException("the stand-in's form sends fields only");
 		}
 
-		/// <summary>url-encoded fields, or a multipart body once binary data was added.</summary>
-		public byte[] data
-		{
-			get {
-				if (!containsFiles) {
-					return Encoding.ASCII.GetBytes(string.Join("&", parts.Select(p => HttpUtility.UrlEncode(p.name, p.encoding) + "=" + HttpUtility.UrlEncode(p.value, p.encoding))));
-				}
-				var body = new MemoryStream();
-				foreach (Part p in parts) {
-					byte[] head = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Type: " + p.mimeType + "\r\nContent-disposition: form-data; name=\"" + p.name + "\""
-						+ (p.fileName != null ? "; filename=\"" + p.fileName + "\"" : "") + "\r\n\r\n");
-					body.Write(head, 0, head.Length);
-					body.Write(p.content, 0, p.content.Length);
-					body.Write(new byte[] { 13, 10 }, 0, 2);
-				}
-				byte[] end = Encoding.UTF8.GetBytes("--" + boundary + "--\r\n");
-				body.Write(end, 0, end.Length);
-				return body.ToArray();
-			}
-		}
+		public byte[] data { get { return Encoding.ASCII.GetBytes(string.Join("&", fields)); } }
 	}
 }
 
