@@ -134,10 +134,14 @@ void Print(string title)
 			foreach (Text t in root.GetComponentsInChildren<Text>()) {
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
+			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) { Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text); }
 			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
+	}
+	if (PopupMenuLoader.Instance != null) {
+		foreach (GameObject popup in ((IEnumerable<GameObject>)Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}
 	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
 	StandIn.LastOpenedUrl = null;

@@ -90,6 +90,10 @@ public static class SceneTable
 		}
 		Set(popups[typeof(Achievements)].GetComponent<Achievements>(), "content", StandIn.Prefab("Achievement", typeof(AchievementDetail)));
 		Set(popups[typeof(UserInfoPopup)].GetComponent<UserInfoPopup>(), "linePrefab", StandIn.Prefab("Line", typeof(UserInfoLine)));
+		// The player's name: shown in its display part, typed in its input part.
+		var rename = popups[typeof(UserInfoPopup)].GetComponent<ChangeUserNameWithUserInfo>();
+		Under(Get<GameObject>(rename, "nameDisplayParts"), Get<Text>(rename, "nameText").gameObject);
+		Under(Get<GameObject>(rename, "nameInputParts"), Get<InputField>(rename, "nameInputArea").gameObject);
 		Set(popups[typeof(HelpListPopup)].GetComponent<HelpListPopup>(), "helpPartsPrefab", StandIn.Prefab("HelpParts", typeof(HelpParts)));
 		Set(popups[typeof(HowToPlayListPopup)].GetComponent<HowToPlayListPopup>(), "howToPlayPartsPrefab", StandIn.Prefab("HowToPlayParts", typeof(HowToPlayParts)));
 		Set(popups[typeof(PackagePopup)].GetComponentInChildren<PackageSkinList>(true), "skinContentObj", StandIn.Prefab("Skin", typeof(PackageSkinDescription)));
