@@ -96,6 +96,11 @@ public static class SceneTable
 		Under(Get<GameObject>(rename, "nameInputParts"), Get<InputField>(rename, "nameInputArea").gameObject);
 		Set(popups[typeof(HelpListPopup)].GetComponent<HelpListPopup>(), "helpPartsPrefab", StandIn.Prefab("HelpParts", typeof(HelpParts)));
 		Set(popups[typeof(HowToPlayListPopup)].GetComponent<HowToPlayListPopup>(), "howToPlayPartsPrefab", StandIn.Prefab("HowToPlayParts", typeof(HowToPlayParts)));
+		Set(popups[typeof(HowToPlayListPopup)].GetComponent<HowToPlayListPopup>(), "introPrefab", intro);
+		// A tab an achievement group, each an image and a label.
+		GameObject achievements = popups[typeof(Achievements)];
+		Set(achievements.GetComponent<Achievements>(), "tabImageList", Enum.GetNames(typeof(AchievementMaster.eGroup)).Select(g => Under(achievements, StandIn.Prefab(g, typeof(Image))).GetComponent<Image>()).ToList());
+		Set(achievements.GetComponent<Achievements>(), "tabTextList", Enum.GetNames(typeof(AchievementMaster.eGroup)).Select(g => Under(achievements, StandIn.Prefab(g + "Text", typeof(Text))).GetComponent<Text>()).ToList());
 		Set(popups[typeof(PackagePopup)].GetComponentInChildren<PackageSkinList>(true), "skinContentObj", StandIn.Prefab("Skin", typeof(PackageSkinDescription)));
 		// A ranking: its pack or skin, and five rows.
 		GameObject ranking = StandIn.Prefab("Ranking", typeof(RankingPopupData));
