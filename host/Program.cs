@@ -1,5 +1,6 @@
 // The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene (or
-// the scene of the table named first) and runs the player loop. --offline starts without a network. Steps: N (frames) |
+// the scene of the table named first; for TestServer, it starts the game-server stand-in) and runs the player loop.
+// --offline starts without a network. Steps: N (frames) |
 // Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
 // int, bool or string the button gives) | Type.field=text (types into the InputField in that serialized field; for
 // a page selector, swipes it to that page) |
@@ -23,12 +24,25 @@ StandIn.TemporaryCachePath = Path.Combine(data, "cache");
 string cdn = new Uri(Path.Combine(repo, "stubs", "cdn") + "/").AbsoluteUri;
 StandIn.MapUrl("https://cdn.example/", cdn);
 StandIn.MapUrl("https://patch-cdn.example/", cdn);
+// The bundle server the developer screens name, and the working folder, the project folder as in the editor (its
+// Assets/AssetBundles/Test holds TestNewAssetBundle's bundle): both stubs/bundles.
+string bundles = Path.Combine(repo, "stubs", "bundles");
+StandIn.MapUrl("http://192.168.56.222/AssetBundleTest/", new Uri(bundles + "/").AbsoluteUri);
+Directory.SetCurrentDirectory(bundles);
 SceneTable.Register();
 
 var steps = args.ToList();
 if (steps.Remove("--offline")) { StandIn.Reachability = NetworkReachability.NotReachable; }
 string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0] : null;
 if (first != null) { steps.RemoveAt(0); }
+GameServerStandIn server = null;
+if (first == "TestServer") {
+	server = new GameServerStandIn();
+	server.Start();
+	SceneTable.GameServerUrl = server.Url;
+	// Its answers take real time: frames keep it too.
+	StandIn.Frame += () => System.Threading.Thread.Sleep((int)(StandIn.FrameTime * 1000));
+}
 
 var changes = new List<string>();
 StandIn.SceneLoaded += (name, mode) => changes.Add(name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
@@ -141,4 +155,5 @@ void Print(string title)
 	}
 	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
 	StandIn.LastOpenedUrl = null;
+	if (server != null) { lock (server.Forms) { Console.WriteLine("[game server] requests answered: " + string.Join(", ", server.Forms.Select(f => "id " + f["id"]))); } }
 }

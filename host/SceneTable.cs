@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Gallerex.Coffee.UI;
 using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -39,11 +40,15 @@ public static class SceneTable
 		{ "OutGameScene", OutGame }, { "UIHomeScene", Home }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
 		{ "UIWelcomeScene", Welcome }, { "UISetAvatarScene", SetAvatar },
 		{ "Game", (roots, scene) => Root<PauseButton>(roots).name = "Pause" },
+		{ "BgmTest", Bgm }, { "SkinTest01", Skin }, { "TestServer", Server },
 	};
+
+	/// <summary>The address of the game-server stand-in the start runs, which the TestServer scene gives BaseServer.</summary>
+	public static string GameServerUrl;
 
 	public static void Register()
 	{
-		StandIn.RegisterScene("SplashScene", new[] { typeof(SplashScene) });
+		StandIn.RegisterScene("SplashScene", new[] { typeof(SplashScene), typeof(AndroidBackButton) });
 		StandIn.RegisterScene("OutGameScene", new[] {
 			typeof(SceneFields), typeof(OutGameScene), typeof(GlobalInitializer), typeof(ProgressPopup), typeof(PopupMenuLoader),
 			typeof(PurchaseManager), typeof(AlletraCloud), typeof(PlaySoundManager), typeof(AssetBundlePackageResouces),
@@ -68,6 +73,20 @@ public static class SceneTable
 		foreach (string model in new[] { "Alpha", "Beta", "Gamma" }.SelectMany(a => new[] { "GameAvatar_" + a + "_1", "GameAvatar_" + a + "_2" })) {
 			StandIn.RegisterPrefab(model, typeof(Animator), typeof(AvatarAnimator));
 		}
+		// The developer screens, each a scene of its own, and the sandbox home opens.
+		foreach (Type screen in new[] { typeof(CpkTest), typeof(AssetBundleTest), typeof(TestNewAssetBundle), typeof(TestEP),
+			typeof(TestMetaps), typeof(TestOutGameScene), typeof(CloudOneceTest) }) {
+			StandIn.RegisterScene(screen.Name, new[] { screen });
+		}
+		StandIn.RegisterScene("BgmTest", new[] { typeof(SceneFields), typeof(BgmTest) });
+		StandIn.RegisterScene("SkinTest01", new[] { typeof(SceneFields), typeof(SkinTest01) });
+		StandIn.RegisterScene("SceneManagerTest1", new[] { typeof(TestSM) });
+		StandIn.RegisterScene("SceneManagerTest2", new[] { typeof(TestSM) });
+		StandIn.RegisterScene("TestServer", new[] { typeof(SceneFields), typeof(BaseServer), typeof(TestServer) });
+		StandIn.RegisterScene("TestSingleSkinMode", new[] { typeof(TestSingleSKinMode) });
+		StandIn.RegisterScene("SandBoxScene", new[] { typeof(SandBox) });
+		// DebugModeManager's popup, loaded by path (nothing in the game opens it).
+		StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup));
 	}
 
 	static void OutGame(GameObject[] roots, SceneFields scene)
@@ -97,6 +116,7 @@ public static class SceneTable
 		GameObject ranking = StandIn.Prefab("Ranking", typeof(RankingPopupData));
 		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5).Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
 		Set(popups[typeof(RankingPopoup)].GetComponent<RankingPopoup>(), "rankingPopupDataObject", ranking);
+		BackKeys(popups);
 	}
 
 	/// <summary>Home: a page per package from the page prefab, 800 apart; the arrows and the page's labels follow the snap.</summary>
@@ -168,6 +188,49 @@ public static class SceneTable
 		Set(skills, "avatarSkills", Enumerable.Range(0, 2).Select(i => Under(skills.gameObject, StandIn.Prefab("Skill" + i, typeof(UISetAvatarSkill))).GetComponent<UISetAvatarSkill>()).ToList());
 		Set(Get<ScrollGuide>(avatars, "scrollGuide"), "snap", Get<ScrollSnap>(avatars, "selector"));
 		OnSnap(avatars, avatars);
+	}
+
+	/// <summary>The BGM screen: a slider, count and flag a beat type, the spectrum's sliders, and the cue sheets, SE ids
+	/// and beat types to choose from (the first of each chosen).</summary>
+	static void Bgm(GameObject[] roots, SceneFields scene)
+	{
+		var bgm = Root<BgmTest>(roots);
+		bgm.sld = Parts<Slider>(bgm, "sld", Beat.TypeNum);
+		bgm.cnts = Parts<Text>(bgm, "cnts", Beat.TypeNum);
+		bgm.flgs = Parts<Text>(bgm, "flgs", Beat.TypeNum);
+		bgm.specs = Parts<Slider>(bgm, "specs", BgmTest.bands);
+		bgm.acb.options.AddRange(new[] { "Automations", "OutOfTheBlue" }.Select(o => new Dropdown.OptionData(o)));
+		bgm.seIds.options.AddRange(Enumerable.Range(0, 4).Select(i => new Dropdown.OptionData(i.ToString())));
+		bgm.seBeats.options.AddRange(Enumerable.Range(0, Beat.TypeNum).Select(i => new Dropdown.OptionData(i.ToString())));
+	}
+
+	/// <summary>The skin screen: the skin's animator and its controller.</summary>
+	static void Skin(GameObject[] roots, SceneFields scene)
+	{
+		Get<GameObject>(Root<SkinTest01>(roots), "skin").AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
+	}
+
+	/// <summary>The server screen: BaseServer asks the game-server stand-in the start runs.</summary>
+	static void Server(GameObject[] roots, SceneFields scene)
+	{
+		Set(Root<BaseServer>(roots), "m_Url", GameServerUrl);
+	}
+
+	/// <summary>A popup's back button, or its close button where it has none, is a ButtonEx, which answers the back key;
+	/// the prefab file wires it to the popup's handler.</summary>
+	static void BackKeys(Dictionary<Type, GameObject> popups)
+	{
+		foreach (var popup in popups) {
+			MethodInfo back = new[] { "OnBack", "OnBackButton", "OnCloseButton", "OnClose", "OnCancel" }.Select(m => popup.Key.GetMethod(m, Type.EmptyTypes)).FirstOrDefault(m => m != null);
+			if (back == null) { continue; }
+			var button = Under(popup.Value, StandIn.Prefab("BackButton", typeof(ButtonEx))).GetComponent<ButtonEx>();
+			StandIn.Wire(button.onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), popup.Value.GetComponent(popup.Key), back));
+		}
+	}
+
+	static T[] Parts<T>(MonoBehaviour owner, string name, int n) where T : Component
+	{
+		return Enumerable.Range(0, n).Select(i => Under(owner.gameObject, new GameObject(name + i, typeof(T))).GetComponent<T>()).ToArray();
 	}
 
 	/// <summary>The screen's page selector raises its snap event on the component's OnSnap, as the scene file wires it.</summary>

@@ -334,7 +334,11 @@ namespace UnityEngine
 		{
 			object mapped;
 			if (v is Object && map.TryGetValue(v, out mapped)) { return mapped; }
-			if (v is Events.UnityEventBase) { return Activator.CreateInstance(v.GetType()); }
+			if (v is Events.UnityEventBase e) {
+				var copy = (Events.UnityEventBase)Activator.CreateInstance(v.GetType());
+				copy.persistent.AddRange(e.persistent.Select(d => d.Target != null && map.TryGetValue(d.Target, out object to) ? Delegate.CreateDelegate(d.GetType(), to, d.Method) : d));
+				return copy;
+			}
 			if (v is Array arr) {
 				var copy = (Array)arr.Clone();
 				for (int i = 0; i < copy.Length; i++) { copy.SetValue(Copy(copy.GetValue(i), map), i); }

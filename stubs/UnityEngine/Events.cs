@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: UnityEngine.Events (UnityAction delegates, UnityEvent). Listeners added in code
-// are kept and called in order by Invoke; listeners wired in the Inspector do not exist here.
+// are kept and called in order by Invoke, after the ones the scene table wires as a scene or prefab file does
+// (StandIn.Wire), which a copy of the object keeps, calling the copy of their target.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -14,6 +16,8 @@ namespace UnityEngine.Events
 	{
 		[NonSerialized]
 		internal readonly List<Delegate> calls = new List<Delegate>();
+		[NonSerialized]
+		internal readonly List<Delegate> persistent = new List<Delegate>();
 	}
 
 	[Serializable]
@@ -22,7 +26,7 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void Invoke()
 		{
-			foreach (UnityAction call in calls.ToArray()) { call(); }
+			foreach (UnityAction call in persistent.Concat(calls).ToArray()) { call(); }
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the settings of the input (see Input.cs).
+// Stand-in for the Unity engine: the settings of the input (see Input.cs) and the listeners scene files wire (Events.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,5 +11,8 @@ namespace UnityEngine
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		/// <summary>The keys Input.GetKeyUp reports as released this frame.</summary>
 		public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
+
+		/// <summary>A listener wired to the event as a scene or prefab file wires it: a copy of its object calls the copy of its target.</summary>
+		public static void Wire(Events.UnityEvent e, Events.UnityAction call) { e.persistent.Add(call); }
 	}
 }

@@ -23,7 +23,8 @@ namespace Pribetor.Tests
 			Assert.True(StandIn.StepUntil(() => GlobalInitializer.IsInited && TapToStartShown(), 5000), "tap-to-start not shown");
 		}
 
-		internal static void Launch(bool online = true, bool fresh = false)
+		/// <summary>A new launch of the app, loading SplashScene or the developer screen's scene of the table, as the host does.</summary>
+		internal static void Launch(bool online = true, bool fresh = false, string scene = "SplashScene")
 		{
 			StandIn.DestroyAll();
 			if (fresh) {
@@ -32,16 +33,20 @@ namespace Pribetor.Tests
 			}
 			// A new launch is a new process. Only that starts these statics afresh: GlobalInitializer's flags and steps (kept
 			// across ReStart), the masters AssetBundleResouces loads once a process, the master and preloads held from them, the
-			// store PurchaseManager initialized (which answers the manager of that launch), and the version file's values.
-			NewProcess(typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager), typeof(PurchaseManager));
+			// store PurchaseManager initialized (which answers the manager of that launch), the version file's values, and the
+			// back key's handler.
+			NewProcess(typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager), typeof(PurchaseManager), typeof(AndroidBackButton));
 			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
 			StandIn.MapUrl("https://cdn.example/", cdn);
 			StandIn.MapUrl("https://patch-cdn.example/", cdn);
+			string bundles = Path.Combine(Repo, "stubs", "bundles");
+			StandIn.MapUrl("http://192.168.56.222/AssetBundleTest/", new Uri(bundles + "/").AbsoluteUri);
+			Directory.SetCurrentDirectory(bundles);
 			StandIn.Reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 			SceneTable.Register();
-			SceneManager.LoadScene("SplashScene");
+			SceneManager.LoadScene(scene);
 		}
 
 		/// <summary>Starts the private statics of these classes afresh, as a new process does.</summary>
