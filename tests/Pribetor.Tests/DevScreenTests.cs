@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.IO.Compression;
-using System.Linq;
-using System.Text;
 using Pribetor.CloudOnce;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,65 +11,34 @@ using Object = UnityEngine.Object;
 namespace Pribetor.Tests
 {
 	/// <summary>
-	/// The developer test screens, each built as its scene holds it, running the actions of its buttons on the stand-ins.
-	/// The bundle server they name (http://192.168.56.222/AssetBundleTest/) is mapped to a folder on this machine, and
-	/// the network is off while they run, so no request leaves it. TestServer is covered by ServerTests.
+	/// The developer screens, each opened from the host's table as the host's first argument opens it, running the actions
+	/// of its buttons on the stand-ins; the bundle server they name is mapped to the shipped stubs/bundles. TestServer is
+	/// covered by ServerTests.
 	/// </summary>
 	[Collection("Game")]
 	public class DevScreenTests : IDisposable
 	{
-		const string BundleServer = "http://192.168.56.222/AssetBundleTest/";
-		readonly string workDir = Environment.CurrentDirectory;
-
 		public void Dispose()
 		{
 			StandIn.DestroyAll();
-			StandIn.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			StandIn.KeysDown.Clear();
+			StandIn.KeysUp.Clear();
 			SandBox.testBaseScore = 0;
-			Environment.CurrentDirectory = workDir;
 		}
 
-		/// <summary>The screen as its scene holds it (unassigned fields get placeholders; <paramref name="scene"/> sets the
-		/// rest before it wakes), after its first frame.</summary>
-		static T Open<T>(Action<T> scene = null) where T : MonoBehaviour
+		/// <summary>The screen's scene launched as the host launches it, after its first frame.</summary>
+		static T Screen<T>(string scene) where T : MonoBehaviour
 		{
-			StandIn.DestroyAll();
 			StandIn.Exceptions.Clear();
-			T prefab = StandIn.RegisterPrefab("DevScreenTests/" + typeof(T).Name, typeof(T)).GetComponent<T>();
-			if (scene != null) { scene(prefab); }
-			T screen = Object.Instantiate(prefab);
+			GameBoot.Launch(scene: scene);
 			StandIn.Step();
-			return screen;
-		}
-
-		static T Ui<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
-		static T[] Ui<T>(int n) where T : Component { return Enumerable.Range(0, n).Select(i => Ui<T>()).ToArray(); }
-
-		static Dropdown Choice(string option)
-		{
-			Dropdown d = Ui<Dropdown>();
-			d.options.Add(new Dropdown.OptionData(option));
-			return d;
-		}
-
-		/// <summary>The folder the bundle server's URLs are mapped to, with the network off.</summary>
-		static string BundleFolder()
-		{
-			string dir = Path.Combine(TestSetup.DataRoot, "AssetBundleTest");
-			Directory.CreateDirectory(dir);
-			StandIn.MapUrl(BundleServer, new Uri(dir + "/").AbsoluteUri);
-			StandIn.Reachability = NetworkReachability.NotReachable;
-			return dir;
+			return Object.FindObjectOfType<T>();
 		}
 
 		[Fact]
 		public void AssetBundleTestLoadsTheSpriteOfTheBundlesTheManifestNames()
 		{
-			string dir = BundleFolder();
-			File.WriteAllText(Path.Combine(dir, "iOS"), "{ \"assetbundlemanifest\": [ \"bg\" ] }");
-			File.WriteAllText(Path.Combine(dir, "bg"), "{ \"assets/images/bg/bg_title_01.png\": {} }");
-			AssetBundleTest screen = Open<AssetBundleTest>();
+			AssetBundleTest screen = Screen<AssetBundleTest>("AssetBundleTest");
 
 			screen.OnLoadImage();
 			StandIn.Step(3);
@@ -82,19 +49,17 @@ namespace Pribetor.Tests
 		[Fact]
 		public void CpkTestInstallsBindsAndShowsTheImageInTheArchive()
 		{
-			byte[] png = Encoding.ASCII.GetBytes("png of bg_title_01");
-			string cpk = Path.Combine(BundleFolder(), "test.cpk");
-			File.Delete(cpk);
 			File.Delete(Path.Combine(CriWare.installTargetPath, "test.cpk"));
-			using (ZipArchive zip = ZipFile.Open(cpk, ZipArchiveMode.Create)) {
-				using (Stream s = zip.CreateEntry("bg/bg_title_01.png").Open()) { s.Write(png, 0, png.Length); }
-			}
-			CpkTest screen = Open<CpkTest>();
+			CpkTest screen = Screen<CpkTest>("CpkTest");
 
 			screen.OnClickInstallButton();
 			StandIn.Step(5);
 			Assert.True(File.Exists(Path.Combine(CriWare.installTargetPath, "test.cpk")));
-			Assert.Equal(png, screen.image.sprite.texture.EncodeToPNG());
+			using (ZipArchive cpk = ZipFile.OpenRead(Path.Combine(GameBoot.Repo, "stubs", "bundles", "test.cpk")))
+			using (var png = new MemoryStream()) {
+				cpk.GetEntry("bg/bg_title_01.png").Open().CopyTo(png);
+				Assert.Equal(png.ToArray(), screen.image.sprite.texture.EncodeToPNG());
+			}
 			Assert.Equal(1920, screen.image.sprite.rect.height);
 			Assert.Empty(StandIn.Exceptions);
 		}
@@ -102,12 +67,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void TestNewAssetBundleLoadsTheNamedSpriteFromTheProjectBundle()
 		{
-			// The bundle path is relative to the project folder, the editor's working folder.
-			string project = Path.Combine(TestSetup.DataRoot, "project");
-			Directory.CreateDirectory(Path.Combine(project, "Assets", "AssetBundles", "Test"));
-			File.WriteAllText(Path.Combine(project, "Assets", "AssetBundles", "Test", "bg"), "{ \"assets/images/bg/bg_title_01.png\": {} }");
-			Environment.CurrentDirectory = project;
-			TestNewAssetBundle screen = Open<TestNewAssetBundle>();
+			TestNewAssetBundle screen = Screen<TestNewAssetBundle>("TestNewAssetBundle");
 
 			screen.OnClickLoad("bg_title_01");
 			StandIn.Step(2);
@@ -122,11 +82,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void BgmTestPlaysTheChosenCueShowsItsBeatsAndPlaysSeOnTheBeat()
 		{
-			BgmTest screen = Open<BgmTest>(s => {
-				s.txtBlk = Ui<Text>(); s.txtTime = Ui<Text>(); s.txtBpm = Ui<Text>();
-				s.sld = Ui<Slider>(Beat.TypeNum); s.cnts = Ui<Text>(Beat.TypeNum); s.flgs = Ui<Text>(Beat.TypeNum); s.specs = Ui<Slider>(BgmTest.bands);
-				s.acb = Choice("Automations"); s.seIds = Choice("3"); s.seBeats = Choice(((int)Beat.Type.Beat4).ToString());
-			});
+			BgmTest screen = Screen<BgmTest>("BgmTest");
 			CriAtomExPlayer se = GameBoot.Get<LuminesSe>(screen, "se").GetComponent<CriAtomSource>().player;
 
 			screen.OnPlay();
@@ -135,10 +91,10 @@ namespace Pribetor.Tests
 			Assert.Equal("2", screen.cnts[(int)Beat.Type.Beat4].text);
 			Assert.Equal("0 / 4", screen.txtBlk.text);
 
-			screen.OnPlaySeCallback();
+			screen.OnPlaySeCallback();	// on the next bar
 			StandIn.Step();
 			Assert.Equal(CriAtomExPlayer.Status.Stop, se.GetStatus());
-			StandIn.Step(15);
+			StandIn.Step(25);
 			Assert.NotEqual(CriAtomExPlayer.Status.Stop, se.GetStatus());
 
 			screen.OnNextBlock();
@@ -153,7 +109,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void SkinTest01PlaysAtTheCueTempoAndTheKeysMoveBlockAndCue()
 		{
-			SkinTest01 screen = Open<SkinTest01>(s => GameBoot.Get<GameObject>(s, "skin").AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController());
+			SkinTest01 screen = Screen<SkinTest01>("SkinTest01");
 			LuminesBgm bgm = GameBoot.Get<LuminesBgm>(screen, "bgm");
 			Assert.Equal("Automations", bgm.cueSheet.name);
 			Assert.Equal(1f, GameBoot.Get<Animator>(screen, "animator").speed);
@@ -174,13 +130,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void TestSMAddsRemovesAndSwitchesItsTwoScenes()
 		{
-			StandIn.DestroyAll();
-			StandIn.Exceptions.Clear();
-			StandIn.RegisterScene("SceneManagerTest1", new[] { typeof(TestSM) });
-			StandIn.RegisterScene("SceneManagerTest2", new[] { typeof(TestSM) });
-			SceneManager.LoadScene("SceneManagerTest1");
-			StandIn.Step();
-			TestSM first = Object.FindObjectOfType<TestSM>();
+			TestSM first = Screen<TestSM>("SceneManagerTest1");
 
 			first.OnClickAddSceneManagerTest2();
 			StandIn.Step();
@@ -209,8 +159,8 @@ namespace Pribetor.Tests
 		[InlineData(typeof(TestOutGameScene), "")]
 		public void PlugInScreensRunTheirButtons(Type screen, string handlers)
 		{
-			var open = (MonoBehaviour)typeof(DevScreenTests).GetMethod("Open", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-				.MakeGenericMethod(screen).Invoke(null, new object[] { null });
+			Screen<MonoBehaviour>(screen.Name);
+			Object open = Object.FindObjectOfType(screen);
 			foreach (string handler in handlers.Split(',', StringSplitOptions.RemoveEmptyEntries)) { screen.GetMethod(handler).Invoke(open, null); }
 			StandIn.Step();
 			Assert.Empty(StandIn.Exceptions);
@@ -220,22 +170,20 @@ namespace Pribetor.Tests
 		public void CloudOneceTestSignsInAndIsToldWhenTheCloudIsReady()
 		{
 			Cloud.SignOut();
-			CloudOneceTest screen = Open<CloudOneceTest>();
+			CloudOneceTest screen = Screen<CloudOneceTest>("CloudOneceTest");
 			StandIn.Step();
 			Assert.True(GameBoot.Get<bool>(screen, "isInitialize"));
 			Assert.True(Cloud.IsSignedIn);
 			Assert.Empty(StandIn.Exceptions);
 		}
 
-		/// <summary>Reached from the out-game screens (home's debug button); back returns to the screen before, here the
-		/// title. (The title's entry itself reports unloading the common menu that isn't loaded, as at every start.)</summary>
+		/// <summary>Home's debug button opens it; apply returns to the screen before.</summary>
 		[Fact]
 		public void SandBoxKeepsTheTypedBaseScoreAndReturnsToTheScreenBefore()
 		{
-			GameBoot.ToTitle(true, true);
-			StandIn.RegisterScene("SandBoxScene", new[] { typeof(SandBox) });
-			StandIn.Exceptions.Clear();
-			SceneChanger.ChangeScene(SceneChanger.eScene.SandBoxScene);
+			UIHomeScene home = Home();
+			home.OnSandBox();
+			Assert.True(StandIn.StepUntil(() => SceneManager.GetActiveScene().name == "SandBoxScene", 2));
 			StandIn.Step();
 			SandBox screen = Object.FindObjectOfType<SandBox>();
 			Assert.Equal("0", GameBoot.Get<InputField>(screen, "baseScore").text);
@@ -243,21 +191,51 @@ namespace Pribetor.Tests
 			screen.OnInValue("1500");
 			screen.OnInValue("");
 			Assert.Equal(1500, SandBox.testBaseScore);
-			Assert.Empty(StandIn.Exceptions);
 			screen.OnApplyButton();
-			Assert.True(StandIn.StepUntil(GameBoot.TapToStartShown, 2000));
+			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIHomeScene>() != null, 300));
+			Assert.Empty(StandIn.Exceptions);
 		}
 
 		/// <summary>Asks for the Game scene over the out-game base scene (the game itself is run by PlayTests).</summary>
 		[Fact]
 		public void TestSingleSkinModeAsksForAGameOfSkinOneInSingleSkinMode()
 		{
-			GameBoot.ToTitle(true, true);
-			new GameObject("TestSingleSKinMode").AddComponent<TestSingleSKinMode>().OnButton();
+			Screen<TestSingleSKinMode>("TestSingleSkinMode").OnButton();
 			Assert.Equal(PlayerData.eGameMode.SINGLE_SKIN, GameInfomationManager.GameMode);
 			Assert.Equal(1, GameInfomationManager.SkinId);
 			Assert.True(StandIn.StepUntil(() => SceneManager.GetSceneByName("Game").isLoaded, 2));
 			Assert.True(SceneManager.GetSceneByName("OutGameScene").isLoaded);
+		}
+
+		/// <summary>The back key (released, as Android reports it) closes the popup on top, through its back button.</summary>
+		[Fact]
+		public void TheBackKeyClosesThePopupOpenAtHome()
+		{
+			Home();
+			Object.FindObjectOfType<CommonMenuScene>().OnSettingButton();
+			StandIn.Step();
+			Assert.NotNull(Object.FindObjectOfType<OptionMenuTopPopup>());
+
+			StandIn.KeysUp.Add(KeyCode.Escape);
+			StandIn.Step();
+			StandIn.KeysUp.Clear();
+			StandIn.Step();
+			Assert.Null(Object.FindObjectOfType<OptionMenuTopPopup>());
+			Assert.Single(Object.FindObjectsOfType<AndroidBackButton>());
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		/// <summary>A registered player's home, reached from the title.</summary>
+		static UIHomeScene Home()
+		{
+			GameBoot.ToTitle(true, true);
+			PlayerData.ChangeSelectAvatarId(1);
+			PlayerData.RegisterPlayer("Ann");
+			Object.FindObjectOfType<UITitleScene>().OnTouch();
+			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIHomeScene>() != null && Object.FindObjectOfType<CommonMenuScene>() != null, 300));
+			StandIn.Step();
+			StandIn.Exceptions.Clear();
+			return Object.FindObjectOfType<UIHomeScene>();
 		}
 	}
 }

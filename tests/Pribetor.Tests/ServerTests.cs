@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Pribetor.Tests
 {
@@ -12,14 +13,14 @@ namespace Pribetor.Tests
 		readonly GameServerStandIn server = new GameServerStandIn();
 		readonly TestServer screen;
 
-		// The scene holds BaseServer (its URL a serialized field) and the TestServer screen.
+		// The TestServer scene of the host's table: BaseServer, its URL pointed at the game-server stand-in, and the screen.
 		public ServerTests()
 		{
-			StandIn.DestroyAll();
 			server.Start();
-			var baseServer = new GameObject("BaseServer").AddComponent<BaseServer>();
-			GameBoot.Set(baseServer, "m_Url", server.Url);
-			screen = new GameObject("TestServer").AddComponent<TestServer>();
+			SceneTable.GameServerUrl = server.Url;
+			GameBoot.Launch(scene: "TestServer");
+			StandIn.Step();
+			screen = Object.FindObjectOfType<TestServer>();
 			BaseAPI<AppData.ResponseData>.data = null;
 		}
 
