@@ -166,7 +166,6 @@ namespace Pribetor.Tests
 		[Fact]
 		public void DebugModeShowsTheQualityAndUnlocksEveryShippedAvatar()
 		{
-			StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup));
 			var manager = new GameObject("DebugModeButton").AddComponent<DebugModeManager>();
 			// The debug button's handler is private: the button object's event calls it.
 			var popup = Open<DebugModePopup>(() => typeof(DebugModeManager).GetMethod("TogglePopUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(manager, null));
