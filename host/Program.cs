@@ -14,6 +14,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Cloud = Pribetor.CloudOnce.Cloud;
 
 string repo = AppContext.BaseDirectory;
 while (!File.Exists(Path.Combine(repo, "Pribetor.sln"))) { repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar)); }
@@ -31,6 +32,8 @@ string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0]
 if (first != null) { steps.RemoveAt(0); }
 
 var changes = new List<string>();
+int unlocked = 0;
+var scores = new Dictionary<string, long>();
 StandIn.SceneLoaded += (name, mode) => changes.Add(name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
 SceneManager.LoadScene(first ?? "SplashScene");
 
@@ -102,6 +105,14 @@ int Refuse(string step, string why)
 	return 1;
 }
 
+char Cell(Block block)
+{
+	if (block == null) { return '.'; }
+	if (block.blockStatus == Block.Status.Selected) { return '#'; }
+	char c = block.blockType == Block.Type.NormalA ? 'A' : 'B';
+	return block.blockStatus == Block.Status.Normal ? c : char.ToLower(c);
+}
+
 bool TapToStart()
 {
 	var title = (UITitleScene)UnityEngine.Object.FindObjectOfType(typeof(UITitleScene));
@@ -134,11 +145,25 @@ void Print(string title)
 			foreach (Text t in root.GetComponentsInChildren<Text>()) {
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
-			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
+			// The in-game windows show by their scale.
+			foreach (GameObject w in root.GetComponentsInChildren<MonoBehaviour>().Where(w => w.GetType().Name.EndsWith("Window") && w.transform.localScale != Vector3.zero).Select(w => w.gameObject).Distinct()) { Console.WriteLine("[" + scene.name + "] " + w.name + ": shown"); }
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
+	// The play field, its rows from the top (the two hidden rows first): A and B are the blocks' colours, lower case while
+	// they fall, # selected for a square; the blocks' own images are not listed.
+	var player = (PlayerBlock)UnityEngine.Object.FindObjectOfType(typeof(PlayerBlock));
+	var field = player == null ? null : (LoadedBlock)Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
+	if (field != null) {
+		Console.WriteLine("[field] " + string.Join("/", Enumerable.Range(0, field.Height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.Width).Select(x => Cell(field[x, y]))))));
+	}
+	// What reached the cloud stand-in since the last step: achievements unlocked and leaderboards' best scores.
+	foreach (string id in Cloud.Achievements.Unlocked.Skip(unlocked)) { Console.WriteLine("[cloud] achievement " + id + " unlocked"); }
+	foreach (var score in Cloud.Leaderboards.Scores.Where(s => !scores.ContainsKey(s.Key) || scores[s.Key] != s.Value)) { Console.WriteLine("[cloud] leaderboard " + score.Key + ": " + score.Value); }
+	unlocked = Cloud.Achievements.Unlocked.Count;
+	scores = Cloud.Leaderboards.Scores.ToDictionary(s => s.Key, s => s.Value);
 	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
 	StandIn.LastOpenedUrl = null;
 }

@@ -38,7 +38,7 @@ public static class SceneTable
 	static readonly Dictionary<string, Action<GameObject[], SceneFields>> Holds = new Dictionary<string, Action<GameObject[], SceneFields>> {
 		{ "OutGameScene", OutGame }, { "UIHomeScene", Home }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
 		{ "UIWelcomeScene", Welcome }, { "UISetAvatarScene", SetAvatar },
-		{ "Game", (roots, scene) => Root<PauseButton>(roots).name = "Pause" },
+		{ "Game", Game }, { "UIResultScene", Result }, { "UIRewardScene", Reward },
 	};
 
 	public static void Register()
@@ -58,15 +58,29 @@ public static class SceneTable
 		}
 		StandIn.RegisterScene("UIHomeScene", new[] { typeof(SceneFields), typeof(UIHomeScene), typeof(SyncSelectorForHome) });
 		StandIn.RegisterScene("UISelectModeScene", new[] { typeof(SceneFields), typeof(UISelectModeScene), typeof(SyncSelector) });
+		StandIn.RegisterScene("UIResultScene", new[] { typeof(SceneFields), typeof(UIResultScene), typeof(ResultDescriptionView) });
 		// PlayerBlock and Grid are found by their objects' names.
 		StandIn.RegisterScene("Game", new[] {
 			typeof(SceneFields), typeof(GameManager), typeof(GameStateManager), typeof(GameSkinManager), typeof(OneGameInfo),
 			typeof(UiManager), typeof(Timer), typeof(StateEffectManager), typeof(EffectManager), typeof(SkillStarter),
-			typeof(PlayerBlock), typeof(Grid), typeof(PauseButton),
+			typeof(PlayerBlock), typeof(Grid), typeof(PauseButton), typeof(Canvas),
 		});
 		// The avatars' models in the package bundles, with the animator their users start.
 		foreach (string model in new[] { "Alpha", "Beta", "Gamma" }.SelectMany(a => new[] { "GameAvatar_" + a + "_1", "GameAvatar_" + a + "_2" })) {
 			StandIn.RegisterPrefab(model, typeof(Animator), typeof(AvatarAnimator));
+		}
+		// The block the field copies, by path; the packages' skins (an animator with a clip a block of the music), the
+		// skin transition and the bonus effects that last their animator's state, and the ones that last their clip.
+		StandIn.RegisterPrefab("Game/Prefabs/Block/Blocks", typeof(Image), typeof(Block));
+		foreach (string skin in new[] { "Skin01", "Skin02", "Skin03", "Skin04", "Skin05" }) {
+			StandIn.RegisterPrefab(skin, typeof(Animator)).GetComponent<Animator>().runtimeAnimatorController
+				= new RuntimeAnimatorController { animationClips = Enumerable.Range(0, 4).Select(i => new AnimationClip { name = "Block" + i }).ToArray() };
+		}
+		foreach (string effect in new[] { "Skin_Transition", "AllClearBonus", "OnlyColorBonus" }) {
+			StandIn.RegisterPrefab(effect, typeof(Animator));
+		}
+		foreach (string effect in new[] { "Bonus", "SuperBonus", "UltraBonus", "Combo", "TripleCombo", "QuadrupleCombo" }) {
+			StandIn.RegisterPrefab(effect, typeof(Animation)).GetComponent<Animation>().clip = new AnimationClip { name = effect, length = 1f };
 		}
 	}
 
@@ -169,6 +183,92 @@ public static class SceneTable
 		Set(Get<ScrollGuide>(avatars, "scrollGuide"), "snap", Get<ScrollSnap>(avatars, "selector"));
 		OnSnap(avatars, avatars);
 	}
+
+	/// <summary>
+	/// The game: the field on the screen's canvas, 600 × 700 (12 × 14 cells of 50), the pause button found by its name,
+	/// an effect preset for each effect id with the parts its user takes, the skill slots and the skill button, and the
+	/// in-game windows.
+	/// </summary>
+	static void Game(GameObject[] roots, SceneFields scene)
+	{
+		var grid = Root<Grid>(roots);
+		grid.transform.SetParent(Root<Canvas>(roots).transform, false);
+		((RectTransform)grid.transform).sizeDelta = new Vector2(600, 700);
+		PauseButton pause = Root<PauseButton>(roots);
+		pause.name = "Pause";
+		var effects = ScriptableObject.CreateInstance<EffectSet>();
+		effects.presets = Effects.Select((parts, id) => new EffectData { effectId = id, prefab = StandIn.Prefab("Effect" + id, parts) }).ToArray();
+		effects.OnEnable();
+		Set(Root<EffectManager>(roots), "effect", effects);
+		// The pause window, hidden by its scale until the pause button opens it: the option window that the button opens,
+		// with the pause window's texts and a clear bar a skin (the most a level holds); its quit window beside it.
+		var option = Get<OptionWindow>(pause, "optionWindow");
+		var quit = Get<QuitWindow>(option, "quitWindow");
+		var window = option.gameObject.AddComponent<PauseWindow>();
+		option.name = "PauseWindow";
+		quit.name = "QuitWindow";
+		foreach (string text in new[] { "modeText", "pauseClearBarText", "hightScoreNumText" }) {
+			Set(window, text, Under(option.gameObject, new GameObject(text, typeof(Text))).GetComponent<Text>());
+		}
+		Set(window, "optionWindow", option);
+		Set(window, "quitWindow", quit);
+		Set(window, "pauseClearBarList", Enumerable.Range(0, 3).Select(i => {
+			var bar = Under(option.gameObject, new GameObject("ClearBar" + i)).AddComponent<PauseClearBar>();
+			foreach (string part in new[] { "bgObject", "clearObject", "nextClearObject" }) { Set(bar, part, Under(bar.gameObject, new GameObject(part))); }
+			return bar;
+		}).ToList());
+		foreach (Component w in new Component[] { option, quit }) {
+			w.transform.SetParent(Root<Canvas>(roots).transform, false);
+			w.transform.localScale = Vector3.zero;
+		}
+		var skills = roots.SelectMany(r => r.GetComponentsInChildren<SkillButtonGroup>(true)).First();
+		Set(skills, "gridGameObject", Enumerable.Range(1, 2).Select(i => Under(skills.gameObject, new GameObject("Slot" + i))).ToList());
+		Set(skills, "skillButtonPrefab", StandIn.Prefab("SkillButton", typeof(Button), typeof(SkillButton)));
+	}
+
+	/// <summary>
+	/// The result: the description view's lumi counter and a jacket a skin (the most a level holds), each with its animator,
+	/// the level labels' texts, and the score and hi-score counters on texts of their own.
+	/// </summary>
+	static void Result(GameObject[] roots, SceneFields scene)
+	{
+		var view = Root<ResultDescriptionView>(roots);
+		Get<LumiCountStoper>(view, "lumiCounter").gameObject.AddComponent<Animator>();
+		var slides = Get<SlideStoper>(view, "slideStoper");
+		Set(slides, "backGroundObj", Enumerable.Range(0, 3).Select(i => Under(slides.gameObject, new GameObject("Jacket" + i, typeof(Animator)))).ToArray());
+		var result = Root<UIResultScene>(roots);
+		// The level's label: a text, which a single-skin game gives the skin's name.
+		foreach (string level in new[] { "gameLevelEasy", "gameLevelNormal", "gameLevelHard", "gameLevelEndless" }) {
+			Under(Get<GameObject>(result, level), new GameObject("LevelText", typeof(Text)));
+		}
+		foreach (int kind in new[] { 0, 1 }) {
+			// The counter's kind is set before it wakes.
+			GameObject counter = Under(result.gameObject, new GameObject(kind == 0 ? "ScoreCounter" : "HiScoreCounter", typeof(Text)));
+			counter.SetActive(false);
+			FieldInfo field = Field(typeof(ScoreCounter), "ScoreKind");
+			field.SetValue(counter.AddComponent<ScoreCounter>(), Enum.ToObject(field.FieldType, kind));
+			counter.SetActive(true);
+		}
+	}
+
+	/// <summary>The rewards: the lumi reward panel's five lines, each a text and a lumi mark.</summary>
+	static void Reward(GameObject[] roots, SceneFields scene)
+	{
+		var panel = Get<UIRewardText>(Root<UIRewardScene>(roots), "uiRewardText");
+		Set(panel, "rewardTextList", Enumerable.Range(0, 5).Select(i => {
+			var line = Under(panel.gameObject, new GameObject("Line" + i)).AddComponent<RewardText>();
+			Set(line, "text", Under(line.gameObject, new GameObject("Text", typeof(Text))).GetComponent<Text>());
+			Set(line, "lumi", Under(line.gameObject, new GameObject("Lumi")));
+			return line;
+		}).ToList());
+	}
+
+	/// <summary>The parts of each effect preset, by effect id: confirm, two breaks (particles), the square (its image), the
+	/// section's level-up, the skill cut-in (its name), chain and shuffle (each lasting its animator's state), slow, stop.</summary>
+	static readonly Type[][] Effects = {
+		new Type[0], new[] { typeof(ParticleSystem) }, new[] { typeof(ParticleSystem) }, new[] { typeof(Image) }, new[] { typeof(Animator) },
+		new[] { typeof(Animator), typeof(Text) }, new[] { typeof(Animator) }, new[] { typeof(Animator) }, new Type[0], new Type[0],
+	};
 
 	/// <summary>The screen's page selector raises its snap event on the component's OnSnap, as the scene file wires it.</summary>
 	static void OnSnap(MonoBehaviour screen, MonoBehaviour listener)
