@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Follows the sequence of the BGM on this object or below it: each block of the cue is one clip, named "Block"
-/// and its index. When the playback reaches a block (its first block too), clip_on is raised with the number of
-/// clip_on events since ClearCounts and the clip's name.
+/// and its index. At each start of a block's pass (the first block's first pass too, and each pass of a block that
+/// plays again), clip_on is raised with the number of clip_on events since ClearCounts and the clip's name.
 /// </summary>
 public class SoundSequenceHandler : MonoBehaviour
 {
@@ -17,6 +17,7 @@ public class SoundSequenceHandler : MonoBehaviour
 	private Action<eEventId, int, string> clipOn;
 	private int clipOnCount;
 	private int block = -1;
+	private long position = -1;
 
 	public void Initialize()
 	{
@@ -34,6 +35,7 @@ public class SoundSequenceHandler : MonoBehaviour
 	{
 		clipOnCount = 0;
 		block = -1;
+		position = -1;
 	}
 
 	public void ClearCallbacks()
@@ -48,11 +50,15 @@ public class SoundSequenceHandler : MonoBehaviour
 			return;
 		}
 		int current = bgm.playback.GetCurrentBlockIndex();
-		if (current == block)
+		long now = bgm.playback.GetSequencePosition();
+		// A pass starts when the block changes, or when the position goes back to the start of a block playing again.
+		bool start = current != block || now < position;
+		block = current;
+		position = now;
+		if (!start)
 		{
 			return;
 		}
-		block = current;
 		if (current >= 0)
 		{
 			clipOnCount++;

@@ -114,6 +114,14 @@ public struct CriAtomExPlayback
 			return current;
 		}
 
+		/// <summary>Where the playback stands in the sequence: its block's start (the blocks follow one another, each a
+		/// pass long) and the time into the pass. It goes back to the block's start when the block plays again.</summary>
+		internal long Position()
+		{
+			int block = Block();
+			return block * CriAtomExAcb.BlockMsec + Msec - blockStart;
+		}
+
 		internal void SetNext(int index)
 		{
 			Block();
@@ -129,6 +137,9 @@ public struct CriAtomExPlayback
 
 	/// <summary>Milliseconds played, or -1 when the playback has ended.</summary>
 	public long GetTime() { return Alive ? voice.Msec : -1; }
+
+	/// <summary>Milliseconds into the sequence data, or -1 when the playback has ended.</summary>
+	public long GetSequencePosition() { return Alive ? voice.Position() : -1; }
 
 	/// <summary>The block playing, or -1 when the playback has ended.</summary>
 	public int GetCurrentBlockIndex() { return Alive ? voice.Block() : -1; }

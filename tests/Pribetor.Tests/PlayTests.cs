@@ -112,10 +112,8 @@ namespace Pribetor.Tests
 			Assert.Equal("GameAvatar_Alpha_2(Clone)", GameBoot.Get<GameObject>(GameAvatarManager.Instance, "avatarObject").name);
 			Assert.Equal(1, GameSkinManager.Instance.CurrentSkinId);
 
-			// The next section's start begins the transition; the skin changes when the music moves on again (the
-			// stand-in's cue holds a block until told to move on).
+			// The next section's start begins the transition; the skin changes at the start of the block's next pass.
 			Assert.True(StandIn.StepUntil(() => GameBoot.Get<GameObject>(Find<BackGround>(), "transition") != null, 300));
-			PlaySoundManager.NextBgmBlock();
 
 			Assert.True(StandIn.StepUntil(() => GameSkinManager.Instance.CurrentSkinId == 2, 1000));
 			Assert.Equal("0", Shown(gauge, "clearPersentage"));

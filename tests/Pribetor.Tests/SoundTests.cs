@@ -69,6 +69,22 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
+		public void EachPassOfABlockRaisesAClipEventAsTheNextBlockDoes()
+		{
+			Build();
+			var clips = new List<string>();
+			var handler = PlaySoundManager.Instance.GetComponent<SoundSequenceHandler>();
+			handler.Initialize();
+			handler.Attach(SoundSequenceHandler.eEventId.clip_on, (id, n, clip) => clips.Add(n + ":" + clip));
+			PlaySoundManager.PlayBgm();
+			StandIn.Step(250);	// 8.3 s: the first block's first pass and its second
+			PlaySoundManager.NextBgmBlock();
+			StandIn.Step(240);
+
+			Assert.Equal(new[] { "1:Block0", "2:Block0", "3:Block1" }, clips);
+		}
+
+		[Fact]
 		public void PlayInGameSeDropsARepeatWithinAFrameAndTakesItOnTheNext()
 		{
 			Build();
