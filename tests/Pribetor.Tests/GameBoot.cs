@@ -23,6 +23,23 @@ namespace Pribetor.Tests
 			Assert.True(StandIn.StepUntil(() => GlobalInitializer.IsInited && TapToStartShown(), 5000), "tap-to-start not shown");
 		}
 
+		/// <summary>
+		/// A new player's first game, from a first start: the title's tap starts the tutorial game (easy album of package 1,
+		/// avatar Alpha); once the in-game tutorial is passed over and its screen tapped, the game runs. The seed is the
+		/// engine's for the draws from the tap on (the blocks).
+		/// </summary>
+		internal static void FirstGame(int seed = 0)
+		{
+			ToTitle(fresh: true);
+			StandIn.Exceptions.Clear();
+			UnityEngine.Random.InitState(seed);
+			UnityEngine.Object.FindObjectOfType<UITitleScene>().OnTouch();
+			Assert.True(StandIn.StepUntil(() => UnityEngine.Object.FindObjectOfType<TutorialPopup>() != null, 300), "no in-game tutorial");
+			UnityEngine.Object.FindObjectOfType<TutorialPopup>().OnSkinpButton();
+			UnityEngine.Object.FindObjectOfType<TouchAction>().OnTouch();
+			Assert.True(GameStateManager.IsInGame());
+		}
+
 		internal static void Launch(bool online = true, bool fresh = false)
 		{
 			StandIn.DestroyAll();

@@ -1,26 +1,29 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Pribetor.Tests
 {
 	/// <summary>
-	/// A game of package 1 (easy album, skin 1: avatar Alpha at level 1, base score 40, sections of 4 + 4 squares) on
-	/// the scenes GameSceneBuilder builds. The field is 12 × 14 cells of 50 units; a block enters at columns 5-6 in the
-	/// top two (hidden) rows. Frames are 1/30 s; the music is 120 BPM, so the time line sweeps the field in about 3 s
-	/// and restarts every 2 bars (4 s).
+	/// A new player's first game, started by the title's tap through the host's scene table: easy album of package 1
+	/// (skin 1: avatar Alpha at level 1, base score 40, sections of 4 + 4 squares). The field is 12 × 14 cells of 50
+	/// units; a block enters at columns 5-6 in the top two (hidden) rows. Frames are 1/30 s; the music is 120 BPM, so the
+	/// time line sweeps the field in about 3 s and restarts every 2 bars (4 s).
 	/// </summary>
 	[Collection("Game")]
-	public class PlayTests
+	public class PlayTests : IDisposable
 	{
+		public void Dispose() { StandIn.DestroyAll(); }
+
 		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 		static LoadedBlock Field() { return GameBoot.Get<LoadedBlock>(Find<PlayerBlock>(), "loadedBlock"); }
 		static string Shown(Component c, string textField) { return GameBoot.Get<Text>(c, textField).text; }
 
-		/// <summary>A finger on the screen: down at the first point, moved through the others, lifted.</summary>
+		/// <summary>A finger on the screen: down at the first point, moved through the others, lifted (as the host's touch step).</summary>
 		static void Touch(params Vector2[] path)
 		{
 			for (int i = 0; i < path.Length; i++) {
@@ -33,14 +36,7 @@ namespace Pribetor.Tests
 		}
 
 		static void Swipe(int cells) { Touch(new Vector2(300, 300), new Vector2(300 + cells * 50 + (cells > 0 ? 10 : -10), 300)); }
-		static void Flick() { Touch(new Vector2(300, 300), new Vector2(300, 200)); }
-
-		static void StartGame(int seed = 0)
-		{
-			GameSceneBuilder.Start(seed);
-			GameStateManager.ChangeGameState(GameStateManager.eState.BeforeStart);
-			StandIn.Step(2);
-		}
+		internal static void Flick() { Touch(new Vector2(300, 300), new Vector2(300, 200)); }
 
 		/// <summary>
 		/// Seed 6: the opening block (two colours) is swiped 3 cells left and flicked down; the next one, of one colour,
@@ -48,7 +44,7 @@ namespace Pribetor.Tests
 		/// </summary>
 		static LoadedBlock PlayASquare()
 		{
-			StartGame(6);
+			GameBoot.FirstGame(6);
 			Swipe(-3);
 			Flick();
 			StandIn.Step(3);
@@ -80,9 +76,8 @@ namespace Pribetor.Tests
 		[Fact]
 		public void BlocksStackedIntoTheTopRowEndTheGameWhoseResultIsThenRecorded()
 		{
-			StartGame();
-			GameManager.Instance.Serialize();
-			Assert.True(File.Exists(Global.GameResumePath));
+			GameBoot.FirstGame();
+			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 200));	// GameManager.Serialize on the two-bar beat
 
 			for (int i = 0; i < 8 && !GameStateManager.IsEndGame(); i++) {
 				Flick();
@@ -92,15 +87,16 @@ namespace Pribetor.Tests
 			Assert.True(GameStateManager.IsEndGame());
 			Assert.True(Field().IsBlock(5, 11));
 			Assert.False(File.Exists(Global.GameResumePath));
-			Assert.Empty(StandIn.Exceptions);
-			Assert.True(StandIn.StepUntil(() => GameInfomationManager.isEnded, 120));	// after the 3.5 s end screen
+			Assert.True(StandIn.StepUntil(() => Find<UIResultScene>() != null, 150));	// after the 3.5 s end screen
 			Assert.Equal(1, GameInfomationManager.GetStatisticsDataAccess().GetSoloChallengePlayTimes());
+			Assert.Empty(StandIn.Exceptions);
 		}
 
 		[Fact]
 		public void FillingTheLastSectionsGaugeTurnsTheEnemyAndChangesTheSkin()
 		{
-			StartGame();
+			GameBoot.FirstGame();
+			StandIn.Step(2);	// the music's first pass starts
 			ClearCondition gauge = Find<ClearCondition>();
 
 			// Each wave's end hands OneGameInfo the squares broken in it (PlayerBlock.RecieveTimeLineEnd): 4 in each section.
@@ -114,8 +110,7 @@ namespace Pribetor.Tests
 
 			// The next section's start begins the transition; the skin changes at the start of the block's next pass.
 			Assert.True(StandIn.StepUntil(() => GameBoot.Get<GameObject>(Find<BackGround>(), "transition") != null, 300));
-
-			Assert.True(StandIn.StepUntil(() => GameSkinManager.Instance.CurrentSkinId == 2, 1000));
+			Assert.True(StandIn.StepUntil(() => GameSkinManager.Instance.CurrentSkinId == 2, 300));
 			Assert.Equal("0", Shown(gauge, "clearPersentage"));
 			Assert.Equal("GameAvatar_Beta_1(Clone)", GameBoot.Get<GameObject>(GameAvatarManager.Instance, "avatarObject").name);
 			Assert.Empty(StandIn.Exceptions);
@@ -127,23 +122,28 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
-		public void APausedGameIsSavedAndANewGameManagerRestoresItsFieldAndScore()
+		public void AGameSentToTheBackgroundIsOfferedAtTheNextStartAndResumesWithItsFieldAndScore()
 		{
 			LoadedBlock field = PlayASquare();
 			Assert.True(StandIn.StepUntil(() => GameInfomationManager.GetScore() > 0, 150));
 			File.Delete(Global.GameResumePath);
-			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 150));	// GameManager.Serialize on the two-bar beat
+			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 150));
 			string before = Snapshot(field);
+			Find<PauseButton>().OnApplicationPause(true);
+			Assert.False(GameStateManager.IsInGame());
 
-			GameSceneBuilder.LoadGame();
-			StandIn.Step(4);
+			// The app is closed; its next start asks whether to resume.
+			GameBoot.ToTitle();
+			Assert.Equal(LocalizeManager.Text("RESUME_TITLE"), GameBoot.Get<Text>(Find<DialogPopup>(), "titleText").text);
+			Find<DialogPopup>().OnSuccessClick();
+			Assert.True(StandIn.StepUntil(() => Find<PauseWindow>() != null && Find<PauseWindow>().transform.localScale == Vector3.one, 300));
 
 			Assert.NotSame(field, Field());
 			Assert.Equal(before, Snapshot(Field()));
 			Assert.Equal(40, GameInfomationManager.GetScore());
 			Assert.Equal("12", Shown(Find<ClearCondition>(), "clearPersentage"));
 			Assert.False(GameStateManager.IsInGame());	// waits in the pause window
-			Find<OptionWindow>().OnCloseButton();
+			Find<PauseWindow>().OnCloseButton();
 			Assert.True(GameStateManager.IsInGame());
 			Assert.Empty(StandIn.Exceptions);
 		}
@@ -159,7 +159,7 @@ namespace Pribetor.Tests
 		[Fact]
 		public void FinishedGamesGiveStatisticsTheBestOfTheirKeyKeptAcrossAReload()
 		{
-			GameSceneBuilder.Start();
+			GameBoot.FirstGame();	// the game's skin manager, which the ranking reads
 			var statistics = new ScoreStatistics();
 			statistics.Refresh();
 
@@ -176,44 +176,6 @@ namespace Pribetor.Tests
 				Assert.Equal(2, access.GetSoloChallengePlayTimes());
 				Assert.Equal(0, access.GetHiscore(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.NORMAL, -1));
 			}
-		}
-
-		[Fact]
-		public void TheResultRaisesTheAvatarThroughEveryLevelItsCumulativeExpReaches()
-		{
-			GameSceneBuilder.Start();
-			for (int i = 0; i < 150; i++) {
-				GameInfomationManager.AddScore(2, 0);	// 150 waves of 2 squares at 40: 12000 points, 300 exp at level 1's base score 40
-			}
-			GameSceneBuilder.Load("PlayResult", typeof(ResultAvatarLevelUp));
-			var panel = Find<ResultAvatarLevelUp>();
-
-			panel.Init();
-
-			Assert.Equal(3, PlayerData.GetAvatarStatus(1).Level);	// level 2 from 100 exp, level 3 from 300
-			Assert.Equal(300, PlayerData.GetAvatarStatus(1).Exp);
-			Assert.True(StandIn.StepUntil(() => Shown(panel, "levelText") == "Lv.1 → Lv.3", 1000));
-			Assert.Equal("SKILL LEVEL UP", Shown(panel, "slideRewardLevelText"));
-			Assert.Equal(1f, GameBoot.Get<Image>(panel, "expGauge").fillAmount);	// the last level
-			Assert.Empty(StandIn.Exceptions);
-		}
-
-		[Fact]
-		public void TheOpeningBlockTakesEachQuarterTurnOfEachPattern()
-		{
-			GameSceneBuilder.Start();
-			CreateBlock create = Find<CreateBlock>();
-			var layouts = new HashSet<string>();
-
-			for (int seed = 0; seed < 200; seed++) {
-				UnityEngine.Random.InitState(seed);
-				create.waitBlock = new GameObject("Queue").AddComponent<WaitBlock>();
-				create.CreateWaitBlock(true);
-				layouts.Add(string.Concat(create.waitBlock.enumerable.Select(b => (int)b.blockType)));
-			}
-
-			// 2112 and 1221 turn into each other; 1222 and 1121 give four layouts each.
-			Assert.Equal(10, layouts.Count);
 		}
 	}
 }

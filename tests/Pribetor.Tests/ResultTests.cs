@@ -1,8 +1,8 @@
 using System;
-using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -10,117 +10,71 @@ using Object = UnityEngine.Object;
 namespace Pribetor.Tests
 {
 	/// <summary>
-	/// The result and reward screens after an easy album game of package 1, played by the player the title's first tap
-	/// registers (avatar Alpha, level 1, base score 40) and ended as GameManager ends one. Package 1's shipped
-	/// achievements: its easy clear and a score of 5,000 on easy (1 lumi each), the first album play (1 lumi), and
-	/// Alpha at level 2 (the avatar Gamma).
+	/// The result and reward screens after a new player's first game, the easy album game of package 1 the title's tap
+	/// starts (avatar Alpha, level 1, base score 40), scored as its waves' ends score (sweeps of 2 squares, 80 points each)
+	/// and ended as the game ends it. Package 1's shipped achievements: its easy clear and a score of 5,000 on easy (1 lumi
+	/// each), the first album play (1 lumi), and Alpha at level 2 (the avatar Gamma).
 	/// </summary>
 	[Collection("Game")]
 	public class ResultTests : IDisposable
 	{
 		public void Dispose() { StandIn.DestroyAll(); }
 
-		/// <summary>A first launch up to the title's tap, which registers the default player with avatar 1 for package 1.</summary>
-		static void NewPlayer()
-		{
-			GameBoot.ToTitle(online: true, fresh: true);
-			GameInfomationManager.PackageId = 1;
-			GameInfomationManager.SkinId = -1;
-			PlayerData.ChangeSelectAvatarId(1);
-			PlayerData.RegisterPlayer("LUMI");
-		}
+		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+		static string Shown(Component c, string textField) { return GameBoot.Get<Text>(c, textField).text; }
 
-		/// <summary>An easy album game of sweeps of 2 squares (80 points each), ended on its first skin or cleared after both.</summary>
-		static void PlayAndEnd(int sweeps, bool clear)
+		/// <summary>Sweeps of 2 squares, then the game's end: a clear of both skins (the transitions' skin changes), or blocks
+		/// stacked to the top; stepped on to the result screen.</summary>
+		internal static void Play(int sweeps, bool clear)
 		{
-			GameInfomationManager.GameLevel = PlayerData.eGameLevel.EASY;	// GameStarter.StartGame
-			GameInfomationManager.GameMode = PlayerData.eGameMode.ALBUM;
-			var skins = new GameObject("Game").AddComponent<GameSkinManager>();	// the Game scene's, read by the statistics
-			GameInfomationManager.StartGame();	// GameManager.Initialize
-			GameInfomationManager.StartOrNextSkin();
 			for (int i = 0; i < sweeps; i++) { GameInfomationManager.AddScore(2, 0); }
 			if (clear) {
-				GameInfomationManager.StartOrNextSkin();	// the next skin
-				GameBoot.Set(skins, "clearNum", 2);
+				GameManager.Instance.ChangeSkin();
+				GameManager.Instance.ChangeSkin();
 			}
-			GameInfomationManager.EndGame(clear);	// GameManager.WaitChangeScene
-			Object.Destroy(skins.gameObject);
-		}
-
-		static GameObject Child(Component parent, string name, params Type[] types)
-		{
-			var go = new GameObject(name, types);
-			go.transform.SetParent(parent.transform, false);
-			return go;
-		}
-
-		/// <summary>
-		/// The result screen as GameManager asks for it, with the parts its scene holds besides its root: the description
-		/// view's texts (clear rate, round, play time, score, hi-score), lumi stars, skin slots and image, and the score
-		/// and hi-score counters (texts 5 and 6).
-		/// </summary>
-		static Text[] Result()
-		{
-			SceneChanger.ChangeScene(SceneChanger.eScene.RESULT);
-			StandIn.Step();
-			var screen = Object.FindObjectOfType<UIResultScene>();
-			Text[] texts = Enumerable.Range(0, 7).Select(i => Child(screen, "Text" + i, typeof(Text)).GetComponent<Text>()).ToArray();
-			var view = Child(screen, "Description").AddComponent<ResultDescriptionView>();
-			string[] fields = { "percentNumberText", "roundNumberText", "playTimeText", "scoreText", "highScoreText" };
-			for (int i = 0; i < fields.Length; i++) { GameBoot.Set(view, fields[i], texts[i]); }
-			GameBoot.Set(view, "lumiCounter", Child(screen, "Lumi", typeof(Animator), typeof(LumiCountStoper)).GetComponent<LumiCountStoper>());
-			var slides = Child(screen, "Slides").AddComponent<SlideStoper>();
-			GameBoot.Set(slides, "backGroundObj", Enumerable.Range(0, 3).Select(i => Child(slides, "Jacket" + i, typeof(Animator))).ToArray());
-			GameBoot.Set(view, "slideStoper", slides);
-			var skin = Child(screen, "Skin").AddComponent<ResultSkin>();
-			GameBoot.Set(skin, "skinImage", Child(skin, "Image", typeof(Image)).GetComponent<Image>());
-			GameBoot.Set(view, "resultSkin", skin);
-			texts[5].gameObject.AddComponent<ScoreCounter>();
-			texts[6].gameObject.SetActive(false);	// the kind is set before it wakes
-			FieldInfo kind = typeof(ScoreCounter).GetField("ScoreKind", BindingFlags.Instance | BindingFlags.NonPublic);
-			kind.SetValue(texts[6].gameObject.AddComponent<ScoreCounter>(), Enum.ToObject(kind.FieldType, 1));
-			texts[6].gameObject.SetActive(true);
-			return texts;
-		}
-
-		/// <summary>The reward screen's five text lines, which its scene holds under the lumi reward panel.</summary>
-		static Text[] RewardLines(UIRewardScene screen)
-		{
-			var panel = GameBoot.Get<UIRewardText>(screen, "uiRewardText");
-			var lines = new List<RewardText>();
-			for (int i = 0; i < 5; i++) {
-				var line = Child(panel, "Line" + i).AddComponent<RewardText>();
-				GameBoot.Set(line, "text", Child(line, "Text", typeof(Text)).GetComponent<Text>());
-				GameBoot.Set(line, "lumi", Child(line, "Lumi"));
-				lines.Add(line);
+			for (int i = 0; i < 8 && !GameStateManager.IsEndGame(); i++) {
+				PlayTests.Flick();
+				StandIn.Step(2);
 			}
-			GameBoot.Set(panel, "rewardTextList", lines);
-			return lines.Select(l => GameBoot.Get<Text>(l, "text")).ToArray();
+			Assert.True(StandIn.StepUntil(() => Find<UIResultScene>() != null, 150));
+		}
+
+		/// <summary>The result screen's score and hi-score counters, as they count up.</summary>
+		static string[] Counters() { return new[] { "ScoreCounter", "HiScoreCounter" }.Select(n => GameObject.Find(n).GetComponent<Text>().text).ToArray(); }
+
+		static string[] Description()
+		{
+			var view = Find<ResultDescriptionView>();
+			return new[] { "percentNumberText", "roundNumberText", "scoreText", "highScoreText" }.Select(f => Shown(view, f)).ToArray();
 		}
 
 		[Fact]
 		public void TheResultShowsTheGameAndTheRewardScreenListsTheNewRewardsGrantedOnce()
 		{
-			NewPlayer();
-			PlayAndEnd(65, true);
-			Text[] texts = Result();
+			GameBoot.FirstGame();
+			Play(150, true);
 			StandIn.Step(120);
-			Assert.Equal(new[] { "100", "1", "00:00:00", "5200", "5200", "5,200", "5,200" }, texts.Select(t => t.text));
-			Assert.Equal(2, GameBoot.Get<int>(Object.FindObjectOfType<LumiCountStoper>(), "stopLoc"));	// the easy clear and score lumi
+			Assert.Equal(new[] { "100", "1", "12000", "12000" }, Description());
+			Assert.Equal(new[] { "12,000", "12,000" }, Counters());
+			Assert.Equal(2, GameBoot.Get<int>(Find<LumiCountStoper>(), "stopLoc"));	// the easy clear and score lumi
 
-			// A tap shows Alpha's experience: 130 from the score and 100 for the clear reach level 2; a tap there goes to the rewards.
-			var result = Object.FindObjectOfType<UIResultScene>();
-			result.OnTouch();
-			StandIn.Step(30);
-			Assert.Equal(2, PlayerData.GetAvatarStatus(1).Level);
-			GameBoot.Get<ResultAvatarLevelUp>(result, "avatarLevelUp").OnTouch();
-			StandIn.Step();
-			var reward = Object.FindObjectOfType<UIRewardScene>();
-			Text[] lines = RewardLines(reward);
+			// A tap shows Alpha's experience: 300 from the score and 100 for the clear pass level 2 and reach level 3, the last.
+			Find<UIResultScene>().OnTouch();
+			var panel = Find<ResultAvatarLevelUp>();
+			Assert.True(StandIn.StepUntil(() => Shown(panel, "levelText") == "Lv.1 → Lv.3", 1000));
+			Assert.Equal(3, PlayerData.GetAvatarStatus(1).Level);
+			Assert.Equal("SKILL LEVEL UP", Shown(panel, "slideRewardLevelText"));
+			Assert.Equal(1f, GameBoot.Get<Image>(panel, "expGauge").fillAmount);
+
+			// A tap there goes to the rewards.
+			panel.OnTouch();
+			Assert.True(StandIn.StepUntil(() => Find<UIRewardScene>() != null, 100));
+			var reward = Find<UIRewardScene>();
 			StandIn.Step(10);	// the item card slides in: Gamma, for Alpha's level
-			Assert.Equal(AchievementManager.GetTitle(6), GameBoot.Get<Text>(reward, "titleText").text);
+			Assert.Equal(AchievementManager.GetTitle(6), Shown(reward, "titleText"));
 			reward.OnTap();
 			StandIn.Step(60);	// then the lumi rewards' titles
+			Text[] lines = GameBoot.Get<UIRewardText>(reward, "uiRewardText").GetComponentsInChildren<RewardText>(true).Select(l => GameBoot.Get<Text>(l, "text")).ToArray();
 			Assert.Equal(new[] { 2, 1, 8 }.Select(AchievementManager.GetTitle), lines.Take(3).Select(t => t.text));
 			Assert.False(lines[3].gameObject.activeInHierarchy);
 			Assert.NotNull(PlayerData.GetAvatarStatus(3));
@@ -128,32 +82,71 @@ namespace Pribetor.Tests
 			int lumi = GameInfomationManager.GetStatisticsDataAccess().GetAllLumi();
 
 			reward.OnTap();
-			StandIn.Step(30);
+			Assert.True(StandIn.StepUntil(() => Find<UIWelcomeScene>() != null, 100));	// a new player's welcome comes next
 			SceneChanger.ChangeScene(SceneChanger.eScene.REWARD);
 			StandIn.Step(30);
 			Assert.Equal(3, AvatarManager.HasAvatarNum());
 			Assert.Equal(lumi, GameInfomationManager.GetStatisticsDataAccess().GetAllLumi());
+			Assert.Empty(StandIn.Exceptions);
 		}
 
 		[Fact]
 		public void AScorelessGameShowsZeroFromTheStartKeepsTheHiScoreAndWithNothingNewSkipsTheRewards()
 		{
-			NewPlayer();
-			PlayAndEnd(25, false);	// 2,000 points and the first play, its screens passed over
-			PlayAndEnd(0, false);
-			Text[] texts = Result();
-			var shown = new List<string>();
-			for (int i = 0; i < 120; i++) {
-				StandIn.Step();
-				shown.Add(texts[5].text);
-			}
-			Assert.Equal(new[] { "0" }, shown.Distinct());
-			Assert.Equal(new[] { "0", "2000", "0", "2,000" }, new[] { 3, 4, 5, 6 }.Select(i => texts[i].text));
+			GameBoot.FirstGame();
+			Play(25, false);	// 2,000 points and the first play
+			// The next start: the player is registered, so home, package 1's modes and its easy game.
+			GameBoot.ToTitle();
+			Find<UITitleScene>().OnTouch();
+			Assert.True(StandIn.StepUntil(() => Find<UIHomeScene>() != null, 300));
+			Find<UIHomeScene>().OnTapPackageImage(0, 1);
+			Assert.True(StandIn.StepUntil(() => Find<UISelectModeScene>() != null, 300));
+			StandIn.Step();
+			Find<UISelectModeScene>().OnPlayButton();
+			Assert.True(StandIn.StepUntil(GameStateManager.IsInGame, 300));
+			Play(0, false);
 
-			var result = Object.FindObjectOfType<UIResultScene>();
-			result.OnTouch();
-			GameBoot.Get<ResultAvatarLevelUp>(result, "avatarLevelUp").OnTouch();
-			Assert.Equal(SceneChanger.eScene.WELCOME, SceneChanger.CurrentScene);	// back from the game: the welcome screen is still to come
+			var shown = Enumerable.Range(0, 120).Select(i => { StandIn.Step(); return Counters()[0]; }).ToList();
+			Assert.Equal(new[] { "0" }, shown.Distinct());
+			Assert.Equal(new[] { "0", "2,000" }, Counters());
+			Assert.Equal(new[] { "0", "2000" }, Description().Skip(2));
+
+			Find<UIResultScene>().OnTouch();
+			Find<ResultAvatarLevelUp>().OnTouch();
+			Assert.Equal(SceneChanger.eScene.SELECTMODE, SceneChanger.CurrentScene);	// straight back to the album's modes
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		[Fact]
+		public void SharingTheResultCapturesTheScreenAndEachServiceEndsInItsNotAvailableMessage()
+		{
+			GameBoot.FirstGame();
+			Play(0, false);
+			string capture = Path.Combine(Application.persistentDataPath, "Image", "ScreenShot.png");
+
+			// Sharing without a service named: the capture in a preview, whose share asks the system's chooser.
+			Find<UIResultScene>().OnSNSClick(0);
+			Assert.True(StandIn.StepUntil(() => Find<DialogFeed>() != null, 30));
+			Assert.True(File.Exists(capture));
+			Find<DialogFeed>().OnClickShare();
+			Assert.True(StandIn.StepUntil(() => Find<DialogPopup>() != null, 30));
+			Assert.Equal(LocalizeManager.Text("ERROR_SNS_FACEBOOK_NOT_DESC"), Shown(Find<DialogPopup>(), "messageText"));
+			Find<DialogPopup>().OnCancelClick();
+			StandIn.Step();
+			Assert.NotNull(Find<DialogFeed>());	// the preview stays for another try
+			Find<DialogFeed>().OnClickCancel();
+			StandIn.Step();
+			Assert.Null(Find<DialogFeed>());
+
+			foreach (var (type, message) in new[] { (1, "ERROR_SNS_TWITTER_NOT"), (2, "ERROR_SNS_FACEBOOK_NOT") }) {
+				Find<UIResultScene>().OnSNSClick(type);
+				Assert.True(StandIn.StepUntil(() => Find<DialogPopup>() != null, 30));
+				Assert.Equal(LocalizeManager.Text(message + "_TITLE"), Shown(Find<DialogPopup>(), "titleText"));
+				Assert.Equal(LocalizeManager.Text(message + "_DESC"), Shown(Find<DialogPopup>(), "messageText"));
+				Find<DialogPopup>().OnCancelClick();
+				StandIn.Step();
+			}
+			Assert.Empty(StandIn.Exceptions);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,11 +17,18 @@ namespace Pribetor.Tests
 		readonly List<bool> bars = new List<bool>();
 		int twoBars, avatar, eightBeats;
 
+		/// <summary>The sound folder as the start-up leaves it: an ACF for the sound layer to find.</summary>
+		static void SoundFolder()
+		{
+			Directory.CreateDirectory(Global.soundBaseDir);
+			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
+		}
+
 		/// <summary>The scene's PlaySoundManager, its skin, its cue sheets and first block set, and counters on its events.</summary>
 		void Build()
 		{
 			StandIn.DestroyAll();
-			GameSceneBuilder.SoundFolder();
+			SoundFolder();
 			StandIn.RegisterScene("SoundTests", new[] { typeof(PlaySoundManager) });
 			SceneManager.LoadScene("SoundTests");
 			StandIn.Step();
