@@ -163,11 +163,12 @@ public static class SceneTable
 		OnSnap(single, single);
 	}
 
-	/// <summary>Welcome: a slot for each of the two avatars to choose from.</summary>
+	/// <summary>Welcome: a slot for each of the two avatars to choose from; the name field calls InputName as it changes.</summary>
 	static void Welcome(GameObject[] roots, SceneFields scene)
 	{
 		var welcome = Root<UIWelcomeScene>(roots);
 		Set(welcome, "avatarTransformList", Enumerable.Range(1, 2).Select(i => (RectTransform)Under(welcome.gameObject, new GameObject("Avatar" + i)).transform).ToList());
+		Get<InputField>(welcome, "nameInputText").onValueChanged.AddListener(welcome.InputName);
 	}
 
 	/// <summary>Avatars: the page of three icons the screen copies, 800 apart, the two skill rows, the page guide on the snap.</summary>

@@ -78,9 +78,22 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
 		string m_Text = string.Empty;
 
-		public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+		// A new text raises onValueChanged, as typing does.
+		public string text
+		{
+			get { return m_Text; }
+			set {
+				if (m_Text == (value ?? string.Empty)) { return; }
+				m_Text = value ?? string.Empty;
+				onValueChanged.Invoke(m_Text);
+			}
+		}
 	}
 
 	public class Dropdown : Selectable
