@@ -1,5 +1,6 @@
 // The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene (or
-// the scene of the table named first) and runs the player loop. --offline starts without a network. Steps: N (frames) |
+// the scene of the table named first) and runs the player loop. --offline starts without a network; --seed N starts the
+// engine's random numbers from N, so a run repeats (the blocks too). Steps: N (frames) |
 // Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
 // int, bool or string the button gives) | Type.field=text (types into the InputField in that serialized field; for
 // a page selector, swipes it to that page) |
@@ -28,6 +29,11 @@ SceneTable.Register();
 
 var steps = args.ToList();
 if (steps.Remove("--offline")) { StandIn.Reachability = NetworkReachability.NotReachable; }
+int seedAt = steps.IndexOf("--seed");
+if (seedAt >= 0) {
+	UnityEngine.Random.InitState(int.Parse(steps[seedAt + 1]));
+	steps.RemoveRange(seedAt, 2);
+}
 string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0] : null;
 if (first != null) { steps.RemoveAt(0); }
 
