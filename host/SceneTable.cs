@@ -186,9 +186,9 @@ public static class SceneTable
 	}
 
 	/// <summary>
-	/// The game: the field on the screen's canvas, 600 × 700 (12 × 14 cells of 50), the pause button found by its name,
-	/// an effect preset for each effect id with the parts its user takes, the skill slots and the skill button, and the
-	/// in-game windows.
+	/// The game: the field on the screen's canvas, 600 × 700 (12 × 14 cells of 50), the pause button found by its name, the
+	/// screen's entry, an effect preset for each effect id with the parts its user takes, the skill slots and the skill
+	/// button, and the in-game windows.
 	/// </summary>
 	static void Game(GameObject[] roots, SceneFields scene)
 	{
@@ -197,6 +197,11 @@ public static class SceneTable
 		((RectTransform)grid.transform).sizeDelta = new Vector2(600, 700);
 		PauseButton pause = Root<PauseButton>(roots);
 		pause.name = "Pause";
+		// Its AddSceneTool enters the game as a screen without the common menu, so the screen before it fades out and goes.
+		var tool = Root<GameManager>(roots).gameObject.AddComponent<AddSceneTool>();
+		Set(tool, "sceanName", "Game");
+		Set(tool, "evEntryScreenStaging", new UnityEvent());
+		Set(tool, "evExitScreenStaging", new UnityEvent());
 		var effects = ScriptableObject.CreateInstance<EffectSet>();
 		effects.presets = Effects.Select((parts, id) => new EffectData { effectId = id, prefab = StandIn.Prefab("Effect" + id, parts) }).ToArray();
 		effects.OnEnable();
