@@ -7,7 +7,8 @@ using UnityEngine;
 [RequireComponent(typeof(CriAtomSource))]
 public class LuminesSe : MonoBehaviour
 {
-	/// <summary>A cue waiting for its beat: it plays once the count of that beat type moves on.</summary>
+	/// <summary>A cue waiting for its beat: it plays once the count of that beat type moves on (-1 before the BGM has a
+	/// tempo: then it plays once it has one).</summary>
 	private class Waiting
 	{
 		public int cueId;
@@ -53,7 +54,7 @@ public class LuminesSe : MonoBehaviour
 
 	public void PlayOnBeat(int cueId, Beat.Type type)
 	{
-		waiting.Add(new Waiting { cueId = cueId, type = type, count = tempo.BeatCount(type) });
+		waiting.Add(new Waiting { cueId = cueId, type = type, count = tempo != null ? tempo.BeatCount(type) : -1 });
 	}
 
 	/// <summary>Drops the plays of the cue still waiting for their beat.</summary>
@@ -80,6 +81,10 @@ public class LuminesSe : MonoBehaviour
 
 	private void Update()
 	{
+		if (tempo == null)
+		{
+			return;
+		}
 		foreach (Waiting w in waiting.ToArray())
 		{
 			if (tempo.BeatCount(w.type) != w.count)

@@ -116,6 +116,24 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
+		public void AnSeAskedForBeforeTheMusicHasATempoPlaysOnceItHasOne()
+		{
+			Build();
+			LuminesSe se = PlaySoundManager.Instance.GetComponentInChildren<LuminesSe>();
+			var waiting = GameBoot.Get<IList>(se, "waiting");
+
+			// A resumed game's squares ask for their SE before its music plays.
+			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);
+			StandIn.Step(2);
+			Assert.Single(waiting);
+
+			PlaySoundManager.PlayBgm();
+			StandIn.Step();
+			Assert.Empty(waiting);
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		[Fact]
 		public void AFrameSpanningSeveralBoundariesFiresEachOnce()
 		{
 			Build();
