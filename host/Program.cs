@@ -152,6 +152,7 @@ void Print(string title)
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
 			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) { Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture"); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
 			// The in-game windows show by their scale.
 			foreach (GameObject w in root.GetComponentsInChildren<MonoBehaviour>().Where(w => w.GetType().Name.EndsWith("Window") && w.transform.localScale != Vector3.zero).Select(w => w.gameObject).Distinct()) { Console.WriteLine("[" + scene.name + "] " + w.name + ": shown"); }
