@@ -160,7 +160,7 @@ void Print(string title)
 		}
 	}
 	// The play field, its rows from the top (the two hidden rows first): A and B are the blocks' colours, lower case while
-	// they fall, # selected for a square; the blocks' own images are not listed.
+	// they move or fall, # in a square the time line will clear; the blocks' own images are not listed.
 	var player = (PlayerBlock)UnityEngine.Object.FindObjectOfType(typeof(PlayerBlock));
 	var field = player == null ? null : (LoadedBlock)Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
 	if (field != null) {

@@ -227,7 +227,7 @@ public static class SceneTable
 			w.transform.SetParent(Root<Canvas>(roots).transform, false);
 			w.transform.localScale = Vector3.zero;
 		}
-		var skills = roots.SelectMany(r => r.GetComponentsInChildren<SkillButtonGroup>(true)).First();
+		var skills = Get<SkillButtonGroup>(Root<GameManager>(roots), "skillButtonGroup");
 		Set(skills, "gridGameObject", Enumerable.Range(1, 2).Select(i => Under(skills.gameObject, new GameObject("Slot" + i))).ToList());
 		Set(skills, "skillButtonPrefab", StandIn.Prefab("SkillButton", typeof(Button), typeof(SkillButton)));
 	}
