@@ -1,6 +1,7 @@
 // The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene (or
 // the scene of the table named first; for TestServer, it starts the game-server stand-in) and runs the player loop.
-// --offline starts without a network. Steps: N (frames) |
+// --offline starts without a network; --seed N starts the engine's random numbers from N, so a run repeats (the
+// blocks too). Steps: N (frames) |
 // Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
 // int, bool or string the button gives) | Type.field=text (types into the InputField in that serialized field; for
 // a page selector, swipes it to that page) |
@@ -15,6 +16,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Cloud = Pribetor.CloudOnce.Cloud;
 
 string repo = AppContext.BaseDirectory;
 while (!File.Exists(Path.Combine(repo, "Pribetor.sln"))) { repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar)); }
@@ -33,6 +35,11 @@ SceneTable.Register();
 
 var steps = args.ToList();
 if (steps.Remove("--offline")) { StandIn.Reachability = NetworkReachability.NotReachable; }
+int seedAt = steps.IndexOf("--seed");
+if (seedAt >= 0) {
+	UnityEngine.Random.InitState(int.Parse(steps[seedAt + 1]));
+	steps.RemoveRange(seedAt, 2);
+}
 string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0] : null;
 if (first != null) { steps.RemoveAt(0); }
 GameServerStandIn server = null;
@@ -45,6 +52,8 @@ if (first == "TestServer") {
 }
 
 var changes = new List<string>();
+int unlocked = 0;
+var scores = new Dictionary<string, long>();
 StandIn.SceneLoaded += (name, mode) => changes.Add(name + (mode == LoadSceneMode.Additive ? " (additive)" : ""));
 SceneManager.LoadScene(first ?? "SplashScene");
 
@@ -116,6 +125,14 @@ int Refuse(string step, string why)
 	return 1;
 }
 
+char Cell(Block block)
+{
+	if (block == null) { return '.'; }
+	if (block.blockStatus == Block.Status.Selected) { return '#'; }
+	char c = block.blockType == Block.Type.NormalA ? 'A' : 'B';
+	return block.blockStatus == Block.Status.Normal ? c : char.ToLower(c);
+}
+
 bool TapToStart()
 {
 	var title = (UITitleScene)UnityEngine.Object.FindObjectOfType(typeof(UITitleScene));
@@ -149,14 +166,29 @@ void Print(string title)
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
 			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) { Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text); }
-			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) { Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture"); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
+			// The in-game windows show by their scale.
+			foreach (GameObject w in root.GetComponentsInChildren<MonoBehaviour>().Where(w => w.GetType().Name.EndsWith("Window") && w.transform.localScale != Vector3.zero).Select(w => w.gameObject).Distinct()) { Console.WriteLine("[" + scene.name + "] " + w.name + ": shown"); }
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
 	if (PopupMenuLoader.Instance != null) {
 		foreach (GameObject popup in ((IEnumerable<GameObject>)Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}
+	// The play field, its rows from the top (the two hidden rows first): A and B are the blocks' colours, lower case while
+	// they move or fall, # in a square the time line will clear; the blocks' own images are not listed.
+	var player = (PlayerBlock)UnityEngine.Object.FindObjectOfType(typeof(PlayerBlock));
+	var field = player == null ? null : (LoadedBlock)Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
+	if (field != null) {
+		Console.WriteLine("[field] " + string.Join("/", Enumerable.Range(0, field.Height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.Width).Select(x => Cell(field[x, y]))))));
+	}
+	// What reached the cloud stand-in since the last step: achievements unlocked and leaderboards' best scores.
+	foreach (string id in Cloud.Achievements.Unlocked.Skip(unlocked)) { Console.WriteLine("[cloud] achievement " + id + " unlocked"); }
+	foreach (var score in Cloud.Leaderboards.Scores.Where(s => !scores.ContainsKey(s.Key) || scores[s.Key] != s.Value)) { Console.WriteLine("[cloud] leaderboard " + score.Key + ": " + score.Value); }
+	unlocked = Cloud.Achievements.Unlocked.Count;
+	scores = Cloud.Leaderboards.Scores.ToDictionary(s => s.Key, s => s.Value);
 	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
 	StandIn.LastOpenedUrl = null;
 	if (server != null) { lock (server.Forms) { Console.WriteLine("[game server] requests answered: " + string.Join(", ", server.Forms.Select(f => "id " + f["id"]))); } }

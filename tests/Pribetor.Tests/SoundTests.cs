@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,11 +17,18 @@ namespace Pribetor.Tests
 		readonly List<bool> bars = new List<bool>();
 		int twoBars, avatar, eightBeats;
 
+		/// <summary>The sound folder as the start-up leaves it: an ACF for the sound layer to find.</summary>
+		static void SoundFolder()
+		{
+			Directory.CreateDirectory(Global.soundBaseDir);
+			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
+		}
+
 		/// <summary>The scene's PlaySoundManager, its skin, its cue sheets and first block set, and counters on its events.</summary>
 		void Build()
 		{
 			StandIn.DestroyAll();
-			GameSceneBuilder.SoundFolder();
+			SoundFolder();
 			StandIn.RegisterScene("SoundTests", new[] { typeof(PlaySoundManager) });
 			SceneManager.LoadScene("SoundTests");
 			StandIn.Step();
@@ -69,6 +77,22 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
+		public void EachPassOfABlockRaisesAClipEventAsTheNextBlockDoes()
+		{
+			Build();
+			var clips = new List<string>();
+			var handler = PlaySoundManager.Instance.GetComponent<SoundSequenceHandler>();
+			handler.Initialize();
+			handler.Attach(SoundSequenceHandler.eEventId.clip_on, (id, n, clip) => clips.Add(n + ":" + clip));
+			PlaySoundManager.PlayBgm();
+			StandIn.Step(250);	// 8.3 s: the first block's first pass and its second
+			PlaySoundManager.NextBgmBlock();
+			StandIn.Step(240);
+
+			Assert.Equal(new[] { "1:Block0", "2:Block0", "3:Block1" }, clips);
+		}
+
+		[Fact]
 		public void PlayInGameSeDropsARepeatWithinAFrameAndTakesItOnTheNext()
 		{
 			Build();
@@ -89,6 +113,24 @@ namespace Pribetor.Tests
 			StandIn.Step(8);
 			Assert.Empty(waiting);
 			Assert.NotEqual(CriAtomExPlayer.Status.Stop, se.GetComponent<CriAtomSource>().player.GetStatus());
+		}
+
+		[Fact]
+		public void AnSeAskedForBeforeTheMusicHasATempoPlaysOnceItHasOne()
+		{
+			Build();
+			LuminesSe se = PlaySoundManager.Instance.GetComponentInChildren<LuminesSe>();
+			var waiting = GameBoot.Get<IList>(se, "waiting");
+
+			// A resumed game's squares ask for their SE before its music plays.
+			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);
+			StandIn.Step(2);
+			Assert.Single(waiting);
+
+			PlaySoundManager.PlayBgm();
+			StandIn.Step();
+			Assert.Empty(waiting);
+			Assert.Empty(StandIn.Exceptions);
 		}
 
 		[Fact]
