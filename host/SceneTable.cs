@@ -29,7 +29,7 @@ public static class SceneTable
 		{ "popupOptionLanguagePref", new[] { typeof(OptionMenuLanguagePopup) } }, { "popupOptionHowToPlayPref", new[] { typeof(HowToPlayListPopup) } },
 		{ "popupOptionHowToPlayDescriptionPref", new[] { typeof(HowToPlayDescriptionPopup) } }, { "popupOptionHelpPref", new[] { typeof(HelpListPopup) } },
 		{ "popupOptionHelpDescriptionPref", new[] { typeof(HelpDescriptionPopup) } }, { "popupOptionSupportPref", new[] { typeof(OptionMenuSupportPopup) } },
-		{ "popupOptionOtherSettingPref", new[] { typeof(OptionMenuOthersSettingPopup) } }, { "popupOptionGameDataPref", new[] { typeof(OptionMenuGamedataPopup) } },
+		{ "popupOptionOtherSettingPref", new[] { typeof(OptionMenuOthersSettingPopup) } }, { "popupOptionGameDataPref", new[] { typeof(OptionMenuGamedataPopup), typeof(AlletraGoogleSignInOut) } },
 		{ "popupOptionQuitPref", new[] { typeof(QuitPopupMenu) } }, { "popupTutorialPref", new[] { typeof(TutorialPopup) } },
 		{ "popupTutorialInGameScreenPref", new[] { typeof(TouchAction) } }, { "popupPackagePref", new[] { typeof(PackagePopup) } },
 		{ "loadPref", new[] { typeof(LoadPopup) } }, { "titleDataRestorePref", new[] { typeof(TitleGameDataRestorePopup) } },

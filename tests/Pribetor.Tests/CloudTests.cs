@@ -103,9 +103,12 @@ namespace Pribetor.Tests
 			Assert.True(AchievementManager.IsAchieved(30));
 			Assert.Equal("ACHIEVEMENT_ID_30", PlayerPrefs.GetString("AchievementQueue", ""));	// kept back for the next sign-in
 
-			// Signing in again, as the sign-in button does, sends the unlock kept back.
-			AlletraCloud.Instance.UpdateAutoSignIn(true);
-			AlletraCloud.Instance.Initialize();
+			// Signing in again with the game data popup's sign-in button sends the unlock kept back.
+			PopupMenuLoader.LoadPopupMenu(PopupMenuLoader.ePopupType.OptionTop);
+			StandIn.Step();
+			Find<OptionMenuTopPopup>().OnGamedataButton();
+			StandIn.Step();
+			Find<AlletraGoogleSignInOut>().OnClickGPGSButton();
 			Assert.Contains("ACHIEVEMENT_ID_30", Cloud.Achievements.Unlocked);
 			Assert.Equal("", PlayerPrefs.GetString("AchievementQueue", ""));
 		}

@@ -177,5 +177,23 @@ namespace Pribetor.Tests
 				Assert.Equal(0, access.GetHiscore(1, PlayerData.eGameMode.ALBUM, PlayerData.eGameLevel.NORMAL, -1));
 			}
 		}
-	}
+
+		[Fact]
+		public void TheOpeningBlockTakesEachQuarterTurnOfEachPattern()
+		{
+			GameBoot.FirstGame();
+			CreateBlock create = Find<CreateBlock>();
+			var layouts = new System.Collections.Generic.HashSet<string>();
+
+			for (int seed = 0; seed < 200; seed++) {
+				UnityEngine.Random.InitState(seed);
+				GameBoot.Set(create.waitBlock, "waitBlockList", new System.Collections.Generic.List<SquareBlock>());	// the queue as a game starts it
+				create.CreateWaitBlock(true);
+				layouts.Add(string.Concat(create.waitBlock.enumerable.Select(b => (int)b.blockType)));
+			}
+
+			// 2112 and 1221 turn into each other; 1222 and 1121 give four layouts each.
+			Assert.Equal(10, layouts.Count);
+		}
+}
 }
