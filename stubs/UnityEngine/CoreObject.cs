@@ -62,7 +62,7 @@ namespace UnityEngine
 		void AttachTransform() { components.Add(new RectTransform { gameObject = this }); }
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public string tag { get; set; } = "Untagged";
+		internal string tag = "Untagged";
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return !destroyed && active && (transform.parent == null ? !prefab : transform.parent.gameObject.activeInHierarchy); } }
 		public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.sceneData); } }
@@ -91,7 +91,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+		internal T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -153,7 +153,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) { if (c.Holds(routine)) { c.Stop(); } } }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.Stop(); } }
-		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) { c.Stop(); } }
+		internal void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) { c.Stop(); } }
 	}
 
 	public partial class ScriptableObject : Object

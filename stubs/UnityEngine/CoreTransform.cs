@@ -13,7 +13,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get; set; }
 
 		public Transform parent { get { return parentT; } }
-		public Transform root { get { Transform t = this; while (t.parentT != null) { t = t.parentT; } return t; } }
+		internal Transform root { get { Transform t = this; while (t.parentT != null) { t = t.parentT; } return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -22,7 +22,7 @@ namespace UnityEngine
 			get { return parentT == null ? localPosition : parentT.position + localPosition; }
 			set { localPosition = parentT == null ? value : value - parentT.position; }
 		}
-		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
+		internal Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, X = 120, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+	public enum KeyCode { Escape = 27, Space = 32, X = 120, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
 
 	public struct Touch
 	{

@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { NonConsumable }
-	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum InitializationFailureReason { }
 	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
 
