@@ -68,22 +68,11 @@ foreach (string step in steps) {
 		StandIn.Step(frames);
 	} else if (step.StartsWith("touch:")) {
 		Vector2[] path = step.Substring(6).Split(';').Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToArray();
-		for (int i = 0; i < path.Length; i++) {
-			StandIn.Touches = new[] { new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
-			StandIn.Step();
-		}
-		StandIn.Touches = new[] { new Touch { position = path[path.Length - 1], phase = TouchPhase.Ended } };
-		StandIn.Step();
-		StandIn.Touches = new Touch[0];
+		StandIn.Touch(path);
 	} else if (step.StartsWith("key:")) {
 		KeyCode key;
 		if (!Enum.TryParse(step.Substring(4), out key)) { return Refuse(step, "no such key"); }
-		StandIn.KeysDown.Add(key);
-		StandIn.Step();
-		StandIn.KeysDown.Remove(key);
-		StandIn.KeysUp.Add(key);
-		StandIn.Step();
-		StandIn.KeysUp.Remove(key);
+		StandIn.PressKey(key);
 	} else if (step.Contains('=')) {
 		string[] target = step.Substring(0, step.IndexOf('=')).Split('.');
 		Component c = Live(target[0]);

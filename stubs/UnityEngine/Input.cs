@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input. There is no touch screen, mouse or keyboard: the touches and the keys
-// pressed or released this frame are the ones the host or a test sets through StandIn.Touches, KeysDown and KeysUp.
+// pressed or released this frame are the ones the host or a test sets through StandIn.Touch and StandIn.PressKey.
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -1,16 +1,39 @@
-// Stand-in for the Unity engine: the settings of the input (see Input.cs) and the listeners scene files wire (Events.cs).
+// Stand-in for the Unity engine: the input the host and tests give (see Input.cs) and the listeners scene files wire (Events.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public static partial class StandIn
 	{
-		/// <summary>The touches Input reports (none by default).</summary>
-		public static Touch[] Touches = new Touch[0];
+		/// <summary>The touches Input reports this frame.</summary>
+		internal static Touch[] Touches = new Touch[0];
 		/// <summary>The keys Input.GetKeyDown and GetKey report as pressed (held) this frame.</summary>
-		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		/// <summary>The keys Input.GetKeyUp reports as released this frame.</summary>
-		public static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
+
+		/// <summary>A finger on the screen: down at the first point, moved through the others and lifted, a frame each.</summary>
+		public static void Touch(params Vector2[] path)
+		{
+			for (int i = 0; i < path.Length; i++) {
+				Touches = new[] { new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+				Step();
+			}
+			Touches = new[] { new Touch { position = path[path.Length - 1], phase = TouchPhase.Ended } };
+			Step();
+			Touches = new Touch[0];
+		}
+
+		/// <summary>A key pressed down for a frame and released the next.</summary>
+		public static void PressKey(KeyCode key)
+		{
+			KeysDown.Add(key);
+			Step();
+			KeysDown.Remove(key);
+			KeysUp.Add(key);
+			Step();
+			KeysUp.Remove(key);
+		}
 
 		/// <summary>A listener wired to the event as a scene or prefab file wires it: a copy of its object calls the copy of its target.</summary>
 		public static void Wire(Events.UnityEvent e, Events.UnityAction call) { e.persistent.Add(call); }

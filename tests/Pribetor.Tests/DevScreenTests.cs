@@ -21,8 +21,6 @@ namespace Pribetor.Tests
 		public void Dispose()
 		{
 			StandIn.DestroyAll();
-			StandIn.KeysDown.Clear();
-			StandIn.KeysUp.Clear();
 			SandBox.testBaseScore = 0;
 		}
 
@@ -114,14 +112,11 @@ namespace Pribetor.Tests
 			Assert.Equal("Automations", bgm.cueSheet.name);
 			Assert.Equal(1f, GameBoot.Get<Animator>(screen, "animator").speed);
 
-			StandIn.KeysDown.Add(KeyCode.Space);
-			StandIn.Step();
-			StandIn.KeysDown.Clear();
-			StandIn.Step(240);
+			StandIn.PressKey(KeyCode.Space);
+			StandIn.Step(239);
 			Assert.Equal(1, bgm.playback.GetCurrentBlockIndex());
 
-			StandIn.KeysDown.Add(KeyCode.X);
-			StandIn.Step();
+			StandIn.PressKey(KeyCode.X);
 			Assert.Equal("OutOfTheBlue", bgm.cueSheet.name);
 			Assert.Equal(0, bgm.playback.GetCurrentBlockIndex());
 			Assert.Empty(StandIn.Exceptions);
@@ -216,10 +211,7 @@ namespace Pribetor.Tests
 			StandIn.Step();
 			Assert.NotNull(Object.FindObjectOfType<OptionMenuTopPopup>());
 
-			StandIn.KeysUp.Add(KeyCode.Escape);
-			StandIn.Step();
-			StandIn.KeysUp.Clear();
-			StandIn.Step();
+			StandIn.PressKey(KeyCode.Escape);
 			Assert.Null(Object.FindObjectOfType<OptionMenuTopPopup>());
 			Assert.Single(Object.FindObjectsOfType<AndroidBackButton>());
 			Assert.Empty(StandIn.Exceptions);

@@ -23,20 +23,8 @@ namespace Pribetor.Tests
 		static LoadedBlock Field() { return GameBoot.Get<LoadedBlock>(Find<PlayerBlock>(), "loadedBlock"); }
 		static string Shown(Component c, string textField) { return GameBoot.Get<Text>(c, textField).text; }
 
-		/// <summary>A finger on the screen: down at the first point, moved through the others, lifted (as the host's touch step).</summary>
-		static void Touch(params Vector2[] path)
-		{
-			for (int i = 0; i < path.Length; i++) {
-				StandIn.Touches = new[] { new Touch { position = path[i], phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
-				StandIn.Step();
-			}
-			StandIn.Touches = new[] { new Touch { position = path[path.Length - 1], phase = TouchPhase.Ended } };
-			StandIn.Step();
-			StandIn.Touches = new Touch[0];
-		}
-
-		static void Swipe(int cells) { Touch(new Vector2(300, 300), new Vector2(300 + cells * 50 + (cells > 0 ? 10 : -10), 300)); }
-		internal static void Flick() { Touch(new Vector2(300, 300), new Vector2(300, 200)); }
+		static void Swipe(int cells) { StandIn.Touch(new Vector2(300, 300), new Vector2(300 + cells * 50 + (cells > 0 ? 10 : -10), 300)); }
+		internal static void Flick() { StandIn.Touch(new Vector2(300, 300), new Vector2(300, 200)); }
 
 		/// <summary>
 		/// Seed 6: the opening block (two colours) is swiped 3 cells left and flicked down; the next one, of one colour,
@@ -51,7 +39,7 @@ namespace Pribetor.Tests
 			Swipe(3);
 			LoadedBlock field = Field();
 			Block corner = field[9, 13];
-			Touch(new Vector2(300, 300));
+			StandIn.Touch(new Vector2(300, 300));
 			Assert.NotSame(corner, field[9, 13]);
 			Assert.True(field.IsBlockByStatus(2, 0, Block.Status.Normal) && field.IsBlockByStatus(3, 1, Block.Status.Normal));
 			Assert.True(StandIn.StepUntil(() => field.IsBlockByStatus(9, 0, Block.Status.Selected), 600));
