@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Pribetor.Tests
@@ -17,24 +15,12 @@ namespace Pribetor.Tests
 		readonly List<bool> bars = new List<bool>();
 		int twoBars, avatar, eightBeats;
 
-		/// <summary>The sound folder as the start-up leaves it: an ACF for the sound layer to find.</summary>
-		static void SoundFolder()
-		{
-			Directory.CreateDirectory(Global.soundBaseDir);
-			File.WriteAllText(Path.Combine(Global.soundBaseDir, "X.acf"), "");
-		}
-
-		/// <summary>The scene's PlaySoundManager, its skin, its cue sheets and first block set, and counters on its events.</summary>
+		/// <summary>The launched game's PlaySoundManager (the title's), a skin of package 1, its cue sheets and first block set,
+		/// and counters on its events.</summary>
 		void Build()
 		{
-			StandIn.DestroyAll();
-			SoundFolder();
-			StandIn.RegisterScene("SoundTests", new[] { typeof(PlaySoundManager) });
-			SceneManager.LoadScene("SoundTests");
-			StandIn.Step();
-			var skin = new GameObject("skin");
-			skin.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "Block0" } } };
-			PlaySoundManager.SetBgSkin(skin);
+			GameBoot.ToTitle();
+			PlaySoundManager.SetBgSkin(Object.Instantiate(Resources.Load<GameObject>("Skin01")));
 			PlaySoundManager.SetCueSheetName("Stage1Bgm", "Stage1Se");
 			PlaySoundManager.Instance.SetFirstBlockIndex(0);
 			PlaySoundManager.AddQuantizeBar(b => bars.Add(b));
@@ -99,6 +85,7 @@ namespace Pribetor.Tests
 			PlaySoundManager.PlayBgm();
 			LuminesSe se = PlaySoundManager.Instance.GetComponentInChildren<LuminesSe>();
 			var waiting = GameBoot.Get<IList>(se, "waiting");
+			se.Stop();	// the title's sound
 
 			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);
 			PlaySoundManager.PlayInGameSe(SeType.eInGameId.on, Beat.Type.Beat8);
