@@ -18,19 +18,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Cloud = Pribetor.CloudOnce.Cloud;
 
-string repo = AppContext.BaseDirectory;
-while (!File.Exists(Path.Combine(repo, "Pribetor.sln"))) { repo = Path.GetDirectoryName(repo.TrimEnd(Path.DirectorySeparatorChar)); }
 string data = Path.Combine(Path.GetTempPath(), "pribetor-host");
 StandIn.PersistentDataPath = Path.Combine(data, "persistent");
 StandIn.TemporaryCachePath = Path.Combine(data, "cache");
-string cdn = new Uri(Path.Combine(repo, "stubs", "cdn") + "/").AbsoluteUri;
-StandIn.MapUrl("https://cdn.example/", cdn);
-StandIn.MapUrl("https://patch-cdn.example/", cdn);
-// The bundle server the developer screens name, and the working folder, the project folder as in the editor (its
-// Assets/AssetBundles/Test holds TestNewAssetBundle's bundle): both stubs/bundles.
-string bundles = Path.Combine(repo, "stubs", "bundles");
-StandIn.MapUrl("http://192.168.56.222/AssetBundleTest/", new Uri(bundles + "/").AbsoluteUri);
-Directory.SetCurrentDirectory(bundles);
+Servers.Map();
 SceneTable.Register();
 
 var steps = args.ToList();
@@ -76,7 +67,7 @@ foreach (string step in steps) {
 	} else if (step.Contains('=')) {
 		string[] target = step.Substring(0, step.IndexOf('=')).Split('.');
 		Component c = Live(target[0]);
-		FieldInfo field = c == null ? null : Field(c.GetType(), target[1]);
+		FieldInfo field = c == null ? null : SceneTable.Field(c.GetType(), target[1]);
 		string value = step.Substring(step.IndexOf('=') + 1);
 		int page;
 		if (field != null && field.FieldType == typeof(InputField)) {
@@ -125,22 +116,13 @@ char Cell(Block block)
 bool TapToStart()
 {
 	var title = (UITitleScene)UnityEngine.Object.FindObjectOfType(typeof(UITitleScene));
-	return GlobalInitializer.IsInited && title != null && ((GameObject)Field(typeof(UITitleScene), "tapStartObj").GetValue(title)).activeSelf;
+	return GlobalInitializer.IsInited && title != null && ((GameObject)SceneTable.Field(typeof(UITitleScene), "tapStartObj").GetValue(title)).activeSelf;
 }
 
 Component Live(string typeName)
 {
 	Type type = typeof(SplashScene).Assembly.GetType(typeName) ?? typeof(SplashScene).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
 	return type != null && typeof(Component).IsAssignableFrom(type) ? (Component)UnityEngine.Object.FindObjectOfType(type) : null;
-}
-
-FieldInfo Field(Type type, string name)
-{
-	for (; type != null; type = type.BaseType) {
-		FieldInfo f = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		if (f != null) { return f; }
-	}
-	return null;
 }
 
 void Print(string title)
@@ -164,12 +146,12 @@ void Print(string title)
 		}
 	}
 	if (PopupMenuLoader.Instance != null) {
-		foreach (GameObject popup in ((IEnumerable<GameObject>)Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
+		foreach (GameObject popup in ((IEnumerable<GameObject>)SceneTable.Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}
 	// The play field, its rows from the top (the two hidden rows first): A and B are the blocks' colours, lower case while
 	// they move or fall, # in a square the time line will clear; the blocks' own images are not listed.
 	var player = (PlayerBlock)UnityEngine.Object.FindObjectOfType(typeof(PlayerBlock));
-	var field = player == null ? null : (LoadedBlock)Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
+	var field = player == null ? null : (LoadedBlock)SceneTable.Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
 	if (field != null) {
 		Console.WriteLine("[field] " + string.Join("/", Enumerable.Range(0, field.Height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.Width).Select(x => Cell(field[x, y]))))));
 	}

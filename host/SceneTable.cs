@@ -57,13 +57,12 @@ public static class SceneTable
 			typeof(WebView), typeof(SocialManager),
 		}, "SceneBarrier", "PopUpMenuCanvas");
 		StandIn.RegisterScene("UICommonMenuScene", new[] { typeof(CommonMenuScene) });
-		foreach (Type screen in new[] { typeof(UITitleScene), typeof(UIWelcomeScene), typeof(UIHomeScene), typeof(UISelectModeScene),
-			typeof(UISingleSkinScene), typeof(UIPickUpScene), typeof(UIResultScene), typeof(UIRewardScene), typeof(UISetAvatarScene) }) {
-			StandIn.RegisterScene(screen.Name, new[] { typeof(SceneFields), screen });
+		// Each out-game screen, and the component some of their scenes hold beside it.
+		foreach (Type[] screen in new[] { new[] { typeof(UITitleScene) }, new[] { typeof(UIWelcomeScene) }, new[] { typeof(UIHomeScene), typeof(SyncSelectorForHome) },
+			new[] { typeof(UISelectModeScene), typeof(SyncSelector) }, new[] { typeof(UISingleSkinScene) }, new[] { typeof(UIPickUpScene) },
+			new[] { typeof(UIResultScene), typeof(ResultDescriptionView) }, new[] { typeof(UIRewardScene) }, new[] { typeof(UISetAvatarScene) } }) {
+			StandIn.RegisterScene(screen[0].Name, new[] { typeof(SceneFields) }.Concat(screen).ToArray());
 		}
-		StandIn.RegisterScene("UIHomeScene", new[] { typeof(SceneFields), typeof(UIHomeScene), typeof(SyncSelectorForHome) });
-		StandIn.RegisterScene("UISelectModeScene", new[] { typeof(SceneFields), typeof(UISelectModeScene), typeof(SyncSelector) });
-		StandIn.RegisterScene("UIResultScene", new[] { typeof(SceneFields), typeof(UIResultScene), typeof(ResultDescriptionView) });
 		// PlayerBlock and Grid are found by their objects' names.
 		StandIn.RegisterScene("Game", new[] {
 			typeof(SceneFields), typeof(GameManager), typeof(GameStateManager), typeof(GameSkinManager), typeof(OneGameInfo),
@@ -375,10 +374,11 @@ public static class SceneTable
 
 	static void Set(object target, string field, object value) { Field(target.GetType(), field).SetValue(target, value); }
 
-	static FieldInfo Field(Type t, string field)
+	/// <summary>A serialized or private field of the type or its bases; null when none has it.</summary>
+	internal static FieldInfo Field(Type t, string field)
 	{
 		FieldInfo f = null;
-		for (; f == null; t = t.BaseType) { f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
+		for (; f == null && t != null; t = t.BaseType) { f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic); }
 		return f;
 	}
 

@@ -53,7 +53,7 @@ namespace Pribetor.Tests
 			screen.OnClickInstallButton();
 			StandIn.Step(5);
 			Assert.True(File.Exists(Path.Combine(CriWare.installTargetPath, "test.cpk")));
-			using (ZipArchive cpk = ZipFile.OpenRead(Path.Combine(GameBoot.Repo, "stubs", "bundles", "test.cpk")))
+			using (ZipArchive cpk = ZipFile.OpenRead(Path.Combine(Servers.Repo, "stubs", "bundles", "test.cpk")))
 			using (var png = new MemoryStream()) {
 				cpk.GetEntry("bg/bg_title_01.png").Open().CopyTo(png);
 				Assert.Equal(png.ToArray(), screen.image.sprite.texture.EncodeToPNG());

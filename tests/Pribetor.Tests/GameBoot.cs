@@ -12,8 +12,6 @@ namespace Pribetor.Tests
 	/// <summary>Launches the game as the host does: the host's scene table, the content server's stand-in, the splash scene.</summary>
 	static class GameBoot
 	{
-		internal static readonly string Repo = FindRepo();
-
 		/// <summary>A new launch of the app (from an empty data folder when fresh), stepped until the title shows tap-to-start.</summary>
 		internal static void ToTitle(bool online = true, bool fresh = false)
 		{
@@ -53,12 +51,7 @@ namespace Pribetor.Tests
 			NewProcess(typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager), typeof(PurchaseManager), typeof(AndroidBackButton));
 			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-			string cdn = new Uri(Path.Combine(Repo, "stubs", "cdn") + "/").AbsoluteUri;
-			StandIn.MapUrl("https://cdn.example/", cdn);
-			StandIn.MapUrl("https://patch-cdn.example/", cdn);
-			string bundles = Path.Combine(Repo, "stubs", "bundles");
-			StandIn.MapUrl("http://192.168.56.222/AssetBundleTest/", new Uri(bundles + "/").AbsoluteUri);
-			Directory.SetCurrentDirectory(bundles);
+			Servers.Map();
 			StandIn.Reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 			SceneTable.Register();
 			SceneManager.LoadScene(scene);
@@ -89,13 +82,6 @@ namespace Pribetor.Tests
 				if (f != null) { return f; }
 			}
 			throw new MissingFieldException(name);
-		}
-
-		static string FindRepo()
-		{
-			string dir = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(dir, "Pribetor.sln"))) { dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar)); }
-			return dir;
 		}
 	}
 }

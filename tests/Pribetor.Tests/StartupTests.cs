@@ -18,7 +18,7 @@ namespace Pribetor.Tests
 	[Collection("Game")]
 	public class StartupTests : IDisposable
 	{
-		static readonly string Served = Path.Combine(GameBoot.Repo, "stubs", "cdn", "AB", "1", "Android");
+		static readonly string Served = Path.Combine(Servers.Repo, "stubs", "cdn", "AB", "1", "Android");
 
 		public void Dispose()
 		{
