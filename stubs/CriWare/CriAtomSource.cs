@@ -4,23 +4,13 @@ using UnityEngine;
 /// <summary>Plays the cues of one cue sheet through its own player.</summary>
 public class CriAtomSource : MonoBehaviour
 {
-	[SerializeField]
-	private string _cueSheet = "";
-	[SerializeField]
-	private float _volume = 1.0f;
-	[SerializeField]
-	private bool _androidUseLowLatencyVoicePool;
 	private CriAtomExPlayer _player;
 
-	public string cueSheet { get { return _cueSheet; } set { _cueSheet = value; } }
+	public string cueSheet { get; set; } = "";
 
-	public float volume { get { return _volume; } set { _volume = value; } }
+	public float volume { get; set; } = 1.0f;
 
-	public bool androidUseLowLatencyVoicePool
-	{
-		get { return _androidUseLowLatencyVoicePool; }
-		set { _androidUseLowLatencyVoicePool = value; }
-	}
+	public bool androidUseLowLatencyVoicePool { get; set; }
 
 	public CriAtomExPlayer player
 	{

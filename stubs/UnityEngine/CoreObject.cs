@@ -79,7 +79,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				if (GetComponent(rc.m_Type0) == null) { AddComponent(rc.m_Type0); }
+				if (GetComponent(rc.type) == null) { AddComponent(rc.type); }
 			}
 			if (typeof(Transform).IsAssignableFrom(type)) { return GetComponent(type); }
 			Component c = (Component)Activator.CreateInstance(type, true);

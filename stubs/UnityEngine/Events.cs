@@ -31,7 +31,7 @@ namespace UnityEngine.Events
 	}
 
 	[Serializable]
-	public abstract class UnityEvent<T0> : UnityEventBase
+	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
 		public void Invoke(T0 arg0)

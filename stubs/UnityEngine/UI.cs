@@ -32,10 +32,10 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		float m_FillAmount = 1f;
+		float fill = 1f;
 
 		public Sprite sprite { get; set; }
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 
 	public class RawImage : MaskableGraphic
@@ -45,11 +45,11 @@ namespace UnityEngine.UI
 
 	public class Text : MaskableGraphic
 	{
-		string m_Text = string.Empty;
+		string shown = string.Empty;
 
-		public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		public string text { get { return shown; } set { shown = value ?? string.Empty; } }
 		// An estimate for the default 14-point font: half the font size per character.
-		public float preferredWidth { get { return m_Text.Length * 14 * 0.5f; } }
+		public float preferredWidth { get { return shown.Length * 14 * 0.5f; } }
 	}
 
 	public class Outline : UIBehaviour { }
@@ -69,29 +69,26 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		float m_MaxValue = 1f, m_Value;
+		float max = 1f, current;
 
 		// The value stays within 0 (the default minValue) and maxValue.
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; m_Value = Mathf.Clamp(m_Value, 0f, value); } }
-		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, 0f, m_MaxValue); } }
+		public float maxValue { get { return max; } set { max = value; current = Mathf.Clamp(current, 0f, value); } }
+		public float value { get { return current; } set { current = Mathf.Clamp(value, 0f, max); } }
 	}
 
 	public class InputField : Selectable
 	{
-		[Serializable]
-		public class OnChangeEvent : UnityEvent<string> { }
+		string typed = string.Empty;
 
-		string m_Text = string.Empty;
-
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+		public UnityEvent<string> onValueChanged { get; set; } = new UnityEvent<string>();
 		// A new text raises onValueChanged, as typing does.
 		public string text
 		{
-			get { return m_Text; }
+			get { return typed; }
 			set {
-				if (m_Text == (value ?? string.Empty)) { return; }
-				m_Text = value ?? string.Empty;
-				onValueChanged.Invoke(m_Text);
+				if (typed == (value ?? string.Empty)) { return; }
+				typed = value ?? string.Empty;
+				onValueChanged.Invoke(typed);
 			}
 		}
 	}
