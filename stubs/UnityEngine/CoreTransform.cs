@@ -15,7 +15,7 @@ namespace UnityEngine
 		public Transform parent { get { return parentT; } }
 		internal Transform root { get { Transform t = this; while (t.parentT != null) { t = t.parentT; } return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		internal Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 position
 		{
@@ -48,7 +48,7 @@ namespace UnityEngine
 
 	public partial class RectTransform : Transform
 	{
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		internal Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }

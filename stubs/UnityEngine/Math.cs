@@ -79,9 +79,9 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Log10(float f) { return (float)Math.Log10(f); }
-		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
-		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+		internal static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+		internal static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+		internal static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 	}
 
 	public static class Random

@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> urlMap = new Dictionary<string, string>();
 
 		/// <summary>What Resources.Load(path) returns (a prefab GameObject, for instance).</summary>
-		public static void RegisterResource(string path, Object obj) { resources[path] = obj; }
+		internal static void RegisterResource(string path, Object obj) { resources[path] = obj; }
 
 		/// <summary>Before a WWW request, the longest matching prefix is replaced.</summary>
 		public static void MapUrl(string prefix, string replacement) { urlMap[prefix] = replacement; }
