@@ -1,13 +1,15 @@
 // Stand-in for the Unity engine: WWW and WWWForm do real requests: http(s) through HttpClient in the background
 // (isDone turns true when the response has been read), file:// from disk. The URL is first rewritten by the
 // StandIn URL map; while StandIn.Reachability is NotReachable every non-file request fails as on an offline device.
-// WWWForm sends text fields, url-encoded; the game adds no binary data.
+// WWWForm sends text fields url-encoded; a form with binary data goes as multipart/form-data (RFC 7578), the
+// request taking the Content-Type, with its boundary, that the form gave the body.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -50,7 +52,8 @@ namespace UnityEngine
 				var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 				if (postData != null) {
 					request.Content = new ByteArrayContent(postData);
-					request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+					string type;
+					request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(WWWForm.types.TryGetValue(postData, out type) ? type : "application/x-www-form-urlencoded");
 				}
 				using (HttpResponseMessage response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, cancel.Token)) {
 					string status = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -95,22 +98,44 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
+		/// <summary>The Content-Type of each multipart body the form gave, for the request that sends it.</summary>
+		internal static readonly ConditionalWeakTable<byte[], string> types = new ConditionalWeakTable<byte[], string>();
 		readonly List<string> fields = new List<string>();
+		readonly MemoryStream parts = new MemoryStream();
+		readonly string boundary = Guid.NewGuid().ToString("N");
+		bool binary;
 
 		public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddField(string fieldName, string value, Encoding e)
 		{
 			fields.Add(HttpUtility.UrlEncode(fieldName, e) + "=" + HttpUtility.UrlEncode(value, e));
+			Part(fieldName, null, "text/plain; charset=" + e.WebName, e.GetBytes(value));
 		}
 
-		/// <summary>Only BaseServer's FormAddBinaryData calls it, and nothing calls that: the game sends no files.</summary>
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
 		{
-			throw new NotSupportedException("the stand-in's form sends fields only");
+			binary = true;
+			Part(fieldName, fileName, mimeType ?? "application/octet-stream", contents);
 		}
 
-		public byte[] data { get { return Encoding.ASCII.GetBytes(string.Join("&", fields)); } }
+		void Part(string name, string fileName, string type, byte[] contents)
+		{
+			string file = fileName == null ? "" : "; filename=\"" + fileName + "\"";
+			parts.Write(Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + name + "\"" + file + "\r\nContent-Type: " + type + "\r\n\r\n"));
+			parts.Write(contents);
+			parts.Write(Encoding.ASCII.GetBytes("\r\n"));
+		}
+
+		public byte[] data
+		{
+			get {
+				if (!binary) { return Encoding.ASCII.GetBytes(string.Join("&", fields)); }
+				byte[] body = parts.ToArray().Concat(Encoding.ASCII.GetBytes("--" + boundary + "--\r\n")).ToArray();
+				types.Add(body, "multipart/form-data; boundary=" + boundary);
+				return body;
+			}
+		}
 	}
 }
 
