@@ -1,5 +1,5 @@
 // The start: does the engine's part. Sets the stand-in's settings, registers the scene table, loads SplashScene (or
-// the scene of the table named first; for TestServer, it starts the game-server stand-in) and runs the player loop.
+// the developer screen named first; for TestServer, it starts the game-server stand-in) and runs the player loop.
 // --offline starts without a network; --seed N starts the engine's random numbers from N, so a run repeats (the
 // blocks too). Steps: N (frames) |
 // Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
@@ -31,7 +31,10 @@ if (seedAt >= 0) {
 	UnityEngine.Random.InitState(int.Parse(steps[seedAt + 1]));
 	steps.RemoveRange(seedAt, 2);
 }
-string first = steps.Count > 0 && StandIn.IsSceneRegistered(steps[0]) ? steps[0] : null;
+// The developer screens a first argument may load; any other name is a step.
+string[] screens = { "BgmTest", "SkinTest01", "CpkTest", "AssetBundleTest", "TestNewAssetBundle", "SceneManagerTest1",
+	"SceneManagerTest2", "TestEP", "TestMetaps", "TestOutGameScene", "CloudOneceTest", "TestServer", "TestSingleSkinMode" };
+string first = steps.Count > 0 && screens.Contains(steps[0]) ? steps[0] : null;
 if (first != null) { steps.RemoveAt(0); }
 GameServerStandIn server = null;
 if (first == "TestServer") {

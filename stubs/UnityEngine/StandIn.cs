@@ -41,8 +41,6 @@ namespace UnityEngine
 			SceneData.table[name] = new KeyValuePair<Type[], string[]>(rootComponents, namedObjects);
 		}
 
-		public static bool IsSceneRegistered(string name) { return SceneData.table.ContainsKey(name); }
-
 		/// <summary>
 		/// A prefab that Resources.Load(path) returns: an object outside every scene holding these components, whose
 		/// unassigned serialized fields get blank placeholders as a scene's root components do. Its copies wake; it doesn't.
