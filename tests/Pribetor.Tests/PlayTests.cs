@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -171,11 +172,11 @@ namespace Pribetor.Tests
 		{
 			GameBoot.FirstGame();
 			CreateBlock create = Find<CreateBlock>();
-			var layouts = new System.Collections.Generic.HashSet<string>();
+			var layouts = new HashSet<string>();
 
 			for (int seed = 0; seed < 200; seed++) {
 				UnityEngine.Random.InitState(seed);
-				GameBoot.Set(create.waitBlock, "waitBlockList", new System.Collections.Generic.List<SquareBlock>());	// the queue as a game starts it
+				GameBoot.Set(create.waitBlock, "waitBlockList", new List<SquareBlock>());	// the queue as a game starts it
 				create.CreateWaitBlock(true);
 				layouts.Add(string.Concat(create.waitBlock.enumerable.Select(b => (int)b.blockType)));
 			}
@@ -183,5 +184,5 @@ namespace Pribetor.Tests
 			// 2112 and 1221 turn into each other; 1222 and 1121 give four layouts each.
 			Assert.Equal(10, layouts.Count);
 		}
-}
+	}
 }
