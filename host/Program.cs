@@ -2,9 +2,10 @@
 // the scene of the table named first; for TestServer, it starts the game-server stand-in) and runs the player loop.
 // --offline starts without a network; --seed N starts the engine's random numbers from N, so a run repeats (the
 // blocks too). Steps: N (frames) |
-// Type.Method or Type.Method(arg,...) (a tap on the button calling that public handler of the live Type, with the
-// int, bool or string the button gives) | Type.field=text (types into the InputField in that serialized field; for
-// a page selector, swipes it to that page) |
+// Type.Method or Type.Method(arg,...) (a tap on that public handler of the live Type, with the int, bool or string
+// the button gives, through a shown, interactable button where a button calls it; Type[N] is the Nth live one) |
+// Type[N].field (clicks the button in that field) | Type.field=text (types into the InputField in that serialized
+// field; for a page selector, swipes it to that page) |
 // touch:x,y;x,y;... (a finger down at the first point, moved through the others, lifted; a frame each) | key:Name (a
 // key pressed for a frame and released the next). No steps: up to tap-to-start.
 using System;
@@ -66,7 +67,7 @@ foreach (string step in steps) {
 		StandIn.PressKey(key);
 	} else if (step.Contains('=')) {
 		string[] target = step.Substring(0, step.IndexOf('=')).Split('.');
-		Component c = Live(target[0]);
+		Component c = target.Length == 2 ? Live(target[0]) : null;
 		FieldInfo field = c == null ? null : SceneTable.Field(c.GetType(), target[1]);
 		string value = step.Substring(step.IndexOf('=') + 1);
 		int page;
@@ -80,20 +81,28 @@ foreach (string step in steps) {
 	} else {
 		int open = step.IndexOf('(');
 		string[] target = (open < 0 ? step : step.Substring(0, open)).Split('.');
-		string[] values = open < 0 ? new string[0] : step.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries);
+		object[] values = open < 0 ? new object[0] : step.Substring(open + 1).TrimEnd(')').Split(',', StringSplitOptions.RemoveEmptyEntries);
 		Component c = target.Length == 2 ? Live(target[0]) : null;
 		// The billing manager's handlers are the store's, not a button's: no tap reaches them.
 		if (c == null || c is PurchaseManager) { return Refuse(step, "no live screen, popup or button handler " + target[0]); }
-		MethodInfo handler = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-			.FirstOrDefault(m => m.Name == target[1] && m.ReturnType == typeof(void) && m.GetParameters().Length == values.Length && m.GetParameters().All(p => p.ParameterType == typeof(int) || p.ParameterType == typeof(bool) || p.ParameterType == typeof(string)));
-		if (handler == null) { return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments"); }
+		MethodInfo handler = Taps.Handler(c.GetType(), target[1], values.Length);
+		FieldInfo field = handler == null && open < 0 ? SceneTable.Field(c.GetType(), target[1]) : null;
+		object held = field == null ? null : field.GetValue(c);
+		Button button = held is Button ? (Button)held : held is GameObject ? ((GameObject)held).GetComponent<Button>() : held is Component ? ((Component)held).GetComponent<Button>() : null;
+		if (handler == null && button == null) { return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments, nor a button in that field"); }
+		string refused;
 		try {
-			handler.Invoke(c, handler.GetParameters().Select((p, i) => Convert.ChangeType(values[i].Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
-		} catch (TargetInvocationException e) {
-			Console.Error.WriteLine("[tap] " + e.InnerException);
+			values = handler == null ? values : handler.GetParameters().Select((p, i) => Convert.ChangeType(((string)values[i]).Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		} catch (FormatException) {
 			return Refuse(step, "arguments not of the handler's types");
 		}
+		try {
+			refused = handler == null ? Taps.Click(button) : Taps.Tap(c, handler, values);
+		} catch (Exception e) {
+			Console.Error.WriteLine("[tap] " + e);
+			refused = null;
+		}
+		if (refused != null) { return Refuse(step, refused); }
 	}
 	Print(step + " (frame " + Time.frameCount + ")");
 }
@@ -119,10 +128,15 @@ bool TapToStart()
 	return GlobalInitializer.IsInited && title != null && ((GameObject)SceneTable.Field(typeof(UITitleScene), "tapStartObj").GetValue(title)).activeSelf;
 }
 
-Component Live(string typeName)
+// Type, or Type[N]: the Nth live component of that type, from 0, in the order the host prints them.
+Component Live(string target)
 {
+	int index = 0;
+	int open = target.IndexOf('[');
+	if (open >= 0 && !int.TryParse(target.Substring(open + 1).TrimEnd(']'), out index)) { return null; }
+	string typeName = open < 0 ? target : target.Substring(0, open);
 	Type type = typeof(SplashScene).Assembly.GetType(typeName) ?? typeof(SplashScene).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
-	return type != null && typeof(Component).IsAssignableFrom(type) ? (Component)UnityEngine.Object.FindObjectOfType(type) : null;
+	return type == null ? null : UnityEngine.Object.FindObjectsOfType<Component>().Where(type.IsInstanceOfType).ElementAtOrDefault(index);
 }
 
 void Print(string title)

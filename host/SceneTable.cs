@@ -37,7 +37,7 @@ public static class SceneTable
 
 	/// <summary>What each scene holds beyond its root components and their placeholders, set as the scene wakes.</summary>
 	static readonly Dictionary<string, Action<GameObject[], SceneFields>> Holds = new Dictionary<string, Action<GameObject[], SceneFields>> {
-		{ "OutGameScene", OutGame }, { "UIHomeScene", Home }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
+		{ "OutGameScene", OutGame }, { "UITitleScene", Title }, { "UIHomeScene", Home }, { "UIPickUpScene", PickUp }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
 		{ "UIWelcomeScene", Welcome }, { "UISetAvatarScene", SetAvatar },
 		{ "Game", Game }, { "UIResultScene", Result }, { "UIRewardScene", Reward },
 		{ "BgmTest", Bgm }, { "SkinTest01", Skin }, { "TestServer", Server },
@@ -139,6 +139,22 @@ public static class SceneTable
 		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5).Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
 		Set(popups[typeof(RankingPopoup)].GetComponent<RankingPopoup>(), "rankingPopupDataObject", ranking);
 		BackKeys(popups);
+		// The popups' buttons that their code shows, hides or disables.
+		var package = popups[typeof(PackagePopup)].GetComponent<PackagePopup>();
+		Wire(Get<GameObject>(package, "descriptionButton"), package.OnDescriptionButton);
+		var support = popups[typeof(OptionMenuSupportPopup)].GetComponent<OptionMenuSupportPopup>();
+		Wire(Get<GameObject>(support, "buttonCommercialTransactionsLaw"), support.OnCommercialTransactionsLaw);
+		var signIn = popups[typeof(OptionMenuGamedataPopup)].GetComponent<AlletraGoogleSignInOut>();
+		Wire(Get<Button>(signIn, "button").gameObject, signIn.OnClickGPGSButton);
+		var tutorial = popups[typeof(TutorialPopup)].GetComponent<TutorialPopup>();
+		Wire(Get<Button>(tutorial, "prevButton").gameObject, tutorial.OnPrevButton);
+	}
+
+	/// <summary>The title: tap-to-start, shown once the start-up is done.</summary>
+	static void Title(GameObject[] roots, SceneFields scene)
+	{
+		var title = Root<UITitleScene>(roots);
+		Wire(Get<GameObject>(title, "tapStartObj"), title.OnTouch);
 	}
 
 	/// <summary>Home: a page per package from the page prefab, 800 apart; the arrows and the page's labels follow the snap.</summary>
@@ -151,6 +167,11 @@ public static class SceneTable
 		Set(sync, "selector", Get<ScrollSnap>(home, "selector").GetComponent<ScrollRect>());
 		Set(sync, "gameObjectList", new List<GameObject> { Get<PackageLumiCount>(home, "lumiCount").gameObject, Get<Image>(home, "logoImage").gameObject });
 		OnSnap(home, sync);
+		Arrows(home, sync);
+		Wire(Get<GameObject>(home, "singleSkinButton"), home.OnSingleSkin);
+		Wire(Get<GameObject>(home, "pickUpButtonOn"), home.OnPickUpOn);
+		Wire(Get<GameObject>(home, "pickUpButtonOff"), home.OnPickUpOff);
+		Wire(Get<GameObject>(home, "infoButton"), home.OnInfoButton);
 	}
 
 	/// <summary>Mode select: a page a level, each with its hi-score, lock and toggle; play, record and ranking follow the page's lock.</summary>
@@ -174,6 +195,10 @@ public static class SceneTable
 		Set(sync, "playButtonObject", Get<GameObject>(select, "playButton"));
 		Set(sync, "recButtonObject", Get<GameObject>(select, "RecButtonObject"));
 		OnSnap(select, sync);
+		Arrows(select, sync);
+		Wire(Get<GameObject>(select, "playButton"), select.OnPlayButton);
+		Wire(Get<GameObject>(select, "RecButtonObject"), select.OnRecButton);
+		Wire(Get<GameObject>(sync, "rankingButtonObject"), select.OnRankingButton);
 	}
 
 	/// <summary>Single skin: a list prefab of a slot a skin (the most a package holds), 800 apart; the view's lumi lamps.</summary>
@@ -187,8 +212,26 @@ public static class SceneTable
 		Set(single, "offset", 800f);
 		var view = Get<SingleSkinView>(single, "singleSkinView");
 		Set(view, "lumi", Enumerable.Range(0, 3).Select(i => Under(view.gameObject, new GameObject("Lumi" + i, typeof(Image))).GetComponent<Image>()).ToArray());
-		Get<GameObject>(view, "webButton").AddComponent<Button>();
+		Wire(Get<GameObject>(view, "webButton"), view.OnClickPurchaseWeb);
+		Wire(Get<GameObject>(view, "purchaseButton"), view.OnClickPurchaseButton);
 		OnSnap(single, single);
+		Arrows(single, single);
+		Wire(Get<GameObject>(single, "playButtonObject"), single.OnPlayButton);
+		Wire(Get<GameObject>(single, "rankingButtonObject"), single.OnRankingButton);
+		// The record toggle: its button moves it to its next state, and its change calls OnRecButton with that state.
+		var rec = Get<CompositeToggle>(single, "recButtonToggle");
+		Wire(rec.gameObject, () => rec.indexValue = (rec.indexValue + 1) % 3);
+		rec.onValueChanged.AddListener(single.OnRecButton);
+	}
+
+	/// <summary>The trial's pick-up: play, and the view's purchase and album buttons.</summary>
+	static void PickUp(GameObject[] roots, SceneFields scene)
+	{
+		var pickUp = Root<UIPickUpScene>(roots);
+		Wire(Get<GameObject>(pickUp, "playButtonObject"), pickUp.OnPlayButton);
+		var view = Get<PickUpSkinView>(pickUp, "pickUpSkinView");
+		Wire(Get<GameObject>(view, "purchaseButton"), pickUp.OnClickPurchaseButton);
+		Wire(Get<GameObject>(view, "albumInfoButton"), pickUp.OnClickAlbumInfo);
 	}
 
 	/// <summary>Welcome: a slot for each of the two avatars to choose from; the name field calls InputName as it changes.</summary>
@@ -197,6 +240,7 @@ public static class SceneTable
 		var welcome = Root<UIWelcomeScene>(roots);
 		Set(welcome, "avatarTransformList", Enumerable.Range(1, 2).Select(i => (RectTransform)Under(welcome.gameObject, new GameObject("Avatar" + i)).transform).ToList());
 		Get<InputField>(welcome, "nameInputText").onValueChanged.AddListener(welcome.InputName);
+		Wire(Get<GameObject>(welcome, "nameButton"), welcome.OnNextButton);
 	}
 
 	/// <summary>Avatars: the page of three icons the screen copies, 800 apart, the two skill rows, the page guide on the snap.</summary>
@@ -211,6 +255,7 @@ public static class SceneTable
 		Set(skills, "avatarSkills", Enumerable.Range(0, 2).Select(i => Under(skills.gameObject, StandIn.Prefab("Skill" + i, typeof(UISetAvatarSkill))).GetComponent<UISetAvatarSkill>()).ToList());
 		Set(Get<ScrollGuide>(avatars, "scrollGuide"), "snap", Get<ScrollSnap>(avatars, "selector"));
 		OnSnap(avatars, avatars);
+		Arrows(avatars, avatars);
 	}
 
 	/// <summary>
@@ -225,6 +270,10 @@ public static class SceneTable
 		((RectTransform)grid.transform).sizeDelta = new Vector2(600, 700);
 		PauseButton pause = Root<PauseButton>(roots);
 		pause.name = "Pause";
+		// Its button: not interactable until the game starts; a click opens the option window, then the pause window's texts.
+		var pauseButton = pause.gameObject.AddComponent<Button>();
+		pauseButton.interactable = false;
+		Set(Root<GameManager>(roots), "pauseButton", pauseButton);
 		// Its AddSceneTool enters the game as a screen without the common menu, so the screen before it fades out and goes.
 		var tool = Root<GameManager>(roots).gameObject.AddComponent<AddSceneTool>();
 		Set(tool, "sceanName", "Game");
@@ -246,6 +295,8 @@ public static class SceneTable
 		}
 		Set(window, "optionWindow", option);
 		Set(window, "quitWindow", quit);
+		Wire(pause.gameObject, pause.OnOptionButton, window.Initialize);
+		Wire(Get<GameObject>(option, "quitButtonObj"), option.OnQuitButton);
 		Set(window, "pauseClearBarList", Enumerable.Range(0, 3).Select(i => {
 			var bar = Under(option.gameObject, new GameObject("ClearBar" + i)).AddComponent<PauseClearBar>();
 			foreach (string part in new[] { "bgObject", "clearObject", "nextClearObject" }) { Set(bar, part, Under(bar.gameObject, new GameObject(part))); }
@@ -271,6 +322,7 @@ public static class SceneTable
 		var slides = Get<SlideStoper>(view, "slideStoper");
 		Set(slides, "backGroundObj", Enumerable.Range(0, 3).Select(i => Under(slides.gameObject, new GameObject("Jacket" + i, typeof(Animator)))).ToArray());
 		var result = Root<UIResultScene>(roots);
+		Wire(Get<GameObject>(result, "albumInfoButton"), result.OnClickAlbumInfo);
 		// The level's label: a text, which a single-skin game gives the skin's name.
 		foreach (string level in new[] { "gameLevelEasy", "gameLevelNormal", "gameLevelHard", "gameLevelEndless" }) {
 			Under(Get<GameObject>(result, level), new GameObject("LevelText", typeof(Text)));
@@ -340,6 +392,21 @@ public static class SceneTable
 			var button = Under(popup.Value, StandIn.Prefab("BackButton", typeof(ButtonEx))).GetComponent<ButtonEx>();
 			StandIn.Wire(button.onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), popup.Value.GetComponent(popup.Key), back));
 		}
+	}
+
+	/// <summary>A button on the object, its click wired to these handlers, as the scene or prefab file wires it.</summary>
+	static void Wire(GameObject button, params UnityAction[] handlers)
+	{
+		Button b = button.GetComponent<Button>() ?? button.AddComponent<Button>();
+		foreach (UnityAction handler in handlers) { StandIn.Wire(b.onClick, handler); }
+	}
+
+	/// <summary>The page selector's arrows, which the screen shows where the selector can snap, snap to the next or previous page.</summary>
+	static void Arrows(MonoBehaviour screen, MonoBehaviour arrows)
+	{
+		var selector = Get<ScrollSnap>(screen, "selector");
+		Wire(Get<GameObject>(arrows, "nextButtonObject"), selector.SnapNext);
+		Wire(Get<GameObject>(arrows, "prevButtonObject"), selector.SnapPrev);
 	}
 
 	static T[] Parts<T>(MonoBehaviour owner, string name, int n) where T : Component

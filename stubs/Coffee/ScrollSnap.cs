@@ -1,7 +1,8 @@
 // Stand-in for Mobcast Coffee UI's ScrollSnap: snaps its scroll view's content to one child (a page). Setting
 // snapIndex centres that child at once; when nothing centres a child (before the first snap, or after the content
 // was moved), the next LateUpdate snaps to the nearest one, which snapIndex reports until then. Each snap raises
-// onSnap, the event the screens' OnSnap handlers listen to. No pointer drags here.
+// onSnap, the event the screens' OnSnap handlers listen to; its arrows snap to the next or previous page. No pointer
+// drags here.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -34,6 +35,10 @@ namespace Mobcast.Coffee.UI
 		public bool canPrevSnap { get { return 0 < index; } }
 
 		Transform content { get { return scrollRect.content; } }
+
+		/// <summary>The arrows' handlers: a snap to the next or the previous page.</summary>
+		public void SnapNext() { snapIndex = snapIndex + 1; }
+		public void SnapPrev() { snapIndex = snapIndex - 1; }
 
 		void Awake()
 		{

@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine: the input the host and tests give (see Input.cs) and the listeners scene files wire (Events.cs).
+// Stand-in for the Unity engine: the input the host and tests give (see Input.cs) and the listeners scene files wire
+// (Events.cs), which the host's taps look up.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -37,5 +40,8 @@ namespace UnityEngine
 
 		/// <summary>A listener wired to the event as a scene or prefab file wires it: a copy of its object calls the copy of its target.</summary>
 		public static void Wire(Events.UnityEvent e, Events.UnityAction call) { e.persistent.Add(call); }
+
+		/// <summary>The listeners the event calls, in order: the wired ones, then those added in code.</summary>
+		public static IEnumerable<Delegate> Listeners(Events.UnityEventBase e) { return e.persistent.Concat(e.calls); }
 	}
 }

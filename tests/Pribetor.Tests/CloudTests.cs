@@ -19,13 +19,14 @@ namespace Pribetor.Tests
 
 		static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
-		/// <summary>A first start of a registered player, signed in, stepped on to home.</summary>
+		/// <summary>A first start of a registered player with skin 1 unlocked, signed in, stepped on to home.</summary>
 		static void Home()
 		{
 			GameBoot.ToTitle(fresh: true);
 			PlayerData.RegisterPlayer("Alice");
 			PlayerData.ChangeSelectAvatarId(1);
-			Find<UITitleScene>().OnTouch();
+			SkinManager.SetUnlocked(1);	// as an achievement's reward does, so its single-skin game can start
+			GameBoot.Tap(Find<UITitleScene>(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => Find<UIHomeScene>() != null && CommonMenuScene.Instance != null && Cloud.IsSignedIn, 300));
 			StandIn.Step();
 		}
@@ -33,10 +34,10 @@ namespace Pribetor.Tests
 		/// <summary>A single-skin game from home, scored in sweeps of 2 squares (80 points each) and played to its end.</summary>
 		static int SingleSkinGame(int sweeps)
 		{
-			Find<UIHomeScene>().OnSingleSkin();
+			GameBoot.Tap(Find<UIHomeScene>(), "OnSingleSkin");
 			Assert.True(StandIn.StepUntil(() => Find<UISingleSkinScene>() != null, 300));
 			StandIn.Step();
-			Find<UISingleSkinScene>().OnPlayButton();
+			GameBoot.Tap(Find<UISingleSkinScene>(), "OnPlayButton");
 			// Alice's first game: its in-game tutorial is passed over and its screen tapped.
 			Assert.True(StandIn.StepUntil(() => Find<TutorialPopup>() != null, 300));
 			Find<TutorialPopup>().OnSkinpButton();
@@ -108,7 +109,7 @@ namespace Pribetor.Tests
 			StandIn.Step();
 			Find<OptionMenuTopPopup>().OnGamedataButton();
 			StandIn.Step();
-			Find<AlletraGoogleSignInOut>().OnClickGPGSButton();
+			GameBoot.Tap(Find<AlletraGoogleSignInOut>(), "OnClickGPGSButton");
 			Assert.Contains("ACHIEVEMENT_ID_30", Cloud.Achievements.Unlocked);
 			Assert.Equal("", PlayerPrefs.GetString("AchievementQueue", ""));
 		}

@@ -223,7 +223,7 @@ namespace Pribetor.Tests
 			GameBoot.ToTitle(true, true);
 			PlayerData.ChangeSelectAvatarId(1);
 			PlayerData.RegisterPlayer("Ann");
-			Object.FindObjectOfType<UITitleScene>().OnTouch();
+			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIHomeScene>() != null && Object.FindObjectOfType<CommonMenuScene>() != null, 300));
 			StandIn.Step();
 			StandIn.Exceptions.Clear();

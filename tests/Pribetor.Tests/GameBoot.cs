@@ -29,7 +29,7 @@ namespace Pribetor.Tests
 			ToTitle(fresh: true);
 			StandIn.Exceptions.Clear();
 			UnityEngine.Random.InitState(seed);
-			UnityEngine.Object.FindObjectOfType<UITitleScene>().OnTouch();
+			Tap(UnityEngine.Object.FindObjectOfType<UITitleScene>(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => UnityEngine.Object.FindObjectOfType<TutorialPopup>() != null, 300), "no in-game tutorial");
 			UnityEngine.Object.FindObjectOfType<TutorialPopup>().OnSkinpButton();
 			UnityEngine.Object.FindObjectOfType<TouchAction>().OnTouch();
@@ -49,6 +49,8 @@ namespace Pribetor.Tests
 			// store PurchaseManager initialized (which answers the manager of that launch), the version file's values, and the
 			// back key's handler.
 			NewProcess(typeof(GlobalInitializer), typeof(AssetBundleResouces), typeof(PackageManager), typeof(PurchaseManager), typeof(AndroidBackButton));
+			// So does the game being played, whose package home's first page shows.
+			typeof(GameInfomationManager).GetField("oneGameScore", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new OneGameScore());
 			typeof(DownloadAndInitializeStatus).GetField("message", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			((IDictionary)typeof(AssetBundlePackageResouces).GetField("preLoadResources", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 			Servers.Map();
@@ -69,6 +71,13 @@ namespace Pribetor.Tests
 		{
 			UITitleScene title = UnityEngine.Object.FindObjectOfType<UITitleScene>();
 			return title != null && Get<GameObject>(title, "tapStartObj").activeSelf;
+		}
+
+		/// <summary>A tap on the handler as the host gives it, through its button where one calls it; taken.</summary>
+		internal static void Tap(Component c, string handler)
+		{
+			string refused = Taps.Tap(c, handler);
+			Assert.True(refused == null, handler + ": " + refused);
 		}
 
 		/// <summary>A serialized or private field, as the scene file or the class holds it.</summary>

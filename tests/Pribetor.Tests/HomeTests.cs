@@ -56,13 +56,13 @@ namespace Pribetor.Tests
 			selector.snapIndex = 2;	// Hard: still locked, its play button hidden
 			StandIn.Step();
 			Assert.False(play.activeSelf);
-			select.OnPlayButton();
+			Assert.NotNull(Taps.Tap(select, "OnPlayButton"));
 			Assert.False(StandIn.StepUntil(() => started != null, 300));
 
 			selector.snapIndex = 1;
 			StandIn.Step();
 			Assert.True(play.activeSelf);
-			select.OnPlayButton();
+			GameBoot.Tap(select, "OnPlayButton");
 			Assert.True(StandIn.StepUntil(() => started != null, 300));
 			Assert.Equal(new[] { "ALBUM", "1", "NORMAL", "-1" }, started);
 		}
@@ -72,15 +72,16 @@ namespace Pribetor.Tests
 		{
 			UIHomeScene home = Home();
 			SkinManager.SetUnlocked(2);	// as an achievement's reward does
-			home.OnSingleSkin();
+			GameBoot.Tap(home, "OnSingleSkin");
 			UISingleSkinScene single = Screen<UISingleSkinScene>();
 			var play = GameBoot.Get<GameObject>(single, "playButtonObject");
 
 			Choose(3);
 			Assert.False(play.activeSelf);
+			Assert.NotNull(Taps.Tap(single, "OnPlayButton"));
 			Choose(2);
 			Assert.True(play.activeSelf);
-			single.OnPlayButton();
+			GameBoot.Tap(single, "OnPlayButton");
 			Assert.True(StandIn.StepUntil(() => started != null, 300));
 			Assert.Equal(new[] { "SINGLE_SKIN", "1", "ENDLESS", "2" }, started);
 		}
@@ -96,12 +97,12 @@ namespace Pribetor.Tests
 			Assert.NotNull(Object.FindObjectOfType<PackagePopup>());
 			Assert.Null(Object.FindObjectOfType<UISelectModeScene>());
 			Assert.True(GameBoot.Get<GameObject>(home, "pickUpButtonOff").activeSelf);
-			home.OnPickUpOff();
+			GameBoot.Tap(home, "OnPickUpOff");
 			UIPickUpScene pickUp = Screen<UIPickUpScene>();
 			Assert.False(GameBoot.Get<GameObject>(pickUp, "playButtonObject").activeSelf);
 			Assert.True(GameBoot.Get<GameObject>(GameBoot.Get<PickUpSkinView>(pickUp, "pickUpSkinView"), "purchaseButton").activeSelf);
 
-			pickUp.OnClickPurchaseButton();
+			GameBoot.Tap(pickUp, "OnClickPurchaseButton");
 			DialogPopup dialog = null;
 			Assert.True(StandIn.StepUntil(() => (dialog = Object.FindObjectOfType<DialogPopup>()) != null, 30));
 			Assert.Equal(LocalizeManager.Text("PURCHASE_TRIAL_FAILED_TITLE"), GameBoot.Get<Text>(dialog, "titleText").text);
@@ -118,7 +119,7 @@ namespace Pribetor.Tests
 		/// <summary>The home screen, reached by a tap on the title.</summary>
 		UIHomeScene Home()
 		{
-			Object.FindObjectOfType<UITitleScene>().OnTouch();
+			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
 			return Screen<UIHomeScene>();
 		}
 

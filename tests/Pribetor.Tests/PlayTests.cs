@@ -136,6 +136,18 @@ namespace Pribetor.Tests
 			Assert.Empty(StandIn.Exceptions);
 		}
 
+		[Fact]
+		public void ThePauseButtonStopsTheGameAndShowsItsModeClearRateAndHiScore()
+		{
+			GameBoot.FirstGame();
+			GameBoot.Tap(Find<PauseButton>(), "OnOptionButton");
+			Assert.False(GameStateManager.IsInGame());
+			Assert.Equal(Vector3.one, Find<PauseWindow>().transform.localScale);
+			Assert.Equal("EASY", Shown(Find<PauseWindow>(), "modeText"));
+			Assert.Equal("0", Shown(Find<PauseWindow>(), "pauseClearBarText"));
+			Assert.Equal("000,000,000", Shown(Find<PauseWindow>(), "hightScoreNumText"));
+		}
+
 		static OneGameScore Finished(int score, int lumi, int round)
 		{
 			var game = new OneGameScore { lumiInGame = lumi, roundNum = round, PackageId = 1, GameMode = PlayerData.eGameMode.ALBUM, GameLevel = PlayerData.eGameLevel.EASY, SkinId = -1 };

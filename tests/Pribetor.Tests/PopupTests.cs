@@ -211,7 +211,7 @@ namespace Pribetor.Tests
 		{
 			PlayerData.RegisterPlayer("Player");
 			PlayerData.ChangeSelectAvatarId(1);
-			Object.FindObjectOfType<UITitleScene>().OnTouch();
+			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => SceneChanger.CurrentScene == SceneChanger.eScene.HOME && CommonMenuScene.Instance != null, 1000));
 			StandIn.Step();
 			return CommonMenuScene.Instance;

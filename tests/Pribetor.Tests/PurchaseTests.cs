@@ -1,9 +1,13 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Pribetor.Tests
 {
@@ -72,6 +76,42 @@ namespace Pribetor.Tests
 			// The next launch reads the record back from its file.
 			GameBoot.ToTitle();
 			Assert.True(PurchaseManager.IsPaiedPack(2));
+		}
+
+		[Fact]
+		public void ThePickUpPlaysItsTrialOnlyOnceItIsPaidFor()
+		{
+			Boot();
+			PlayerData.RegisterPlayer("Ann");
+			UIPickUpScene pickUp = PickUp("OnPickUpOff");
+			Assert.False(GameBoot.Get<GameObject>(pickUp, "playButtonObject").activeSelf);
+			Assert.NotNull(Taps.Tap(pickUp, "OnPlayButton"));
+
+			StandIn.SetProductPaid(Declined);
+			GameBoot.Tap(pickUp, "OnClickPurchaseButton");
+			DialogPopup dialog = null;
+			Assert.True(StandIn.StepUntil(() => (dialog = Object.FindObjectOfType<DialogPopup>()) != null, 30));
+			Assert.Equal(LocalizeManager.Text("PURCHASE_TRIAL_SUCCESS_TITLE"), GameBoot.Get<Text>(dialog, "titleText").text);
+			dialog.OnCancelClick();	// its OK restarts the game
+			Assert.True(StandIn.StepUntil(() => GlobalInitializer.IsInited && GameBoot.TapToStartShown(), 5000));
+			Assert.Null(Taps.Tap(PickUp("OnPickUpOn"), "OnPlayButton"));
+			Assert.True(StandIn.StepUntil(() => SceneManager.GetSceneByName("Game").isLoaded, 300));
+		}
+
+		/// <summary>From the title, home's page of package 2 and its pick-up button, to the trial's pick-up screen.</summary>
+		static UIPickUpScene PickUp(string pickUpButton)
+		{
+			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
+			UIHomeScene home = null;
+			Assert.True(StandIn.StepUntil(() => (home = Object.FindObjectOfType<UIHomeScene>()) != null, 300));
+			StandIn.Step();
+			GameBoot.Get<ScrollSnap>(home, "selector").snapIndex = 1;
+			StandIn.Step();
+			GameBoot.Tap(home, pickUpButton);
+			UIPickUpScene pickUp = null;
+			Assert.True(StandIn.StepUntil(() => (pickUp = Object.FindObjectOfType<UIPickUpScene>()) != null, 300));
+			StandIn.Step();
+			return pickUp;
 		}
 
 		[Fact]

@@ -97,12 +97,12 @@ namespace Pribetor.Tests
 			Play(25, false);	// 2,000 points and the first play
 			// The next start: the player is registered, so home, package 1's modes and its easy game.
 			GameBoot.ToTitle();
-			Find<UITitleScene>().OnTouch();
+			GameBoot.Tap(Find<UITitleScene>(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => Find<UIHomeScene>() != null, 300));
 			Find<UIHomeScene>().OnTapPackageImage(0, 1);
 			Assert.True(StandIn.StepUntil(() => Find<UISelectModeScene>() != null, 300));
 			StandIn.Step();
-			Find<UISelectModeScene>().OnPlayButton();
+			GameBoot.Tap(Find<UISelectModeScene>(), "OnPlayButton");
 			Assert.True(StandIn.StepUntil(GameStateManager.IsInGame, 300));
 			Play(0, false);
 

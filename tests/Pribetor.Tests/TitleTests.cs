@@ -40,7 +40,7 @@ namespace Pribetor.Tests
 		{
 			GameBoot.ToTitle(true, true);
 			Assert.False(PlayerData.IsPlayerRegistered());
-			Title().OnTouch();
+			GameBoot.Tap(Title(), "OnTouch");
 			// Registered under the default name, owning the first two avatars, and straight into album 1 on easy.
 			Assert.True(PlayerData.IsPlayerRegistered());
 			Assert.Equal("LUMI", PlayerData.GetPlayerName());
@@ -51,7 +51,7 @@ namespace Pribetor.Tests
 			Assert.True(StandIn.StepUntil(() => SceneManager.GetSceneByName("Game").isLoaded, 300));
 
 			GameBoot.ToTitle();
-			Title().OnTouch();
+			GameBoot.Tap(Title(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => SceneManager.GetSceneByName("UIHomeScene").isLoaded, 300));
 			Assert.False(SceneManager.GetSceneByName("Game").isLoaded);
 		}
@@ -91,30 +91,26 @@ namespace Pribetor.Tests
 		{
 			// A new player's first tap plays the tutorial game; after it the result screen sends them here.
 			GameBoot.ToTitle(true, true);
-			Title().OnTouch();
+			GameBoot.Tap(Title(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => SceneManager.GetSceneByName("Game").isLoaded, 300));
 			SceneChanger.BackFromGame();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UIWelcomeScene>() != null, 300));
 			StandIn.Step();
 			var welcome = Object.FindObjectOfType<UIWelcomeScene>();
 			welcome.OnAvatar(2);
-			welcome.OnNextButton();
+			GameBoot.Tap(welcome, "OnNextButton");
 
 			welcome.InputName("");
-			Assert.False(GameBoot.Get<GameObject>(welcome, "nameButton").activeSelf);	// no next button to tap
-			welcome.OnNextButton();
-			Assert.Equal(LocalizeManager.Text("ERROR_NO_NAME_TITLE"), DialogTitle());
-			Object.FindObjectOfType<DialogPopup>().OnCancelClick();
-			StandIn.Step();
+			Assert.NotNull(Taps.Tap(welcome, "OnNextButton"));	// no next button to tap
 			welcome.InputName("Mr ngword");
-			welcome.OnNextButton();
+			GameBoot.Tap(welcome, "OnNextButton");
 			Assert.Equal(LocalizeManager.Text("ERROR_CONTAIN_BLOCK_WORD_NAME_TITLE"), DialogTitle());
 			Object.FindObjectOfType<DialogPopup>().OnCancelClick();
 			StandIn.Step();
 			Assert.Equal(UIWelcomeScene.ePageId.InputName, welcome.currentPageId);
 
 			welcome.InputName("Ann");
-			welcome.OnNextButton();
+			GameBoot.Tap(welcome, "OnNextButton");
 			Assert.Null(Object.FindObjectOfType<DialogPopup>());
 			welcome.OnStartButton();
 			Assert.Equal("Ann", PlayerData.GetPlayerName());
@@ -130,7 +126,7 @@ namespace Pribetor.Tests
 		{
 			GameBoot.ToTitle(true, true);
 			PlayerData.RegisterPlayer("Ann");
-			Title().OnTouch();
+			GameBoot.Tap(Title(), "OnTouch");
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<CommonMenuScene>() != null, 300));
 			Object.FindObjectOfType<CommonMenuScene>().OnSelectAvterButton();
 			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<UISetAvatarScene>() != null, 300));
