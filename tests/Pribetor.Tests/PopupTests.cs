@@ -90,6 +90,19 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
+		public void AnAchievementOfTheCommonTabsTappedShowsItsDetail()
+		{
+			var popup = Open<Achievements>(Menu().OnAchievementButton);
+			Assert.True(StandIn.StepUntil(() => Get<Text>(popup, "title").text != "", 100));
+			popup.GetComponentsInChildren<AchievementDetail>(true)[1].OnClick();
+			Assert.Equal("Three avatars", Get<Text>(popup, "title").text);
+			popup.SelectTab((int)AchievementMaster.eGroup.Other);
+			StandIn.Step();
+			popup.GetComponentInChildren<AchievementDetail>().OnClick();
+			Assert.Equal("First album play", Get<Text>(popup, "title").text);
+		}
+
+		[Fact]
 		public void TheRankingOfASkinShowsItsShippedDefaultScores()
 		{
 			PopupMenuLoader.LoadRankingPopup(PlayerData.eGameMode.SINGLE_SKIN, 1, PlayerData.eGameLevel.EASY);
