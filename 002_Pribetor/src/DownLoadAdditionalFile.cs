@@ -151,6 +151,11 @@ public class DownLoadAdditionalFile : SingletonMonoBehaviour<DownLoadAdditionalF
 
 			FileTools.CopyToUnderDir(soundFilePath, destDir);
 		}
+		// The ACF at the top of the archive goes to the top of the sound folder, where LuminesSound looks for it.
+		foreach (string acf in Directory.GetFiles(Global.unZipTemporary, "*.acf"))
+		{
+			FileTools.CopyToUnderDir(acf, Global.soundBaseDir);
+		}
 
 		//解凍用のファイルと解凍用ディレクトリは不必要なので削除
 		FileTools.CleanDirectory(Global.unZipTemporary);
