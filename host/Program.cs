@@ -145,6 +145,8 @@ void Print(string title)
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
+	// The labels the developer screens' OnGUI drew in the last frame.
+	foreach (string label in StandIn.GuiLabels.Where(l => l != "")) { Console.WriteLine("[gui] " + label); }
 	if (PopupMenuLoader.Instance != null) {
 		foreach (GameObject popup in ((IEnumerable<GameObject>)SceneTable.Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: the player loop. Lifecycle messages are called by reflection like Unity (private
 // methods too): Awake and OnEnable when added or activated, Start before the first frame, then each frame
-// FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines; OnDisable and OnDestroy. Destroy happens at
-// the end of the frame.
+// FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines; OnDisable and OnDestroy. Destroy
+// happens at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -248,6 +248,8 @@ namespace UnityEngine
 			StandIn.RaiseFrame();
 			RunCoroutines(false);
 			Broadcast("LateUpdate");
+			StandIn.GuiLabels.Clear();
+			Broadcast("OnGUI");
 			RunCoroutines(true);
 			FlushDestroy();
 		}

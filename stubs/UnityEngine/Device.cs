@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Screen, SystemInfo, SystemLanguage and the immediate-mode GUI. The device is
-// a fixed Android phone with a 1080x1920 portrait screen; GUI calls draw nothing.
+// a fixed Android phone with a 1080x1920 portrait screen; GUI calls draw nothing: their texts are kept for the frame
+// (StandIn.GuiLabels).
 namespace UnityEngine
 {
 	public enum SystemLanguage { English = 10, Japanese = 22 }
@@ -21,12 +22,12 @@ namespace UnityEngine
 
 	public class GUI
 	{
-		public static void Label(Rect position, string text) { }
-		public static void Box(Rect position, string text) { }
+		public static void Label(Rect position, string text) { StandIn.GuiLabels.Add(text); }
+		public static void Box(Rect position, string text) { StandIn.GuiLabels.Add(text); }
 	}
 
 	public class GUILayout
 	{
-		public static void Label(string text) { }
+		public static void Label(string text) { StandIn.GuiLabels.Add(text); }
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the input the host and tests give (see Input.cs) and the listeners scene files wire (Events.cs).
+// Stand-in for the Unity engine: the input the host and tests give (see Input.cs), the listeners scene files wire (Events.cs)
+// and the texts the immediate-mode GUI drew (Device.cs).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +12,9 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		/// <summary>The keys Input.GetKeyUp reports as released this frame.</summary>
 		internal static readonly HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
+
+		/// <summary>The texts of the labels and boxes that OnGUI drew in the last frame, in order.</summary>
+		public static readonly List<string> GuiLabels = new List<string>();
 
 		/// <summary>A finger on the screen: down at the first point, moved through the others and lifted, a frame each.</summary>
 		public static void Touch(params Vector2[] path)
