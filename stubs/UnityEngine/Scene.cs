@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: scenes. Engine scenes are not written: a scene is built from the table that the
 // host or a test registers through StandIn.RegisterScene (the game's components on its root objects and the names
-// of plain objects looked up by name). Each root component's unassigned serialized fields get blank placeholders:
-// a UI part an object of its own, a field of the game's own type the scene's instance, art a blank asset.
+// of plain objects looked up by name); one that no table holds does not load. Each root component's unassigned
+// serialized fields get blank placeholders: a UI part an object of its own, a field of the game's own type the
+// scene's instance, art a blank asset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,6 +41,11 @@ namespace UnityEngine
 
 		internal static AsyncOperation Queue(string name, LoadSceneMode mode)
 		{
+			// A scene that no table holds is not in the build: the engine logs an error and loads nothing.
+			if (!table.ContainsKey(name)) {
+				Console.Error.WriteLine("[stand-in] error: scene '" + name + "' couldn't be loaded: no scene table holds it");
+				return null;
+			}
 			var scene = new SceneData(name);
 			pending.Add(new KeyValuePair<SceneData, LoadSceneMode>(scene, mode));
 			return new AsyncOperation { done = () => scene.isLoaded };
