@@ -139,6 +139,11 @@ public static class SceneTable
 		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5).Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
 		Set(popups[typeof(RankingPopoup)].GetComponent<RankingPopoup>(), "rankingPopupDataObject", ranking);
 		BackKeys(popups);
+		// The web view's page, hidden until one opens; its close button is a ButtonEx wired to OnClickClose, which the back key clicks.
+		var web = Root<WebView>(roots);
+		GameObject page = Get<GameObject>(web, "contents");
+		page.SetActive(false);
+		StandIn.Wire(Under(page, new GameObject("CloseButton", typeof(ButtonEx))).GetComponent<ButtonEx>().onClick, web.OnClickClose);
 	}
 
 	/// <summary>Home: a page per package from the page prefab, 800 apart; the arrows and the page's labels follow the snap.</summary>
