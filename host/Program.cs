@@ -137,7 +137,7 @@ void Print(string title)
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
 			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) { Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text); }
-			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.enabled && image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
 			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) { Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture"); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
 			// The in-game windows show by their scale.

@@ -169,6 +169,11 @@ public static class SceneTable
 			GameObject page = Under(Content(selector), new GameObject("Page" + level));
 			page.transform.localPosition = new Vector3(800 * level, 0, 0);
 			Set(Under(page, new GameObject("HiScore" + level, typeof(Text), typeof(SettingHiScore))).GetComponent<SettingHiScore>(), "gameLevel", (PlayerData.eGameLevel)level);
+			// The level's clear bar and its lumi lamps (five, the most the result's lumi counter shows).
+			ClearBar(page, (PlayerData.eGameLevel)level);
+			var lumi = Under(page, new GameObject("Lumi" + level)).AddComponent<LumiGroupe>();
+			Set(lumi, "gameLevel", (PlayerData.eGameLevel)level);
+			Set(lumi, "lumiList", Enumerable.Range(0, 5).Select(i => Lamp(Under(lumi.gameObject, new GameObject("Lumi" + level + "_" + i)), "Lumi")).ToList());
 			locks.Add(Under(page, new GameObject("Lock" + level, typeof(Animator))));
 			toggles.Add(Under(page, new GameObject("Level" + level, typeof(CompositeToggle))).GetComponent<CompositeToggle>());
 		}
@@ -179,6 +184,29 @@ public static class SceneTable
 		Set(sync, "playButtonObject", Get<GameObject>(select, "playButton"));
 		Set(sync, "recButtonObject", Get<GameObject>(select, "RecButtonObject"));
 		OnSnap(select, sync);
+	}
+
+	/// <summary>A level page's clear bar, set before it wakes: its best clear rate and a light a skin (three, the most a level
+	/// holds) of each of its kinds, the lit light with its art, its glow and the light's background.</summary>
+	static void ClearBar(GameObject page, PlayerData.eGameLevel level)
+	{
+		GameObject bar = Under(page, new GameObject("ClearBar" + (int)level));
+		bar.SetActive(false);
+		var meter = bar.AddComponent<ClearBarMeter>();
+		Set(meter, "gameLevel", level);
+		Set(meter, "clearRateText", Under(bar, new GameObject("ClearRate" + (int)level, typeof(Text))).GetComponent<Text>());
+		Set(meter, "light1", Enumerable.Range(0, 3).Select(i => Lamp(Under(bar, new GameObject("Light" + (int)level + "_" + i)), "ClearLight").gameObject).ToList());
+		Set(meter, "light2", Enumerable.Range(0, 3).Select(i => Under(bar, new GameObject("Glow" + (int)level + "_" + i))).ToList());
+		Set(meter, "lightBackGround", Enumerable.Range(0, 3).Select(i => Under(bar, new GameObject("LightBack" + (int)level + "_" + i))).ToList());
+		bar.SetActive(true);
+	}
+
+	/// <summary>A light's image, its art blank.</summary>
+	static Image Lamp(GameObject light, string art)
+	{
+		var image = light.AddComponent<Image>();
+		image.sprite = new Sprite { name = art };
+		return image;
 	}
 
 	/// <summary>Single skin: a list prefab of a slot a skin (the most a package holds), 800 apart; the view's lumi lamps.</summary>
