@@ -154,7 +154,7 @@ void Print(string title)
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
 			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) { Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text); }
-			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
+			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.enabled && image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
 			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) { Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture"); }
 			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
 			// The in-game windows show by their scale.
@@ -162,6 +162,8 @@ void Print(string title)
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
+	// The labels the developer screens' OnGUI drew in the last frame.
+	foreach (string label in StandIn.GuiLabels.Where(l => l != "")) { Console.WriteLine("[gui] " + label); }
 	if (PopupMenuLoader.Instance != null) {
 		foreach (GameObject popup in ((IEnumerable<GameObject>)SceneTable.Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}
