@@ -62,7 +62,8 @@ foreach (string step in steps) {
 	if (int.TryParse(step, out frames)) {
 		StandIn.Step(frames);
 	} else if (step.StartsWith("touch:")) {
-		Vector2[] path = step.Substring(6).Split(';').Select(p => p.Split(',')).Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToArray();
+		Vector2[] path = step.Substring(6).Split(';').Select(p => p.Split(','))
+			.Select(p => new Vector2(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture))).ToArray();
 		StandIn.Touch(path);
 	} else if (step.StartsWith("key:")) {
 		KeyCode key;
@@ -91,11 +92,15 @@ foreach (string step in steps) {
 		MethodInfo handler = Taps.Handler(c.GetType(), target[1], values.Length);
 		FieldInfo field = handler == null && open < 0 ? SceneTable.Field(c.GetType(), target[1]) : null;
 		object held = field == null ? null : field.GetValue(c);
-		Button button = held is Button ? (Button)held : held is GameObject ? ((GameObject)held).GetComponent<Button>() : held is Component ? ((Component)held).GetComponent<Button>() : null;
-		if (handler == null && button == null) { return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments, nor a button in that field"); }
+		Button button = held is Button ? (Button)held : held is GameObject ? ((GameObject)held).GetComponent<Button>()
+			: held is Component ? ((Component)held).GetComponent<Button>() : null;
+		if (handler == null && button == null) {
+			return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments, nor a button in that field");
+		}
 		string refused;
 		try {
-			values = handler == null ? values : handler.GetParameters().Select((p, i) => Convert.ChangeType(((string)values[i]).Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+			values = handler == null ? values : handler.GetParameters()
+				.Select((p, i) => Convert.ChangeType(((string)values[i]).Trim(), p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		} catch (FormatException) {
 			return Refuse(step, "arguments not of the handler's types");
 		}
@@ -153,33 +158,51 @@ void Print(string title)
 			foreach (Text t in root.GetComponentsInChildren<Text>()) {
 				if (t.text != "") { Console.WriteLine("[" + scene.name + "] " + t.name + ": " + t.text); }
 			}
-			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) { Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text); }
-			foreach (Image image in root.GetComponentsInChildren<Image>().Where(image => image.enabled && image.sprite != null && image.GetComponentInParent<Block>() == null)) { Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name); }
-			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) { Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture"); }
-			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) { Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue); }
+			foreach (InputField input in root.GetComponentsInChildren<InputField>().Where(input => input.text != "")) {
+				Console.WriteLine("[" + scene.name + "] " + input.name + ": input " + input.text);
+			}
+			foreach (Image image in root.GetComponentsInChildren<Image>()
+				.Where(image => image.enabled && image.sprite != null && image.GetComponentInParent<Block>() == null)) {
+				Console.WriteLine("[" + scene.name + "] " + image.name + ": image " + image.sprite.name);
+			}
+			foreach (RawImage picture in root.GetComponentsInChildren<RawImage>().Where(picture => picture.texture != null)) {
+				Console.WriteLine("[" + scene.name + "] " + picture.name + ": picture");
+			}
+			foreach (Mobcast.Coffee.UI.CompositeToggle t in root.GetComponentsInChildren<Mobcast.Coffee.UI.CompositeToggle>()) {
+				Console.WriteLine("[" + scene.name + "] " + t.name + ": state " + t.indexValue);
+			}
 			// The in-game windows show by their scale.
-			foreach (GameObject w in root.GetComponentsInChildren<MonoBehaviour>().Where(w => w.GetType().Name.EndsWith("Window") && w.transform.localScale != Vector3.zero).Select(w => w.gameObject).Distinct()) { Console.WriteLine("[" + scene.name + "] " + w.name + ": shown"); }
+			foreach (GameObject w in root.GetComponentsInChildren<MonoBehaviour>()
+				.Where(w => w.GetType().Name.EndsWith("Window") && w.transform.localScale != Vector3.zero).Select(w => w.gameObject).Distinct()) {
+				Console.WriteLine("[" + scene.name + "] " + w.name + ": shown");
+			}
 			foreach (UniWebView view in root.GetComponentsInChildren<UniWebView>()) { Console.WriteLine("[web view] " + view.url); }
 		}
 	}
 	// The labels the developer screens' OnGUI drew in the last frame.
 	foreach (string label in StandIn.GuiLabels.Where(l => l != "")) { Console.WriteLine("[gui] " + label); }
 	if (PopupMenuLoader.Instance != null) {
-		foreach (GameObject popup in ((IEnumerable<GameObject>)SceneTable.Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance)).Reverse()) { Console.WriteLine("[popup] " + popup.name); }
+		var popups = (IEnumerable<GameObject>)SceneTable.Field(typeof(PopupMenuLoader), "popupMenuStack").GetValue(PopupMenuLoader.Instance);
+		foreach (GameObject popup in popups.Reverse()) { Console.WriteLine("[popup] " + popup.name); }
 	}
 	// The play field, its rows from the top (the two hidden rows first): A and B are the blocks' colours, lower case while
 	// they move or fall, # in a square the time line will clear; the blocks' own images are not listed.
 	var player = (PlayerBlock)UnityEngine.Object.FindObjectOfType(typeof(PlayerBlock));
 	var field = player == null ? null : (LoadedBlock)SceneTable.Field(typeof(PlayerBlock), "loadedBlock").GetValue(player);
 	if (field != null) {
-		Console.WriteLine("[field] " + string.Join("/", Enumerable.Range(0, field.Height).Reverse().Select(y => string.Concat(Enumerable.Range(0, field.Width).Select(x => Cell(field[x, y]))))));
+		Console.WriteLine("[field] " + string.Join("/", Enumerable.Range(0, field.Height).Reverse()
+			.Select(y => string.Concat(Enumerable.Range(0, field.Width).Select(x => Cell(field[x, y]))))));
 	}
 	// What reached the cloud stand-in since the last step: achievements unlocked and leaderboards' best scores.
 	foreach (string id in Cloud.Achievements.Unlocked.Skip(unlocked)) { Console.WriteLine("[cloud] achievement " + id + " unlocked"); }
-	foreach (var score in Cloud.Leaderboards.Scores.Where(s => !scores.ContainsKey(s.Key) || scores[s.Key] != s.Value)) { Console.WriteLine("[cloud] leaderboard " + score.Key + ": " + score.Value); }
+	foreach (var score in Cloud.Leaderboards.Scores.Where(s => !scores.ContainsKey(s.Key) || scores[s.Key] != s.Value)) {
+		Console.WriteLine("[cloud] leaderboard " + score.Key + ": " + score.Value);
+	}
 	unlocked = Cloud.Achievements.Unlocked.Count;
 	scores = Cloud.Leaderboards.Scores.ToDictionary(s => s.Key, s => s.Value);
 	if (StandIn.LastOpenedUrl != null) { Console.WriteLine("[browser] " + StandIn.LastOpenedUrl); }
 	StandIn.LastOpenedUrl = null;
-	if (server != null) { lock (server.Forms) { Console.WriteLine("[game server] requests answered: " + string.Join(", ", server.Forms.Select(f => "id " + f["id"]))); } }
+	if (server != null) {
+		lock (server.Forms) { Console.WriteLine("[game server] requests answered: " + string.Join(", ", server.Forms.Select(f => "id " + f["id"]))); }
+	}
 }

@@ -29,15 +29,17 @@ public static class SceneTable
 		{ "popupOptionLanguagePref", new[] { typeof(OptionMenuLanguagePopup) } }, { "popupOptionHowToPlayPref", new[] { typeof(HowToPlayListPopup) } },
 		{ "popupOptionHowToPlayDescriptionPref", new[] { typeof(HowToPlayDescriptionPopup) } }, { "popupOptionHelpPref", new[] { typeof(HelpListPopup) } },
 		{ "popupOptionHelpDescriptionPref", new[] { typeof(HelpDescriptionPopup) } }, { "popupOptionSupportPref", new[] { typeof(OptionMenuSupportPopup) } },
-		{ "popupOptionOtherSettingPref", new[] { typeof(OptionMenuOthersSettingPopup) } }, { "popupOptionGameDataPref", new[] { typeof(OptionMenuGamedataPopup), typeof(AlletraGoogleSignInOut) } },
+		{ "popupOptionOtherSettingPref", new[] { typeof(OptionMenuOthersSettingPopup) } },
+		{ "popupOptionGameDataPref", new[] { typeof(OptionMenuGamedataPopup), typeof(AlletraGoogleSignInOut) } },
 		{ "popupOptionQuitPref", new[] { typeof(QuitPopupMenu) } }, { "popupTutorialPref", new[] { typeof(TutorialPopup) } },
 		{ "popupTutorialInGameScreenPref", new[] { typeof(TouchAction) } }, { "popupPackagePref", new[] { typeof(PackagePopup) } },
 		{ "loadPref", new[] { typeof(LoadPopup) } }, { "titleDataRestorePref", new[] { typeof(TitleGameDataRestorePopup) } },
 	};
 
 	/// <summary>What each scene holds beyond its root components and their placeholders, set as the scene wakes.</summary>
-	static readonly Dictionary<string, Action<GameObject[], SceneFields>> Holds = new Dictionary<string, Action<GameObject[], SceneFields>> {
-		{ "OutGameScene", OutGame }, { "UITitleScene", Title }, { "UIHomeScene", Home }, { "UIPickUpScene", PickUp }, { "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
+	static readonly Dictionary<string, Action<GameObject[]>> Holds = new Dictionary<string, Action<GameObject[]>> {
+		{ "OutGameScene", OutGame }, { "UITitleScene", Title }, { "UIHomeScene", Home }, { "UIPickUpScene", PickUp },
+		{ "UISelectModeScene", SelectMode }, { "UISingleSkinScene", SingleSkin },
 		{ "UIWelcomeScene", Welcome }, { "UISetAvatarScene", SetAvatar },
 		{ "Game", Game }, { "UIResultScene", Result }, { "UIRewardScene", Reward },
 		{ "BgmTest", Bgm }, { "SkinTest01", Skin }, { "TestServer", Server },
@@ -58,7 +60,8 @@ public static class SceneTable
 		}, "SceneBarrier", "PopUpMenuCanvas");
 		StandIn.RegisterScene("UICommonMenuScene", new[] { typeof(CommonMenuScene) });
 		// Each out-game screen, and the component some of their scenes hold beside it.
-		foreach (Type[] screen in new[] { new[] { typeof(UITitleScene) }, new[] { typeof(UIWelcomeScene) }, new[] { typeof(UIHomeScene), typeof(SyncSelectorForHome) },
+		foreach (Type[] screen in new[] { new[] { typeof(UITitleScene) }, new[] { typeof(UIWelcomeScene) },
+			new[] { typeof(UIHomeScene), typeof(SyncSelectorForHome) },
 			new[] { typeof(UISelectModeScene), typeof(SyncSelector) }, new[] { typeof(UISingleSkinScene) }, new[] { typeof(UIPickUpScene) },
 			new[] { typeof(UIResultScene), typeof(ResultDescriptionView) }, new[] { typeof(UIRewardScene) }, new[] { typeof(UISetAvatarScene) } }) {
 			StandIn.RegisterScene(screen[0].Name, new[] { typeof(SceneFields) }.Concat(screen).ToArray());
@@ -102,11 +105,11 @@ public static class SceneTable
 		StandIn.RegisterPrefab("Debug/DebugModePopup", typeof(DebugModePopup));
 	}
 
-	static void OutGame(GameObject[] roots, SceneFields scene)
+	static void OutGame(GameObject[] roots)
 	{
 		roots.First(r => r.name == "SceneBarrier").AddComponent<Image>();
 		// The intro shown over the title while the first download runs.
-		GameObject intro = scene.Prefab("Intro", typeof(Animator), typeof(IntroPrefab));
+		GameObject intro = StandIn.Prefab("Intro", typeof(Animator), typeof(IntroPrefab));
 		var tapOk = new GameObject("TapOKText");
 		tapOk.transform.SetParent(intro.transform, false);
 		tapOk.AddComponent<Text>();
@@ -131,12 +134,15 @@ public static class SceneTable
 		Set(popups[typeof(HowToPlayListPopup)].GetComponent<HowToPlayListPopup>(), "introPrefab", intro);
 		// A tab an achievement group, each an image and a label.
 		GameObject achievements = popups[typeof(Achievements)];
-		Set(achievements.GetComponent<Achievements>(), "tabImageList", Enum.GetNames(typeof(AchievementMaster.eGroup)).Select(g => Under(achievements, StandIn.Prefab(g, typeof(Image))).GetComponent<Image>()).ToList());
-		Set(achievements.GetComponent<Achievements>(), "tabTextList", Enum.GetNames(typeof(AchievementMaster.eGroup)).Select(g => Under(achievements, StandIn.Prefab(g + "Text", typeof(Text))).GetComponent<Text>()).ToList());
+		Set(achievements.GetComponent<Achievements>(), "tabImageList", Enum.GetNames(typeof(AchievementMaster.eGroup))
+			.Select(g => Under(achievements, StandIn.Prefab(g, typeof(Image))).GetComponent<Image>()).ToList());
+		Set(achievements.GetComponent<Achievements>(), "tabTextList", Enum.GetNames(typeof(AchievementMaster.eGroup))
+			.Select(g => Under(achievements, StandIn.Prefab(g + "Text", typeof(Text))).GetComponent<Text>()).ToList());
 		Set(popups[typeof(PackagePopup)].GetComponentInChildren<PackageSkinList>(true), "skinContentObj", StandIn.Prefab("Skin", typeof(PackageSkinDescription)));
 		// A ranking: its pack or skin, and five rows.
 		GameObject ranking = StandIn.Prefab("Ranking", typeof(RankingPopupData));
-		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5).Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
+		Set(ranking.GetComponent<RankingPopupData>(), "parts", Enumerable.Range(0, 5)
+			.Select(i => Under(ranking, StandIn.Prefab("Row" + i, typeof(RankingPopupParts))).GetComponent<RankingPopupParts>()).ToList());
 		Set(popups[typeof(RankingPopoup)].GetComponent<RankingPopoup>(), "rankingPopupDataObject", ranking);
 		BackKeys(popups);
 		// The popups' buttons that their code shows, hides or disables.
@@ -156,14 +162,14 @@ public static class SceneTable
 	}
 
 	/// <summary>The title: tap-to-start, shown once the start-up is done.</summary>
-	static void Title(GameObject[] roots, SceneFields scene)
+	static void Title(GameObject[] roots)
 	{
 		var title = Root<UITitleScene>(roots);
 		Wire(Get<GameObject>(title, "tapStartObj"), title.OnTouch);
 	}
 
 	/// <summary>Home: a page per package from the page prefab, 800 apart; the arrows and the page's labels follow the snap.</summary>
-	static void Home(GameObject[] roots, SceneFields scene)
+	static void Home(GameObject[] roots)
 	{
 		var home = Root<UIHomeScene>(roots);
 		Set(home, "contentPrefab", StandIn.Prefab("HomePackage", typeof(Image), typeof(HomePackage)));
@@ -180,7 +186,7 @@ public static class SceneTable
 	}
 
 	/// <summary>Mode select: a page a level, each with its hi-score, lock and toggle; play, record and ranking follow the page's lock.</summary>
-	static void SelectMode(GameObject[] roots, SceneFields scene)
+	static void SelectMode(GameObject[] roots)
 	{
 		var select = Root<UISelectModeScene>(roots);
 		var selector = Get<ScrollSnap>(select, "selector");
@@ -189,7 +195,8 @@ public static class SceneTable
 		for (int level = 1; level <= 4; level++) {
 			GameObject page = Under(Content(selector), new GameObject("Page" + level));
 			page.transform.localPosition = new Vector3(800 * level, 0, 0);
-			Set(Under(page, new GameObject("HiScore" + level, typeof(Text), typeof(SettingHiScore))).GetComponent<SettingHiScore>(), "gameLevel", (PlayerData.eGameLevel)level);
+			Set(Under(page, new GameObject("HiScore" + level, typeof(Text), typeof(SettingHiScore))).GetComponent<SettingHiScore>(),
+				"gameLevel", (PlayerData.eGameLevel)level);
 			// The level's clear bar and its lumi lamps (five, the most the result's lumi counter shows).
 			ClearBar(page, (PlayerData.eGameLevel)level);
 			var lumi = Under(page, new GameObject("Lumi" + level)).AddComponent<LumiGroupe>();
@@ -235,11 +242,12 @@ public static class SceneTable
 	}
 
 	/// <summary>Single skin: a list prefab of a slot a skin (the most a package holds), 800 apart; the view's lumi lamps.</summary>
-	static void SingleSkin(GameObject[] roots, SceneFields scene)
+	static void SingleSkin(GameObject[] roots)
 	{
 		var single = Root<UISingleSkinScene>(roots);
 		GameObject list = StandIn.Prefab("SkinList", typeof(SingleSkinListView));
-		Set(list.GetComponent<SingleSkinListView>(), "contentsTransformList", Enumerable.Range(0, 3).Select(i => (RectTransform)Under(list, StandIn.Prefab("Skin" + i, typeof(Image), typeof(SingleSkin))).transform).ToList());
+		Set(list.GetComponent<SingleSkinListView>(), "contentsTransformList", Enumerable.Range(0, 3)
+			.Select(i => (RectTransform)Under(list, StandIn.Prefab("Skin" + i, typeof(Image), typeof(SingleSkin))).transform).ToList());
 		Set(single, "contentPrefab", list);
 		Set(single, "spriteList", new List<Sprite>());
 		Set(single, "offset", 800f);
@@ -258,7 +266,7 @@ public static class SceneTable
 	}
 
 	/// <summary>The trial's pick-up: play, and the view's purchase and album buttons.</summary>
-	static void PickUp(GameObject[] roots, SceneFields scene)
+	static void PickUp(GameObject[] roots)
 	{
 		var pickUp = Root<UIPickUpScene>(roots);
 		Wire(Get<GameObject>(pickUp, "playButtonObject"), pickUp.OnPlayButton);
@@ -268,24 +276,27 @@ public static class SceneTable
 	}
 
 	/// <summary>Welcome: a slot for each of the two avatars to choose from; the name field calls InputName as it changes.</summary>
-	static void Welcome(GameObject[] roots, SceneFields scene)
+	static void Welcome(GameObject[] roots)
 	{
 		var welcome = Root<UIWelcomeScene>(roots);
-		Set(welcome, "avatarTransformList", Enumerable.Range(1, 2).Select(i => (RectTransform)Under(welcome.gameObject, new GameObject("Avatar" + i)).transform).ToList());
+		Set(welcome, "avatarTransformList", Enumerable.Range(1, 2)
+			.Select(i => (RectTransform)Under(welcome.gameObject, new GameObject("Avatar" + i)).transform).ToList());
 		Get<InputField>(welcome, "nameInputText").onValueChanged.AddListener(welcome.InputName);
 		Wire(Get<GameObject>(welcome, "nameButton"), welcome.OnNextButton);
 	}
 
 	/// <summary>Avatars: the page of three icons the screen copies, 800 apart, the two skill rows, the page guide on the snap.</summary>
-	static void SetAvatar(GameObject[] roots, SceneFields scene)
+	static void SetAvatar(GameObject[] roots)
 	{
 		var avatars = Root<UISetAvatarScene>(roots);
 		GameObject page = StandIn.Prefab("Page", typeof(UISetAvatarIconContents));
-		Set(page.GetComponent<UISetAvatarIconContents>(), "avatarIcons", Enumerable.Range(0, 3).Select(i => Under(page, StandIn.Prefab("Icon" + i, typeof(UISetAvatarIcon))).GetComponent<UISetAvatarIcon>()).ToList());
+		Set(page.GetComponent<UISetAvatarIconContents>(), "avatarIcons", Enumerable.Range(0, 3)
+			.Select(i => Under(page, StandIn.Prefab("Icon" + i, typeof(UISetAvatarIcon))).GetComponent<UISetAvatarIcon>()).ToList());
 		Set(avatars, "avatarIconContents", page.GetComponent<UISetAvatarIconContents>());
 		Set(avatars, "offset", 800f);
 		var skills = Get<UISetAvatarSkillContents>(avatars, "avatarSkillContents");
-		Set(skills, "avatarSkills", Enumerable.Range(0, 2).Select(i => Under(skills.gameObject, StandIn.Prefab("Skill" + i, typeof(UISetAvatarSkill))).GetComponent<UISetAvatarSkill>()).ToList());
+		Set(skills, "avatarSkills", Enumerable.Range(0, 2)
+			.Select(i => Under(skills.gameObject, StandIn.Prefab("Skill" + i, typeof(UISetAvatarSkill))).GetComponent<UISetAvatarSkill>()).ToList());
 		Set(Get<ScrollGuide>(avatars, "scrollGuide"), "snap", Get<ScrollSnap>(avatars, "selector"));
 		OnSnap(avatars, avatars);
 		Arrows(avatars, avatars);
@@ -296,7 +307,7 @@ public static class SceneTable
 	/// screen's entry, an effect preset for each effect id with the parts its user takes, the skill slots and the skill
 	/// button, and the in-game windows.
 	/// </summary>
-	static void Game(GameObject[] roots, SceneFields scene)
+	static void Game(GameObject[] roots)
 	{
 		var grid = Root<Grid>(roots);
 		grid.transform.SetParent(Root<Canvas>(roots).transform, false);
@@ -348,7 +359,7 @@ public static class SceneTable
 	/// The result: the description view's lumi counter and a jacket a skin (the most a level holds), each with its animator,
 	/// the level labels' texts, and the score and hi-score counters on texts of their own.
 	/// </summary>
-	static void Result(GameObject[] roots, SceneFields scene)
+	static void Result(GameObject[] roots)
 	{
 		var view = Root<ResultDescriptionView>(roots);
 		Get<LumiCountStoper>(view, "lumiCounter").gameObject.AddComponent<Animator>();
@@ -371,7 +382,7 @@ public static class SceneTable
 	}
 
 	/// <summary>The rewards: the lumi reward panel's five lines, each a text and a lumi mark.</summary>
-	static void Reward(GameObject[] roots, SceneFields scene)
+	static void Reward(GameObject[] roots)
 	{
 		var panel = Get<UIRewardText>(Root<UIRewardScene>(roots), "uiRewardText");
 		Set(panel, "rewardTextList", Enumerable.Range(0, 5).Select(i => {
@@ -391,7 +402,7 @@ public static class SceneTable
 
 	/// <summary>The BGM screen: a slider, count and flag a beat type, the spectrum's sliders, and the cue sheets, SE ids
 	/// and beat types to choose from (the first of each chosen).</summary>
-	static void Bgm(GameObject[] roots, SceneFields scene)
+	static void Bgm(GameObject[] roots)
 	{
 		var bgm = Root<BgmTest>(roots);
 		bgm.sld = Parts<Slider>(bgm, "sld", Beat.TypeNum);
@@ -404,13 +415,13 @@ public static class SceneTable
 	}
 
 	/// <summary>The skin screen: the skin's animator and its controller.</summary>
-	static void Skin(GameObject[] roots, SceneFields scene)
+	static void Skin(GameObject[] roots)
 	{
 		Get<GameObject>(Root<SkinTest01>(roots), "skin").AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
 	}
 
 	/// <summary>The server screen: BaseServer asks the game-server stand-in the start runs.</summary>
-	static void Server(GameObject[] roots, SceneFields scene)
+	static void Server(GameObject[] roots)
 	{
 		Set(Root<BaseServer>(roots), "m_Url", GameServerUrl);
 	}
@@ -420,7 +431,8 @@ public static class SceneTable
 	static void BackKeys(Dictionary<Type, GameObject> popups)
 	{
 		foreach (var popup in popups) {
-			MethodInfo back = new[] { "OnBack", "OnBackButton", "OnCloseButton", "OnClose", "OnCancel" }.Select(m => popup.Key.GetMethod(m, Type.EmptyTypes)).FirstOrDefault(m => m != null);
+			MethodInfo back = new[] { "OnBack", "OnBackButton", "OnCloseButton", "OnClose", "OnCancel" }
+				.Select(m => popup.Key.GetMethod(m, Type.EmptyTypes)).FirstOrDefault(m => m != null);
 			if (back == null) { continue; }
 			var button = Under(popup.Value, StandIn.Prefab("BackButton", typeof(ButtonEx))).GetComponent<ButtonEx>();
 			StandIn.Wire(button.onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), popup.Value.GetComponent(popup.Key), back));
@@ -484,7 +496,7 @@ public static class SceneTable
 
 	/// <summary>
 	/// First root of a scene: wakes first, when the scene's objects exist and hold their placeholders, and sets what
-	/// the scene file itself holds beyond them. Its object stays inactive and holds the scene's prefabs.
+	/// the scene file itself holds beyond them. Its object stays inactive.
 	/// </summary>
 	class SceneFields : MonoBehaviour
 	{
@@ -507,17 +519,8 @@ public static class SceneTable
 				Set(tool, "useFooter", MenuScreens.Contains(scene));
 				Set(tool, "useHeader", MenuScreens.Contains(scene));
 			}
-			Action<GameObject[], SceneFields> hold;
-			if (Holds.TryGetValue(scene, out hold)) { hold(roots, this); }
-		}
-
-		/// <summary>A prefab: an object under this inactive one, so its components wake only in its copies.</summary>
-		internal GameObject Prefab(string name, params Type[] components)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(transform, false);
-			foreach (Type t in components) { go.AddComponent(t); }
-			return go;
+			Action<GameObject[]> hold;
+			if (Holds.TryGetValue(scene, out hold)) { hold(roots); }
 		}
 	}
 }

@@ -17,7 +17,8 @@ public static class Taps
 	public static MethodInfo Handler(Type type, string name, int arguments)
 	{
 		return type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == name && m.ReturnType == typeof(void)
-			&& m.GetParameters().Length == arguments && m.GetParameters().All(p => p.ParameterType == typeof(int) || p.ParameterType == typeof(bool) || p.ParameterType == typeof(string)));
+			&& m.GetParameters().Length == arguments
+			&& m.GetParameters().All(p => p.ParameterType == typeof(int) || p.ParameterType == typeof(bool) || p.ParameterType == typeof(string)));
 	}
 
 	public static string Tap(Component c, string handler, params object[] args)
@@ -27,7 +28,8 @@ public static class Taps
 
 	public static string Tap(Component c, MethodInfo handler, object[] args)
 	{
-		Button[] buttons = Buttons().Where(b => StandIn.Listeners(b.onClick).Any(d => d.Target == (object)c && d.Method.MethodHandle == handler.MethodHandle)).ToArray();
+		Button[] buttons = Buttons()
+			.Where(b => StandIn.Listeners(b.onClick).Any(d => d.Target == (object)c && d.Method.MethodHandle == handler.MethodHandle)).ToArray();
 		if (buttons.Length == 0) {
 			handler.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
 			return null;
@@ -48,6 +50,7 @@ public static class Taps
 	/// <summary>The buttons of the loaded scenes, hidden ones too.</summary>
 	static IEnumerable<Button> Buttons()
 	{
-		return Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects()).SelectMany(r => r.GetComponentsInChildren<Button>(true));
+		return Enumerable.Range(0, SceneManager.sceneCount).SelectMany(i => SceneManager.GetSceneAt(i).GetRootGameObjects())
+			.SelectMany(r => r.GetComponentsInChildren<Button>(true));
 	}
 }
