@@ -92,8 +92,7 @@ foreach (string step in steps) {
 		MethodInfo handler = Taps.Handler(c.GetType(), target[1], values.Length);
 		FieldInfo field = handler == null && open < 0 ? SceneTable.Field(c.GetType(), target[1]) : null;
 		object held = field == null ? null : field.GetValue(c);
-		Button button = held is Button ? (Button)held : held is GameObject ? ((GameObject)held).GetComponent<Button>()
-			: held is Component ? ((Component)held).GetComponent<Button>() : null;
+		Button button = held is GameObject ? ((GameObject)held).GetComponent<Button>() : held is Component ? ((Component)held).GetComponent<Button>() : null;
 		if (handler == null && button == null) {
 			return Refuse(step, "no handler " + target[1] + " with " + values.Length + " int, bool or string arguments, nor a button in that field");
 		}

@@ -158,7 +158,7 @@ public static class SceneTable
 		var web = Root<WebView>(roots);
 		GameObject page = Get<GameObject>(web, "contents");
 		page.SetActive(false);
-		StandIn.Wire(Under(page, new GameObject("CloseButton", typeof(ButtonEx))).GetComponent<ButtonEx>().onClick, web.OnClickClose);
+		Wire(Under(page, new GameObject("CloseButton", typeof(ButtonEx))), web.OnClickClose);
 	}
 
 	/// <summary>The title: tap-to-start, shown once the start-up is done.</summary>
@@ -252,7 +252,7 @@ public static class SceneTable
 		Set(single, "spriteList", new List<Sprite>());
 		Set(single, "offset", 800f);
 		var view = Get<SingleSkinView>(single, "singleSkinView");
-		Set(view, "lumi", Enumerable.Range(0, 3).Select(i => Under(view.gameObject, new GameObject("Lumi" + i, typeof(Image))).GetComponent<Image>()).ToArray());
+		Set(view, "lumi", Parts<Image>(view, "Lumi", 3));
 		Wire(Get<GameObject>(view, "webButton"), view.OnClickPurchaseWeb);
 		Wire(Get<GameObject>(view, "purchaseButton"), view.OnClickPurchaseButton);
 		OnSnap(single, single);
@@ -434,8 +434,8 @@ public static class SceneTable
 			MethodInfo back = new[] { "OnBack", "OnBackButton", "OnCloseButton", "OnClose", "OnCancel" }
 				.Select(m => popup.Key.GetMethod(m, Type.EmptyTypes)).FirstOrDefault(m => m != null);
 			if (back == null) { continue; }
-			var button = Under(popup.Value, StandIn.Prefab("BackButton", typeof(ButtonEx))).GetComponent<ButtonEx>();
-			StandIn.Wire(button.onClick, (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), popup.Value.GetComponent(popup.Key), back));
+			Wire(Under(popup.Value, StandIn.Prefab("BackButton", typeof(ButtonEx))),
+				(UnityAction)Delegate.CreateDelegate(typeof(UnityAction), popup.Value.GetComponent(popup.Key), back));
 		}
 	}
 

@@ -116,7 +116,7 @@ namespace Pribetor.Tests
 		}
 
 		/// <summary>The home screen, reached by a tap on the title.</summary>
-		UIHomeScene Home()
+		internal static UIHomeScene Home()
 		{
 			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
 			return Screen<UIHomeScene>();
@@ -130,7 +130,7 @@ namespace Pribetor.Tests
 		}
 
 		/// <summary>A screen once started.</summary>
-		static T Screen<T>() where T : MonoBehaviour
+		internal static T Screen<T>() where T : MonoBehaviour
 		{
 			T screen = null;
 			Assert.True(StandIn.StepUntil(() => (screen = Object.FindObjectOfType<T>()) != null, 100), typeof(T).Name + " not loaded");

@@ -100,17 +100,11 @@ namespace Pribetor.Tests
 		/// <summary>From the title, home's page of package 2 and its pick-up button, to the trial's pick-up screen.</summary>
 		static UIPickUpScene PickUp(string pickUpButton)
 		{
-			GameBoot.Tap(Object.FindObjectOfType<UITitleScene>(), "OnTouch");
-			UIHomeScene home = null;
-			Assert.True(StandIn.StepUntil(() => (home = Object.FindObjectOfType<UIHomeScene>()) != null, 300));
-			StandIn.Step();
+			UIHomeScene home = HomeTests.Home();
 			GameBoot.Get<ScrollSnap>(home, "selector").snapIndex = 1;
 			StandIn.Step();
 			GameBoot.Tap(home, pickUpButton);
-			UIPickUpScene pickUp = null;
-			Assert.True(StandIn.StepUntil(() => (pickUp = Object.FindObjectOfType<UIPickUpScene>()) != null, 300));
-			StandIn.Step();
-			return pickUp;
+			return HomeTests.Screen<UIPickUpScene>();
 		}
 
 		[Fact]
