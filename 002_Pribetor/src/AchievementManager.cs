@@ -74,13 +74,13 @@ public static class AchievementManager
         master = AssetBundleResouces.GetAchievementMaster();
         if (master == null)
         {
-            return true;
+            return false;
         }
 
         rewardMaster = AssetBundleResouces.GetRewardMaster();
         if (rewardMaster == null)
         {
-            return true;
+            return false;
         }
 
         return true;
@@ -307,7 +307,7 @@ public static class AchievementManager
             .SelectMany(c => rewardMaster.GetRewardListByIdList(master.GetCondition(c).RewardIdList))
             .Where(c => c.Type == RewardMaster.eRewardType.Avatar);
 
-        return avatarRewards.Sum(r => r.Param);
+        return avatarRewards.Count();
     }
 
     /// <summary>
@@ -319,7 +319,7 @@ public static class AchievementManager
         var skinRewards = lastAchivedIdList.Distinct()
             .SelectMany(c => rewardMaster.GetRewardListByIdList(master.GetCondition(c).RewardIdList))
             .Where(c => c.Type == RewardMaster.eRewardType.Skin);
-        return skinRewards.Sum(r => r.Param);
+        return skinRewards.Count();
     }
 
     /// <summary>

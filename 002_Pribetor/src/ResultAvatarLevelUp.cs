@@ -114,7 +114,7 @@ public class ResultAvatarLevelUp : MonoBehaviour
 		if (this.avatarStatus == null)
 		{
 			// アバター状態を作る
-			PlayerData.RegisterAvatar(this.avatar.AvatarId, this.avatar.MinLevel, 0, this.avatarStatus.IsNew);
+			PlayerData.RegisterAvatar(this.avatar.AvatarId, this.avatar.MinLevel, 0, true);
 			// アバター状態をプレイヤーデータから引っ張ってくる
 			this.avatarStatus = PlayerData.GetAvatarStatus(PlayerData.GetSelectAvatarId());
 		}

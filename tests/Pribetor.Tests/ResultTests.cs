@@ -71,6 +71,7 @@ namespace Pribetor.Tests
 			var reward = Find<UIRewardScene>();
 			StandIn.Step(10);	// the item card slides in: Gamma, for Alpha's level
 			Assert.Equal(AchievementManager.GetTitle(6), Shown(reward, "titleText"));
+			Assert.Equal(1, AchievementManager.GetLastGameAvatarCount());	// one avatar, whose id is 3
 			reward.OnTap();
 			StandIn.Step(60);	// then the lumi rewards' titles
 			Text[] lines = GameBoot.Get<UIRewardText>(reward, "uiRewardText").GetComponentsInChildren<RewardText>(true).Select(l => GameBoot.Get<Text>(l, "text")).ToArray();
@@ -113,6 +114,18 @@ namespace Pribetor.Tests
 			Find<UIResultScene>().OnTouch();
 			Find<ResultAvatarLevelUp>().OnTouch();
 			Assert.Equal(SceneChanger.eScene.SELECTMODE, SceneChanger.CurrentScene);	// straight back to the album's modes
+			Assert.Empty(StandIn.Exceptions);
+		}
+
+		[Fact]
+		public void TheResultOfAnAvatarWithNoStatusYetRegistersItAtItsFirstLevel()
+		{
+			GameBoot.FirstGame();
+			PlayerData.ChangeSelectAvatarId(3);	// Gamma, not owned yet
+			Play(0, false);
+			Find<UIResultScene>().OnTouch();
+			Assert.Equal("Lv.1", Shown(Find<ResultAvatarLevelUp>(), "levelText"));
+			Assert.Equal(1, PlayerData.GetAvatarStatus(3).Level);
 			Assert.Empty(StandIn.Exceptions);
 		}
 
