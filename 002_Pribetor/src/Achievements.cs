@@ -214,15 +214,17 @@ public class Achievements : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Destroys the entries but leaves them in achievementDispList, then scrolls the list back to
-	/// the top.
+	/// Takes the frame back from the entries, destroys them and empties achievementDispList, then
+	/// scrolls the list back to the top.
 	/// </summary>
 	private void ResetDisplayList()
 	{
+		frame.transform.SetParent(this.transform);
 		for (int i = 0; i < achievementDispList.Count; i++)
 		{
 			GameObject.DestroyObject(achievementDispList[i]);
 		}
+		achievementDispList.Clear();
 		this.contentsParentRect.anchoredPosition = new Vector2(contentsParentRect.anchoredPosition.x, 0 );
 	}
 

@@ -32,7 +32,7 @@ public class NextChallenge : MonoBehaviour
 
     /// <summary>
     /// The list is loaded once here. SetAchievementIdList can be called again to reload it and
-    /// start showing from the current idx.
+    /// start showing from the current idx, taken within the new list's length.
     /// </summary>
     private void Awake()
     {
@@ -69,7 +69,7 @@ public class NextChallenge : MonoBehaviour
     private void SetAchievement()
     {
         //リストのIDから実績を取得してキャプションを出力する
-        int achievementId = achievementIdList[idx];
+        int achievementId = achievementIdList[idx % achievementIdList.Count];
         SetText(AchievementManager.GetTitle(achievementId));
 
         // idx wraps to 0 after the last id, so successive calls cycle. With 3 ids the order is 0,
