@@ -24,13 +24,13 @@ public class AchievementDetail : MonoBehaviour
 
 	private void SetAchievementImage(int achievementId, Action<int, Transform> action)
 	{
+		this.action = action;
 		string iconName = AchievementManager.GetIconName(achievementId);
 
 		// 実績アイコン取得
 		Sprite sprite = AtlasCache.GetAtlasSprite(Global.achievementIconAtlasImage, iconName, AtlasCache.eType.Achievement);
 
-		// With no sprite, the lock cover stays and the click action is never set, so OnClick would
-		// fail.
+		// With no sprite, the lock cover stays.
 		if (sprite == null)
 		{
 			return;
@@ -46,8 +46,6 @@ public class AchievementDetail : MonoBehaviour
 			Destroy(this.lockImage);
 			this.lockImage = null;
 		}
-
-		this.action = action;
 	}
 
 	public void OnClick()

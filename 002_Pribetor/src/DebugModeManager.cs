@@ -48,7 +48,7 @@ public class DebugModeManager : SingletonMonoBehaviour<DebugModeManager> {
 			popupObj = (GameObject)Instantiate(Resources.Load<GameObject>("Debug/DebugModePopup"));
 			popupObj.transform.SetParent(SingletonMonoBehaviour<PopupMenuLoader>.Instance.GetPopupCanvas().transform, false);
 			popupObj.transform.localPosition = Vector2.zero;
-			popupObj.transform.localScale = Vector2.one;
+			popupObj.transform.localScale = Vector3.one;
 		}
 
 		popupObj.SetActive(true);

@@ -165,6 +165,7 @@ public class UISetAvatarScene : MonoBehaviour, IUIScene
 			avatarNextExp.text = string.Empty;
 			avatarExpGauge.value = 0f;
 			star.SetActive(false);
+			starOff.SetActive(true);
 			packageName.text = master.AvatarDescription;
 
 			AvatarLevelTableMaster.AvatarLevelTable max = levelMaster.GetAvatarLevelTableData(master.AvatarLevelTableId, master.MaxLevel);

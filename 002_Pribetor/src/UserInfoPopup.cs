@@ -47,7 +47,7 @@ public class UserInfoPopup : MonoBehaviour {
 		// position and scale are reset.
 		go.transform.SetParent(contents.transform, false);
 		go.transform.localPosition = Vector2.zero;
-		go.transform.localScale = Vector2.one;
+		go.transform.localScale = Vector3.one;
 		this.listCount++;
 
 		return newNode;
