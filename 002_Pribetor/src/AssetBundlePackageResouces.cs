@@ -202,8 +202,12 @@ public class AssetBundlePackageResouces : SingletonMonoBehaviour<AssetBundlePack
 
 		AssetBundleCreateRequest assetBundleCreateRequest = AssetBundle.LoadFromFileAsync(Global.PackageAssetBundlePath(package.Id));
 		yield return assetBundleCreateRequest;
-		// Unlike the package overload, a null bundle is not checked here.
+		// As in the package overload, a missing or unreadable bundle ends the coroutine quietly.
 		AssetBundle packageAssetBundle = assetBundleCreateRequest.assetBundle;
+		if(packageAssetBundle == null)
+		{
+			yield break;
+		}
 
 		yield return StartCoroutine(IELoadEffectPrefab(packageAssetBundle));
 
