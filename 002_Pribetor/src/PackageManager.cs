@@ -190,7 +190,8 @@ public static class PackageManager
 	{
 		var package = GetPackageBySkinId(skinId);
 		// Gives a 1-based stage number: index 2 gives stage 3. A skin missing from the list gives
-		// index 0, so it also returns 1.
+		// index 0, so it also returns 1, as does a skin that no pack's hard list holds.
+		if (package == null) return 1;
 		return package.HardSkinIdList.Select((s, idx) => new { s, idx }).Where(s => s.s == skinId).Select(s => s.idx).FirstOrDefault() + 1;
 	}
 
