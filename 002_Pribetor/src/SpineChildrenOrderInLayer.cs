@@ -5,6 +5,7 @@ public class SpineChildrenOrderInLayer : MonoBehaviour {
 	private string layerName = "Default";
 	[SerializeField]
 	private int orderInLayer = 1;
+	private int appliedOrderInLayer;
 
 	void Awake() {
 		SetLayerName(layerName);
@@ -41,10 +42,11 @@ public class SpineChildrenOrderInLayer : MonoBehaviour {
 		orderInLayer = value;
 		var renderers = gameObject.GetComponentsInChildren<Renderer>(true);
 		foreach(var renderer in renderers) {
-			// Adds to each renderer's own order, so children keep their relative order. Repeated
-			// calls add again, e.g. setting 2 and then 3 shifts by 5.
-			renderer.sortingOrder += orderInLayer;
+			// Adds to each renderer's own order, so children keep their relative order. A later
+			// call adds only the change, e.g. setting 2 and then 3 shifts by 3.
+			renderer.sortingOrder += orderInLayer - appliedOrderInLayer;
 		}
+		appliedOrderInLayer = orderInLayer;
 	}
 }
 internal class SpineChildrenOrderInLayerAttribute : PropertyAttribute {
