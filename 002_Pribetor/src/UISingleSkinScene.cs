@@ -191,8 +191,8 @@ public class UISingleSkinScene : MonoBehaviour, IUIScene
 			{
 				IEnumerable<PackageMaster.Package> packages = PackageManager.GetRegionChildPackageList(package.Id);
 				// For a parent single package the child with the highest Order supplies the skin;
-				// an empty child list makes LastOrDefault null and this throws.
-				skinId = packages.OrderBy(p => p.Order).LastOrDefault().HardSkinIdList[0];
+				// with no child shown in the region, the package's own first hard skin is used.
+				skinId = (packages.OrderBy(p => p.Order).LastOrDefault() ?? package).HardSkinIdList[0];
 			}				
 			// スキンが0以下か、選択パッケージとスキンのパッケージが異なっていた場合
 			else if (skinId <= 0 || packageId != PackageManager.GetPackageBySkinId(skinId).Id)
