@@ -20,11 +20,15 @@ public class WebPageMaster : ScriptableObject {
 	[Header ("ストアURL(Android)")]
 	[SerializeField] private string urlStoreAndroid = string.Empty;
 	/// <summary>
-	/// Read-only; exposes the Android store URL under this name.
+	/// Read-only; exposes the store URL of the platform built for under this name.
 	/// </summary>
 	public string urlStore {
 		get {
+#if UNITY_IOS
+			return this.urlStoreIos;
+#else
 			return this.urlStoreAndroid;
+#endif
 		}
 	}
 
