@@ -27,12 +27,13 @@ public class AndroidBackButton : MonoBehaviour
 	{
 		if( Input.GetKeyUp(KeyCode.Escape) )
 		{
-			// A one-shot action takes precedence and is cleared after it runs, which brings the
-			// standing action back.
+			// A one-shot action takes precedence and is cleared before it runs, which brings the
+			// standing action back unless it sets another one-shot action.
 			if( oneShotBackAction != null )
 			{
-				oneShotBackAction();
+				System.Action action = oneShotBackAction;
 				oneShotBackAction = null;
+				action();
 			}
 			else if( backButtonAction != null )
 			{
