@@ -47,13 +47,14 @@ public static class LocalizeManager {
     {
         var tmpStr = str;
 
-        // Repeats until oldValue no longer occurs. If newValue contains oldValue, the loop never
-        // ends, and an empty oldValue throws.
+        // Repeats until oldValue no longer occurs. If newValue contains oldValue, it would occur
+        // again after every pass, so one pass is made. An empty oldValue throws.
         while (true)
         {
             if (tmpStr.IndexOf(oldValue) != -1)
             {
                 tmpStr = tmpStr.Replace(oldValue, newValue);
+                if (newValue != null && newValue.Contains(oldValue)) break;
             }
             else
             {
