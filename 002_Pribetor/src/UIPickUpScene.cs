@@ -143,6 +143,9 @@ public class UIPickUpScene : MonoBehaviour , IUIScene
 		// エフェクトを削除
 		CommonMenuScene.SetActiveEffect(false, tfout);
 
+		// パーティクルとフェードアウトが終わるまで待つ
+		yield return new WaitForSeconds(t);
+
 		// シーンを破壊
 		OutGameScene.DeleteSceneBySceneName("UIPickUpScene");
 	}
