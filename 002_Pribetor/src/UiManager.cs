@@ -83,6 +83,7 @@ public class UiManager : SingletonMonoBehaviour<UiManager>
 		playerBgImage.sprite = AssetBundlePackageResouces.GetSprite(package.Id, playerBgImageName);
 		enemyBgImage.sprite = AssetBundlePackageResouces.GetSprite(package.Id, enemyBgImageName);
 		clearGuageImage.sprite = AssetBundlePackageResouces.GetSprite(package.Id, clearGuageImageName);
+		clearGuageBgImage.sprite = AssetBundlePackageResouces.GetSprite(package.Id, clearGuageBgImageName);
 		scoreBack.sprite = AssetBundlePackageResouces.GetSprite(package.Id, scoreBackName);
 
 
