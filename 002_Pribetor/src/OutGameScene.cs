@@ -93,11 +93,11 @@ public class OutGameScene : MonoBehaviour
 				CommonMenuScene.Refresh();
 			}
 		}
-		else
+		else if (SceneManager.GetSceneByName(CommonMenuSceneName).isLoaded)
 		{
 			//アクティベートされていたら破棄
 			SceneManager.UnloadScene(CommonMenuSceneName);
-			// With neither footer nor header, the menu scene is unloaded and assets no longer
+			// With neither footer nor header, a loaded menu scene is unloaded and assets no longer
 			// referenced are freed.
 			Resources.UnloadUnusedAssets();
 		}
