@@ -133,7 +133,7 @@ public class BgmTest : MonoBehaviour
 	{
 		int seBeat = int.Parse (seBeats.options[seBeats.value].text);
 		// The sound effect id is read when the beat arrives, not when the button is tapped.
-		q.Attach((Beat.Type) seBeat , (type, tempo) =>
+		q?.Attach((Beat.Type) seBeat , (type, tempo) =>
 		{
 			int seId = int.Parse (seIds.options[seIds.value].text);
 			se.Play(seId);

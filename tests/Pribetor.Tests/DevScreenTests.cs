@@ -83,6 +83,7 @@ namespace Pribetor.Tests
 			BgmTest screen = Screen<BgmTest>("BgmTest");
 			CriAtomExPlayer se = GameBoot.Get<LuminesSe>(screen, "se").GetComponent<CriAtomSource>().player;
 
+			screen.OnPlaySeCallback();	// before any play: no beat to wait for
 			screen.OnPlay();
 			StandIn.Step(40);
 			Assert.Equal("bpm: 120", screen.txtBpm.text);
