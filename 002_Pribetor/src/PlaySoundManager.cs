@@ -202,7 +202,7 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
     public static void SetOutGameSe()
     {
         string seCue = "SeOutGame";
-        LuminesSound.Load("seCue", "SE/" + seCue);
+        LuminesSound.Load(seCue, "SE/" + seCue);
         Instance.se.SetCue(seCue);
     }
 
@@ -592,6 +592,12 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
     protected override void OnDestroy()
     {
         ResetEvent();
+        // Update no longer runs to finish the reset, so the analyzer is released here.
+        if (analyzer != null)
+        {
+            analyzer.DetachExPlayer();
+            analyzer.Dispose();
+        }
     }
 
     public string Serialize()
