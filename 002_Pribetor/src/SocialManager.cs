@@ -71,6 +71,7 @@ public class SocialManager : SingletonMonoBehaviour<SocialManager>
 		texture.Apply();
 
 		File.WriteAllBytes(CaptureImagePath, texture.EncodeToPNG());
+		Destroy(texture);
 		yield return new WaitWhile(()=>!File.Exists(CaptureImagePath));
 	}
 
@@ -134,6 +135,7 @@ public class SocialManager : SingletonMonoBehaviour<SocialManager>
 					CreateDialogError(type,result);
 				}
 			}
+			Destroy(capture);
 		}
 		break;
 		}
