@@ -71,6 +71,8 @@ public class AssetBundleTest : MonoBehaviour
 							image.sprite = assetBundle.LoadAsset<Sprite>(assetName);
 						}
 					}
+					assetBundle.Unload(false);
+					downLoad.Dispose();
 				}
 			}
 			// Unload the AssetBundles compressed contents to conserve memory

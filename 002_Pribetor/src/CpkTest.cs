@@ -117,10 +117,15 @@ public class CpkTest : MonoBehaviour
 
 		if (request.error == null)
 		{
+			if (sprite)
+			{
+				Destroy(sprite.texture);
+				Destroy(sprite);
+			}
 			Texture2D texture = new Texture2D(1, 1);
 			texture.LoadImage(request.bytes);
 			// The sprite rect is fixed at 1440 by 1920, so the image must be at least that size.
-			image.sprite = Sprite.Create(texture,new Rect(0f, 0f, 1440, 1920),Vector2.zero);
+			image.sprite = sprite = Sprite.Create(texture,new Rect(0f, 0f, 1440, 1920),Vector2.zero);
 		}
 	}
 

@@ -34,9 +34,8 @@ public class TestMetaps : MonoBehaviour
 
     static void LogIDFA()
     {
-        // The native entry point is skipped in the macOS editor, where the internal library is not
-        // linked.
-        if (Application.platform != RuntimePlatform.OSXEditor) {
+        // The native entry point is linked only into the iOS player.
+        if (Application.platform == RuntimePlatform.IPhonePlayer) {
             LogIDFA_();
         }
     }
