@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Pribetor.CloudOnce;
 using Pribetor.CloudOnce.Internal;
@@ -287,10 +288,32 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
 #pragma warning disable
             BinaryFormatter binaryFormatter = new BinaryFormatter();
 #pragma warning restore
+            // Only the types a player save holds are bound; any other type in the data is refused.
+            binaryFormatter.Binder = new SaveBinder(typeof(T), typeof(List<int>), typeof(List<PlayerData.AvatarStatus>), typeof(PlayerData.AvatarStatus), typeof(PlayerData.eRecordingType));
 
             data = (T)binaryFormatter.Deserialize(inputStream);
         }
         return data;
+    }
+
+    private class SaveBinder : SerializationBinder
+    {
+        private Type[] types;
+
+        public SaveBinder(params Type[] types)
+        {
+            this.types = types;
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (Array.IndexOf(types, type) < 0)
+            {
+                throw new SerializationException(typeName);
+            }
+            return type;
+        }
     }
 
     #region データバックアップ＆リストア
