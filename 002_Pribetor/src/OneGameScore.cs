@@ -284,6 +284,9 @@ public class OneGameScore
         resumeData.skinId = this.SkinId;
         resumeData.gameMode = this.GameMode;
         resumeData.gameLevel = this.GameLevel;
+        resumeData.playStartBinary = this.playStart.ToBinary();
+        resumeData.playEndBinary = this.playEnd.ToBinary();
+        resumeData.pauseTimeSec = (long)this.pauseTime.TotalSeconds;
         resumeData.playTime = this.playTime;
         return JsonUtility.ToJson(this);
     }
@@ -298,6 +301,9 @@ public class OneGameScore
         this.SkinId = resumeData.skinId;
         this.GameMode = resumeData.gameMode;
         this.GameLevel = resumeData.gameLevel;
+        this.playStart = DateTime.FromBinary(resumeData.playStartBinary);
+        this.playEnd = DateTime.FromBinary(resumeData.playEndBinary);
+        this.pauseTime = TimeSpan.FromSeconds(resumeData.pauseTimeSec);
         this.playTime = resumeData.playTime;
     }
 }
