@@ -8,9 +8,9 @@ using UnityEngine;
 public class ScoreStatistics
 {
     /// <summary>
-    /// Key for the per-package statistics and ranking tables. Its hash packs all four fields in
-    /// decimal places, e.g. package 3, mode 1, level 2, skin 4 gives 300000 + 10000 + 2000 + 4 =
-    /// 312004.
+    /// Key for the per-package statistics and ranking tables. Its hash packs the fields in decimal
+    /// places, the skin only where Equals counts it, e.g. package 3, mode 3, level 2, skin 4 gives
+    /// 300000 + 30000 + 2000 + 4 = 332004.
     /// </summary>
     [Serializable]
     public class PackageDetailKey : IEquatable<PackageDetailKey>
@@ -40,7 +40,7 @@ public class ScoreStatistics
 
         public override int GetHashCode()
         {
-            return packageId * 100000 + (int)gameMode * 10000 + (int)gameLevel * 1000 + skinId;
+            return packageId * 100000 + (int)gameMode * 10000 + (int)gameLevel * 1000 + (gameMode == PlayerData.eGameMode.SINGLE_SKIN ? skinId : 0);
         }
 
         /// <summary>
