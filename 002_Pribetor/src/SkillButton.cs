@@ -133,10 +133,12 @@ public class SkillButton : MonoBehaviour {
 		skillTime = skill.EffectTime;
 		this.skillUseFlag = true;
 		this.canUseFlag = false;
+		this.getSkillTime = 0f;
 		this.SetButtonInteractable(false);
 
 		SkillStarter.RunSkill(skillId);
 		GameInfomationManager.CountUpUsedSkill(skillId);
+		this.evOnClick.Invoke(this.skillId);
 
 	}
 

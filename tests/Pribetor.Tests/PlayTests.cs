@@ -137,6 +137,31 @@ namespace Pribetor.Tests
 			Assert.Empty(StandIn.Exceptions);
 		}
 
+		/// <summary>The app, closed with its game saved, starts again: the resume is taken and the pause window it waits in closed.</summary>
+		static void Resume()
+		{
+			GameBoot.ToTitle();
+			Find<DialogPopup>().OnSuccessClick();
+			Assert.True(StandIn.StepUntil(() => Find<PauseWindow>() != null && Find<PauseWindow>().transform.localScale == Vector3.one, 300));
+			Find<PauseWindow>().OnCloseButton();
+		}
+
+		[Fact]
+		public void AClickedSkillRunsItsButtonsClickListenersAndASaveDuringItsEffectResumesCharging()
+		{
+			GameBoot.FirstGame();
+			var clicked = new List<int>();
+			GameBoot.Get<SkillButton.EvSkillButtonClicked>(Find<SkillButton>(), "evOnClick").AddListener(clicked.Add);
+			GameBoot.Tap(Find<SkillButton>(), "OnClick");	// Chain, charged at the start
+			Assert.Equal(new[] { 1 }, clicked);
+			GameManager.Instance.Serialize();	// the two-bar beat's save, in the click's frame
+
+			Resume();
+			StandIn.Step(2);
+			Assert.False(Find<SkillButton>().GetComponent<Button>().interactable);
+			Assert.Empty(StandIn.Exceptions);
+		}
+
 		[Fact]
 		public void ThePauseButtonStopsTheGameAndShowsItsModeClearRateAndHiScore()
 		{
