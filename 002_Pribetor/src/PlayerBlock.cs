@@ -821,6 +821,7 @@ public class PlayerBlock : MonoBehaviour
         resumeData.isWait = isWait;
         resumeData.breakSquareNum = breakSquareNum;
         resumeData.prevFallFrame = prevFallFrame;
+        resumeData.isParachute = isParachute;
 
         return JsonUtility.ToJson(resumeData);
     }
@@ -851,12 +852,18 @@ public class PlayerBlock : MonoBehaviour
         isWait = resumeData.isWait;
         breakSquareNum = resumeData.breakSquareNum;
         prevFallFrame = resumeData.prevFallFrame;
+        isParachute = resumeData.isParachute;
         
         CombineSquareBlock();
         if (parachuteEffect != null)
         {
             Destroy(parachuteEffect);
             parachuteEffect = null;
+        }
+        // The slowing skill's timer does not outlive the app, so a restored slow ends here.
+        if (isParachute)
+        {
+            ResetFallFrame();
         }
 
         guide.OnGuideImage();
