@@ -147,7 +147,8 @@ public class PlayerBlock : MonoBehaviour
     {
         if (isParachute)
         {
-            prevFallFrame = frame;
+            // A second slowing skill keeps the speed to restore.
+            if (!isSkill) prevFallFrame = frame;
         }
         else
         {
@@ -159,7 +160,7 @@ public class PlayerBlock : MonoBehaviour
         {
             isParachute = true;
 
-            if (fallBlock != null)
+            if (fallBlock != null && parachuteEffect == null)
             {
                 parachuteEffect = EffectManager.PlaySlowEffect(fallBlock.GetLoadedCenterPosition());
             }
@@ -168,6 +169,8 @@ public class PlayerBlock : MonoBehaviour
 
     public void ResetFallFrame()
     {
+        // A second slowing skill's reset finds the speed given back already.
+        if (!isParachute) return;
         // isParachute is cleared first so ChangeFallFrame takes the normal branch and swaps
         // prevFallFrame back into fallFrame.
         isParachute = false;
