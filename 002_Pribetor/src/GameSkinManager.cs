@@ -127,8 +127,7 @@ public class GameSkinManager : SingletonMonoBehaviour<GameSkinManager>
 		// clear.
 		if (GameInfomationManager.GameMode == PlayerData.eGameMode.ALBUM) {
 			indexer++;
-			// Once GameClearFlag is set, running past the list end falls through to the else
-			// branch, and that branch indexes skinIdList with indexer.
+			// Once GameClearFlag is set, running past the list end keeps the current skin.
 			if (skinIdList.Count <= indexer && !SingletonMonoBehaviour<GameManager>.Instance.GameClearFlag) {
 				if (GameInfomationManager.GameLevel == PlayerData.eGameLevel.ENDLESS) {
 					GameInfomationManager.IncrementRoundNum();
@@ -137,7 +136,7 @@ public class GameSkinManager : SingletonMonoBehaviour<GameSkinManager>
 				} else {
 					SingletonMonoBehaviour<GameManager>.Instance.GameClear();
 				}
-			} else {
+			} else if (indexer < skinIdList.Count) {
 				currentSkinId = skinIdList[indexer];
 			}
 		} else {
