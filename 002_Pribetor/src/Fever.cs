@@ -69,6 +69,7 @@ public class Fever : MonoBehaviour
 
 	public void StartFever()
 	{
+		feverTimer = 0f;
 		feverFlag = true;
 		StartBackGroundEffect();
 		StartGridEffect();
