@@ -147,7 +147,8 @@ public class PlayerBlock : MonoBehaviour
     {
         if (isParachute)
         {
-            prevFallFrame = frame;
+            // A second slowing skill keeps the speed to restore.
+            if (!isSkill) prevFallFrame = frame;
         }
         else
         {
@@ -159,7 +160,7 @@ public class PlayerBlock : MonoBehaviour
         {
             isParachute = true;
 
-            if (fallBlock != null)
+            if (fallBlock != null && parachuteEffect == null)
             {
                 parachuteEffect = EffectManager.PlaySlowEffect(fallBlock.GetLoadedCenterPosition());
             }
@@ -168,6 +169,8 @@ public class PlayerBlock : MonoBehaviour
 
     public void ResetFallFrame()
     {
+        // A second slowing skill's reset finds the speed given back already.
+        if (!isParachute) return;
         // isParachute is cleared first so ChangeFallFrame takes the normal branch and swaps
         // prevFallFrame back into fallFrame.
         isParachute = false;
@@ -821,6 +824,7 @@ public class PlayerBlock : MonoBehaviour
         resumeData.isWait = isWait;
         resumeData.breakSquareNum = breakSquareNum;
         resumeData.prevFallFrame = prevFallFrame;
+        resumeData.isParachute = isParachute;
 
         return JsonUtility.ToJson(resumeData);
     }
@@ -851,12 +855,18 @@ public class PlayerBlock : MonoBehaviour
         isWait = resumeData.isWait;
         breakSquareNum = resumeData.breakSquareNum;
         prevFallFrame = resumeData.prevFallFrame;
+        isParachute = resumeData.isParachute;
         
         CombineSquareBlock();
         if (parachuteEffect != null)
         {
             Destroy(parachuteEffect);
             parachuteEffect = null;
+        }
+        // The slowing skill's timer does not outlive the app, so a restored slow ends here.
+        if (isParachute)
+        {
+            ResetFallFrame();
         }
 
         guide.OnGuideImage();
