@@ -140,17 +140,17 @@ public class BaseServer : SingletonMonoBehaviour<BaseServer>
                 if (!m_IsRequestQueue)
                 {
                     m_IsRequestQueue = true;
+                }
 
-                    if (counter > m_ProgressWaitTime)
-                    {
-                        dialog.enabled = true;
-                    }
-                    if (counter > m_WaitTime)
-                    {
-                        Debug.Log("WaitTime is Over => " + unityWebRequest.url);
-                        dialog.Close();
-                        yield break;
-                    }
+                if (counter > m_ProgressWaitTime)
+                {
+                    dialog.enabled = true;
+                }
+                if (counter > m_WaitTime)
+                {
+                    Debug.Log("WaitTime is Over => " + unityWebRequest.url);
+                    dialog.Close();
+                    yield break;
                 }
 
                 counter += Time.deltaTime;
@@ -162,7 +162,7 @@ public class BaseServer : SingletonMonoBehaviour<BaseServer>
                 if (isRetry)
                 {
                     // issue:#4652 ゲーム側でハンドリングされるエラーが検出された場合はリトライしない
-                    var responseCode = int.Parse (unityWebRequest.responseHeaders["RESPONSE_CODE"]);
+                    var responseCode = unityWebRequest.responseHeaders.ContainsKey("RESPONSE_CODE") ? int.Parse (unityWebRequest.responseHeaders["RESPONSE_CODE"]) : 0;
                     foreach (var code in BaseAPI<ResponseDataBase>.ClientRetryErrorCodesFromServerError())
                     {
                         if ((int)code == responseCode)
@@ -218,6 +218,10 @@ public class BaseServer : SingletonMonoBehaviour<BaseServer>
                     }
                 }
                 Debug.LogError("Check this error-code:" + unityWebRequest.error);
+                if (onFailed != null)
+                {
+                    onFailed(api);
+                }
                 yield break;
             }
             Debug.LogWarning("API RECEIVE SUCCESS => " + api.apiUrl);

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -65,6 +67,33 @@ namespace Pribetor.Tests
 			Assert.Equal(ErrorType.MiniMessagePackException, failed.errorCode);
 			Assert.False(succeeded);
 			Assert.Null(BaseAPI<AppData.ResponseData>.data);
+		}
+
+		[Fact]
+		public void ARequestNoServerAnswersEndsInTheFailureCallback()
+		{
+			server.Stop();
+			BaseAPI<AppData.ResponseData> failed = null;
+
+			BaseServer.Request(new AppData(600, "amabile", true, null, null, null), api => { }, api => failed = api);
+
+			Assert.True(StepUntil(() => failed != null));
+		}
+
+		[Fact]
+		public void AStalledRequestIsAbortedAfterTheWaitTime()
+		{
+			var stalled = new TcpListener(IPAddress.Loopback, 0);
+			stalled.Start();
+			GameBoot.Set(Object.FindObjectOfType<BaseServer>(), "m_Url", "http://127.0.0.1:" + ((IPEndPoint)stalled.LocalEndpoint).Port + "/");
+			BaseServer.Request(new AppData(600, "amabile", true, null, null, null));
+			Socket peer = stalled.AcceptSocket();
+			peer.ReceiveTimeout = 2000;
+			peer.Receive(new byte[65536]);	// the request is sent and waits for its answer
+
+			StandIn.Step(460);	// 15 s and a little more
+			try { while (peer.Receive(new byte[65536]) > 0) { } } catch (SocketException e) { Assert.NotEqual(SocketError.TimedOut, e.SocketErrorCode); }
+			stalled.Stop();
 		}
 
 		[Fact]
