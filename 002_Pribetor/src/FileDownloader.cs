@@ -50,6 +50,7 @@ public class FileDownloader : SingletonMonoBehaviour<FileDownloader> {
 		reTryProgress           = progress;
 		reTryCallback           = callback;
 		IsOk              		= false;
+		countStops              = 0;
 		string resuletMessage   = string.Empty;
 		string downloadUri      = uri;
 		if (useQuery) {

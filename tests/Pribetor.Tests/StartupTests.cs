@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -73,6 +75,24 @@ namespace Pribetor.Tests
 
 			GameBoot.ToTitle(true);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(Served, "package001.lab")), File.ReadAllBytes(Global.PackageAssetBundlePath(1)));
+		}
+
+		[Fact]
+		public void ARetriedDownloadThatStallsWaitsTheWholeTimeoutAgain()
+		{
+			var stalled = new TcpListener(IPAddress.Loopback, 0);
+			stalled.Start();
+			StandIn.MapUrl("https://cdn.example/AB/1/Android/master_intl.lab", "http://127.0.0.1:" + ((IPEndPoint)stalled.LocalEndpoint).Port + "/");
+			GameBoot.Launch(true, true);
+			Assert.True(StandIn.StepUntil(() => Object.FindObjectOfType<FileDownloader>() != null, 10));
+			GameBoot.Set(Object.FindObjectOfType<FileDownloader>(), "timeOutStopProgress", 2f);	// the stall time-out [s]
+
+			Assert.True(StandIn.StepUntil(() => Message() == LocalizeManager.Text("ERROR_DOWNLOAD_DESC_05"), 1000));
+			Dialog().OnCancelClick();	// retry
+			StandIn.Step(45);
+			Assert.Null(Dialog());
+			Assert.True(StandIn.StepUntil(() => Dialog() != null, 60));
+			stalled.Stop();
 		}
 
 		[Fact]
