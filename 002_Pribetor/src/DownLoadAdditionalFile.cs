@@ -81,6 +81,8 @@ public class DownLoadAdditionalFile : SingletonMonoBehaviour<DownLoadAdditionalF
 				{
 				}
 				);
+			fileDownloadCallBack.Invoke(false);
+			return;
         }
 
         InstallFile(currentDownloadFile, message);

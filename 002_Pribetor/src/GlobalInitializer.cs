@@ -365,6 +365,7 @@ public class GlobalInitializer : SingletonMonoBehaviour<GlobalInitializer>
 		{
 			//強制的に再起動させる
 			PopupMenuLoader.LoadDialogPopup(LocalizeManager.Text("COMMON_ERROR"), LocalizeManager.Text("ERROR_DOWNLOAD_DESC_03"), ReStart);
+			return;
 		}
 
 		foreach (var state in initStateList.Where(c => !c.isSuccess && c.order < 200).OrderBy(c => c.order).ToList())
