@@ -63,7 +63,7 @@ public class HealthCheckPackage : SingletonMonoBehaviour<HealthCheckPackage>
 			NextFile(true);
 			return;
 		}
-		NextFile(true);
+		calculator.Calc(fileName, OnCompleteClacCRC16, SingletonMonoBehaviour<ProgressPopup>.Instance.SetValue);
 	}
 
 	private void NextFile(bool isOk) {
