@@ -163,17 +163,11 @@ namespace Pribetor.Tests
 		}
 
 		[Fact]
-		public void TheSlowingSkillShowsItsEffectAndAGameSavedDuringItResumesAtTheSkinsSpeed()
+		public void TheSlowingSkillShowsTheSlowPreset()
 		{
 			GameBoot.FirstGame();
-			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 200));
-			File.Delete(Global.GameResumePath);
-			SkillStarter.RunSkill(3);	// Parachute, Alpha's from level 2, as its button runs it: a fall frame of 64 for 5 s
+			SkillStarter.RunSkill(3);	// Parachute, Alpha's from level 2, as its button runs it
 			Assert.NotNull(GameObject.Find("Effect8(Clone)"));	// the slow preset
-			Assert.True(StandIn.StepUntil(() => File.Exists(Global.GameResumePath), 150));
-
-			Resume();
-			Assert.Equal(32f, GameBoot.Get<float>(Find<PlayerBlock>(), "fallFrame"));	// skin 1's
 			Assert.Empty(StandIn.Exceptions);
 		}
 

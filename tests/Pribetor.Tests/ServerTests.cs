@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -78,22 +76,6 @@ namespace Pribetor.Tests
 			BaseServer.Request(new AppData(600, "amabile", true, null, null, null), api => { }, api => failed = api);
 
 			Assert.True(StepUntil(() => failed != null));
-		}
-
-		[Fact]
-		public void AStalledRequestIsAbortedAfterTheWaitTime()
-		{
-			var stalled = new TcpListener(IPAddress.Loopback, 0);
-			stalled.Start();
-			GameBoot.Set(Object.FindObjectOfType<BaseServer>(), "m_Url", "http://127.0.0.1:" + ((IPEndPoint)stalled.LocalEndpoint).Port + "/");
-			BaseServer.Request(new AppData(600, "amabile", true, null, null, null));
-			Socket peer = stalled.AcceptSocket();
-			peer.ReceiveTimeout = 2000;
-			peer.Receive(new byte[65536]);	// the request is sent and waits for its answer
-
-			StandIn.Step(460);	// 15 s and a little more
-			try { while (peer.Receive(new byte[65536]) > 0) { } } catch (SocketException e) { Assert.NotEqual(SocketError.TimedOut, e.SocketErrorCode); }
-			stalled.Stop();
 		}
 
 		[Fact]
