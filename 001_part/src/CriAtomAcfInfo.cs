@@ -27,7 +27,9 @@ public class CriAtomAcfInfo
 	{
 		// The folder is scanned only when nothing is cached yet or the caller forces it. Otherwise
 		// the cached AcfInfo is returned as it is, even if it came from a different searchPath.
+		// A forced reload drops the cached AcfInfo first.
 		if ((acfInfo == null) || forceReload) {
+			acfInfo = null;
 			// Directory.GetFiles lists only the top level of searchPath and does not recurse. It
 			// throws if the folder does not exist.
 			string[] filesBuffOrg = Directory.GetFiles(searchPath);
@@ -46,8 +48,8 @@ public class CriAtomAcfInfo
 					break;
 				}
 			}
-			// An empty folder, or one with no .acf file, leaves acfInfo null on a first load. That
-			// case is logged here, and the method then returns false.
+			// An empty folder, or one with no .acf file, leaves acfInfo null. That case is logged
+			// here, and the method then returns false.
 			if (acfInfo == null) {
 				Debug.Log("CriAtomAcfInfo.acfInfo is null. \"" + searchPath + "\"");
 			}
