@@ -864,10 +864,7 @@ public class PlayerBlock : MonoBehaviour
             parachuteEffect = null;
         }
         // The slowing skill's timer does not outlive the app, so a restored slow ends here.
-        if (isParachute)
-        {
-            ResetFallFrame();
-        }
+        ResetFallFrame();
 
         guide.OnGuideImage();
 
