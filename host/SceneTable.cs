@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Gallerex.Coffee.UI;
 using Mobcast.Coffee.UI;
 using UnityEngine;
 using UnityEngine.Events;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using System.IO;
 using System.Linq;
-using Gallerex.Coffee.Extensions;
+using Mobcast.Coffee.Extensions;
 
 public class HealthCheckPackage : SingletonMonoBehaviour<HealthCheckPackage>
 {

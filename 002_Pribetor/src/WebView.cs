@@ -119,7 +119,7 @@ public class WebView : SingletonMonoBehaviour<WebView>
     //閉じる処理
     public void OnClickClose()
     {
-        Gallerex.Coffee.UI.ButtonEx.SetAsEscapeKeyChecked();
+        Mobcast.Coffee.UI.ButtonEx.SetAsEscapeKeyChecked();
 
         PlaySoundManager.PlayOutGameSe(SeType.eOutGameId.Negative);
 

@@ -1,4 +1,4 @@
-// Stand-in for Gallerex Coffee UI's ButtonEx: a Button that also answers the escape (Android back) key. On the frame
+// Stand-in for Mobcast Coffee UI's ButtonEx: a Button that also answers the escape (Android back) key. On the frame
 // the key is released, the ButtonEx enabled last (the one on top) clicks, unless the key was already checked that
 // frame: SetAsEscapeKeyChecked, which a handler calls so that no other ButtonEx answers it.
 using System.Collections.Generic;
@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Gallerex.Coffee.UI
+namespace Mobcast.Coffee.UI
 {
 	public class ButtonEx : Button
 	{

@@ -1,6 +1,6 @@
-// Stand-in for Gallerex Coffee's extension methods: the game imports the namespace (HealthCheckPackage) but calls
+// Stand-in for Mobcast Coffee's extension methods: the game imports the namespace (HealthCheckPackage) but calls
 // none of them, so the namespace holds one empty class only to exist.
-namespace Gallerex.Coffee.Extensions
+namespace Mobcast.Coffee.Extensions
 {
 	public static class CoffeeExtensions
 	{
