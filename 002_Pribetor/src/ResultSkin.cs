@@ -21,13 +21,13 @@ public class ResultSkin : MonoBehaviour
 	public void SetSpriteList(int packageId, PlayerData.eGameLevel level)
 	{
 		// 対象パッケージのスキンリストを取ってくる
-		var skillList = PackageManager.GetPackageSKilIdListByLevel(packageId, level);
+		var skinIdList = PackageManager.GetPackageSKilIdListByLevel(packageId, level);
 
 		// スキンリストに渡されているIDのスキンの情報を取ってくる
-		for (int i = 0; i < skillList.Count; i++)
+		for (int i = 0; i < skinIdList.Count; i++)
 		{
 			// Sprite names are numbered by position from 1, so the first skin uses "resultskin_1".
-			var skin = SkinManager.GetSkin(skillList[i]);
+			var skin = SkinManager.GetSkin(skinIdList[i]);
 			// 画像名を取ってくる
 			var defImageName = string.Format("resultskin_{0}", i + 1);  // 初回表示用画像名
 																		// スプライトリストにスキンのスプライトを追加していく
