@@ -109,15 +109,15 @@ public class SkillButton : MonoBehaviour {
 		this.getSkillTime = this.skillCharge;
 	}
 
-	private void SetButtonInteractable(bool f)
+	private void SetButtonInteractable(bool interactable)
 	{
-		this.button.interactable = f;
+		this.button.interactable = interactable;
 	}
 
-	public void Show(bool f)
+	public void Show(bool isShow)
 	{
-		this.showFlag = f;
-		this.gameObject.SetActive(f);
+		this.showFlag = isShow;
+		this.gameObject.SetActive(isShow);
 
 	}
 
@@ -161,9 +161,9 @@ public class SkillButton : MonoBehaviour {
 		// Charge changes below 0.1 seconds are not drawn.
 		if(this.getSkillTime > 0.1f)
 		{
-			float num = this.skillCharge - this.getSkillTime;
+			float remainingTime = this.skillCharge - this.getSkillTime;
 			this.SetCountDownNumber(this.getSkillTime);
-			if (num <= 0f)
+			if (remainingTime <= 0f)
 			{
 				this.SetSkillButton();
 			}
