@@ -22,9 +22,9 @@ public class SkillButtonGroup : MonoBehaviour
 	public string Serialize()
 	{
 		this.resumeData.getSkillTimes.Clear();
-		foreach (SkillButton current in this.buttons)
+		foreach (SkillButton button in this.buttons)
 		{
-			this.resumeData.getSkillTimes.Add(current.getSkillTime);
+			this.resumeData.getSkillTimes.Add(button.getSkillTime);
 		}
 		return JsonUtility.ToJson(resumeData);
 	}
@@ -47,31 +47,31 @@ public class SkillButtonGroup : MonoBehaviour
 				break;
 			}
 			SkillMaster.Skill skill = SkillManager.GetSkill(this.skillIdList[i]);
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.skillButtonPrefab);
+			GameObject buttonObject = UnityEngine.Object.Instantiate(this.skillButtonPrefab);
 			// gridGameObject needs at least as many slots as skills.
-			gameObject.transform.SetParent(this.gridGameObject[i].transform);
-			gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			SkillButton component = gameObject.GetComponent<SkillButton>();
-			component.SetSkillButtonProperty(skill.Id, (float)skill.ChargeTime);
+			buttonObject.transform.SetParent(this.gridGameObject[i].transform);
+			buttonObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+			buttonObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			SkillButton skillButton = buttonObject.GetComponent<SkillButton>();
+			skillButton.SetSkillButtonProperty(skill.Id, skill.ChargeTime);
 
 			Sprite onSprite = AtlasCache.GetAtlasSprite(Global.skillButtonPath, skill.IconName, AtlasCache.eType.Game);
 			Sprite offSprite = AtlasCache.GetAtlasSprite(Global.skillButtonPath, skill.IconName + "_Off", AtlasCache.eType.Game);
-			component.SetImage(onSprite, offSprite);
-			component.Show(true);
-			this.buttons.Add(component);
+			skillButton.SetImage(onSprite, offSprite);
+			skillButton.Show(true);
+			this.buttons.Add(skillButton);
 
 
 			// With saved data the button resumes charging from the stored time; without it the
 			// button starts fully charged.
 			if (i < this.resumeData.getSkillTimes.Count)
 			{
-				component.ResetSkillButton();
-				component.SetCountDownNumber(this.resumeData.getSkillTimes[i]);
+				skillButton.ResetSkillButton();
+				skillButton.SetCountDownNumber(this.resumeData.getSkillTimes[i]);
 			}
 			else
 			{
-				component.SetSkillButton();
+				skillButton.SetSkillButton();
 			}
 		}
 	}
