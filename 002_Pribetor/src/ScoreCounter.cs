@@ -57,16 +57,16 @@ public class ScoreCounter : MonoBehaviour
 	void Start()
 	{
 		// 第一要素
-		int e = score / 10;
+		int step = score / 10;
 
 		// A score under 10 would give a step of 0 and the loop would never advance.
-		if (e == 0 && score > 0)
+		if (step == 0 && score > 0)
 		{
-			e = 1;
+			step = 1;
 		}
 
 		// リストの初期化
-		int cnt = e;
+		int cnt = step;
 		// With score 95 the step is 9, giving 9, 18 … 90, then 95 is added after the loop.
 		for (int i = 0; i < 10; i++)
 		{
@@ -79,7 +79,7 @@ public class ScoreCounter : MonoBehaviour
 				break;
 			}
 			// カウント値に１０分の一を加える
-			cnt += e;
+			cnt += step;
 			// もしスコアより超えていたら
 			if (cnt > score)
 			{
