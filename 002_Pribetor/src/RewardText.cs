@@ -49,8 +49,7 @@ public class RewardText : MonoBehaviour
 	/// <returns></returns>
 	public IEnumerator SlideIn(float waitTime, float moveSpeed)
 	{
-		var time = waitTime;
-		yield return new WaitForSeconds(time);
+		yield return new WaitForSeconds(waitTime);
 		// At least one step is always taken, and the final move lands at or past 0, so x is set to
 		// exactly 0 afterwards.
 		do
@@ -75,8 +74,7 @@ public class RewardText : MonoBehaviour
 	/// <returns></returns>
 	public IEnumerator SlideOut(float waitTime, float moveSpeed)
 	{
-		var time = waitTime;
-		yield return new WaitForSeconds(time);
+		yield return new WaitForSeconds(waitTime);
 		// The move is per frame, not scaled by time, so slide speed depends on frame rate;
 		// moveSpeed must be positive or the loop never ends.
 		do
