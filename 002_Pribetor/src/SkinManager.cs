@@ -213,7 +213,7 @@ public class SkinManager
 			return 0;
 		}
 		return skinState.stateData
-			.Where( s => { bool flag = true; return s.Value.isUnlocked == flag; }).Count();
+			.Where( s => s.Value.isUnlocked).Count();
 	}
 
 	/// <summary>
