@@ -13,7 +13,7 @@ public class StateEffectManager : SingletonMonoBehaviour<StateEffectManager>
 
 		// Reads the start overlay by id through StateEffectSet, while the clear and over overlays
 		// come from the asset bundle resources.
-		GameObject go = Instantiate(stateEffectSet[StateEffectSet.eStateEffectId.Start].effectObject) as GameObject;
+		GameObject go = Instantiate(stateEffectSet[StateEffectSet.eStateEffectId.Start].effectObject);
 		InitalizeEffect(go.GetComponent<RectTransform>());
 
 		AnimationLifeTime life  = go.AddComponent<AnimationLifeTime>();
@@ -31,7 +31,7 @@ public class StateEffectManager : SingletonMonoBehaviour<StateEffectManager>
 
 	public void InstantiateGameClearEffect()
 	{
-		GameObject go = Instantiate(SingletonMonoBehaviour<AssetBundlePackageResouces>.Instance.GameClear) as GameObject;
+		GameObject go = Instantiate(SingletonMonoBehaviour<AssetBundlePackageResouces>.Instance.GameClear);
 		InitalizeEffect(go.GetComponent<RectTransform>());
 		// After a clear or game over, the blocker is raised over all UI siblings so no more input
 		// reaches the board.
@@ -41,7 +41,7 @@ public class StateEffectManager : SingletonMonoBehaviour<StateEffectManager>
 
 	public void InstantiateGameOverEffect()
 	{
-		GameObject go = Instantiate(SingletonMonoBehaviour<AssetBundlePackageResouces>.Instance.GameOver) as GameObject;
+		GameObject go = Instantiate(SingletonMonoBehaviour<AssetBundlePackageResouces>.Instance.GameOver);
 		InitalizeEffect(go.GetComponent<RectTransform>());
 		touchBlocker.gameObject.SetActive(true);
 		touchBlocker.SetAsLastSibling();
