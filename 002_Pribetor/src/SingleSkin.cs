@@ -11,10 +11,10 @@ public class SingleSkin : MonoBehaviour
 	/// <summary>
 	/// 初期化
 	/// </summary>
-	public void Initialize(int skinId, Sprite Image, bool isUnlocked, bool isConfirmed)
+	public void Initialize(int skinId, Sprite skinSprite, bool isUnlocked, bool isConfirmed)
 	{
 		this.skinId = skinId;
-		skinImage.sprite = Image;
+		skinImage.sprite = skinSprite;
 		this.isUnlocked = isUnlocked;
 		this.isConfirmed = isConfirmed;
 
