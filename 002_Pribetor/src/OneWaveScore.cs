@@ -47,11 +47,10 @@ public class OneWaveScore
 	/// </summary>
 	private uint CalcScore(int squareNum)
 	{
-		uint num = 0u;
-		num = this.CalcBaseScore(squareNum);
-		num = this.CalcBonusScore(num , squareNum);
-		num = this.CalcComboBounsScore(num);
-		return num;
+		uint score = this.CalcBaseScore(squareNum);
+		score = this.CalcBonusScore(score , squareNum);
+		score = this.CalcComboBounsScore(score);
+		return score;
 	}
 
 	/// <summary>
