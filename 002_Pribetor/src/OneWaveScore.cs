@@ -60,9 +60,7 @@ public class OneWaveScore
 	private uint CalcBaseScore(int squareNum)
 	{
 		// For example 5 squares give 200.
-		uint score = (uint)((long)squareNum * (long)((ulong)this.oneSquareScore));
-
-		return score;
+		return (uint)(squareNum * this.oneSquareScore);
 	}
 
 	/// <summary>
