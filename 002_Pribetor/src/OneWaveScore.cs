@@ -108,15 +108,15 @@ public class OneWaveScore
 	{
 		Bonus.Type result = Bonus.Type.None;
 		// 4 to 5 squares give Bonus, 6 to 8 SuperBonus, 9 or more UltraBonus.
-		if (squareNum >= 4L && squareNum < 6L)
+		if (squareNum >= 4 && squareNum < 6)
 		{
 			result = Bonus.Type.Bonus;
 		}
-		else if (squareNum >= 6L && squareNum < 9L)
+		else if (squareNum >= 6 && squareNum < 9)
 		{
 			result = Bonus.Type.SuperBonus;
 		}
-		else if (squareNum >= 9L)
+		else if (squareNum >= 9)
 		{
 			result = Bonus.Type.UltraBonus;
 		}
