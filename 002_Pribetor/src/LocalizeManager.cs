@@ -118,8 +118,7 @@ public static class LocalizeManager {
             return null;
         }
 
-        IDictionary<string, string> dictionary = asset.CreateDictionary();
-        return dictionary;
+        return asset.CreateDictionary();
     }
 
     /// <summary>
