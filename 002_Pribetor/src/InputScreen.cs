@@ -241,8 +241,8 @@ public class InputScreen : MonoBehaviour
         // Measured from the last cell-step origin; the cast truncates, so e.g. a 130 move with a
         // 50 step counts 2 cells and the 30 rest is dropped when the origin resets.
         float deltaX = touchPosition.x - nowPosition.x;
-        float oldDeltaX = grid.unitSize * swipeSensivity;
-        int moveGridX = (int)(deltaX / oldDeltaX);
+        float deltaXPerGrid = grid.unitSize * swipeSensivity;
+        int moveGridX = (int)(deltaX / deltaXPerGrid);
         if(moveGridX !=0 )
         {
             touchPosition = nowPosition;
