@@ -74,9 +74,9 @@ public class LuminesSe : MonoBehaviour
 		AtomSrc.volume = volume;
 	}
 
-	public void SetAndroidLowLatency(bool flag)
+	public void SetAndroidLowLatency(bool useLowLatency)
 	{
-		AtomSrc.androidUseLowLatencyVoicePool = flag;
+		AtomSrc.androidUseLowLatencyVoicePool = useLowLatency;
 	}
 
 	private void Update()
