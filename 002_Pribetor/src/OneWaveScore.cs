@@ -47,11 +47,10 @@ public class OneWaveScore
 	/// </summary>
 	private uint CalcScore(int squareNum)
 	{
-		uint num = 0u;
-		num = this.CalcBaseScore(squareNum);
-		num = this.CalcBonusScore(num , squareNum);
-		num = this.CalcComboBounsScore(num);
-		return num;
+		uint score = this.CalcBaseScore(squareNum);
+		score = this.CalcBonusScore(score , squareNum);
+		score = this.CalcComboBounsScore(score);
+		return score;
 	}
 
 	/// <summary>
@@ -61,9 +60,7 @@ public class OneWaveScore
 	private uint CalcBaseScore(int squareNum)
 	{
 		// For example 5 squares give 200.
-		uint score = (uint)((long)squareNum * (long)((ulong)this.oneSquareScore));
-
-		return score;
+		return (uint)(squareNum * this.oneSquareScore);
 	}
 
 	/// <summary>
@@ -111,15 +108,15 @@ public class OneWaveScore
 	{
 		Bonus.Type result = Bonus.Type.None;
 		// 4 to 5 squares give Bonus, 6 to 8 SuperBonus, 9 or more UltraBonus.
-		if (squareNum >= 4L && squareNum < 6L)
+		if (squareNum >= 4 && squareNum < 6)
 		{
 			result = Bonus.Type.Bonus;
 		}
-		else if (squareNum >= 6L && squareNum < 9L)
+		else if (squareNum >= 6 && squareNum < 9)
 		{
 			result = Bonus.Type.SuperBonus;
 		}
-		else if (squareNum >= 9L)
+		else if (squareNum >= 9)
 		{
 			result = Bonus.Type.UltraBonus;
 		}
