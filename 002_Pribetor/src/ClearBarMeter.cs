@@ -37,9 +37,9 @@ public class ClearBarMeter : MonoBehaviour
 
 	private void Start()
 	{
-		int num = GameInfomationManager.GetStatisticsDataAccess().BestClearRate(GameInfomationManager.PackageId, GameInfomationManager.GameMode, gameLevel, GameInfomationManager.SkinId);
+		int clearRate = GameInfomationManager.GetStatisticsDataAccess().BestClearRate(GameInfomationManager.PackageId, GameInfomationManager.GameMode, gameLevel, GameInfomationManager.SkinId);
 		int clearSkinNum = GameInfomationManager.GetStatisticsDataAccess().BestClearSkinNo(GameInfomationManager.PackageId, GameInfomationManager.GameMode, gameLevel, GameInfomationManager.SkinId);
-		clearRateText.text = num.ToString();
+		clearRateText.text = clearRate.ToString();
 		SetBar(clearSkinNum);
 	}
 
@@ -49,29 +49,29 @@ public class ClearBarMeter : MonoBehaviour
 		{
 			item.SetActive(false);
 		}
-		foreach (GameObject item2 in light2)
+		foreach (GameObject item in light2)
 		{
-			item2.SetActive(false);
+			item.SetActive(false);
 		}
-		int num = light1.Count;
+		int backGroundNum = light1.Count;
 		// Background lights are capped by the smaller of the light count and the pack's skin
 		// count.
-		if (num > skinNum)
+		if (backGroundNum > skinNum)
 		{
-			num = skinNum;
+			backGroundNum = skinNum;
 		}
 		for (int i = 0; i < lightBackGround.Count; i++)
 		{
-			lightBackGround[i].SetActive(i < num);
+			lightBackGround[i].SetActive(i < backGroundNum);
 		}
-		int num2 = clearSkinNum;
+		int litNum = clearSkinNum;
 		// Lit segments are capped at the skin count; a clearSkinNum larger than light1 or light2
 		// would index past their end.
-		if (num2 >= skinNum)
+		if (litNum >= skinNum)
 		{
-			num2 = skinNum;
+			litNum = skinNum;
 		}
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < litNum; j++)
 		{
 			light1[j].SetActive(true);
 			light2[j].SetActive(true);
