@@ -98,19 +98,19 @@ public class ClearCondition : MonoBehaviour
             return;
         }
 
-        var num = 0;
+        var addSquareNum = 0;
         if(SingletonMonoBehaviour<OneGameInfo>.Instance.OneSequenceSquareNum > sequenceClearNum)
         {
-            num = sequenceClearNum - sequenceSquareNum;
+            addSquareNum = sequenceClearNum - sequenceSquareNum;
             sequenceSquareNum = sequenceClearNum;
         }
         else
         {
-            num = SingletonMonoBehaviour<OneGameInfo>.Instance.OneSequenceSquareNum - sequenceSquareNum;
+            addSquareNum = SingletonMonoBehaviour<OneGameInfo>.Instance.OneSequenceSquareNum - sequenceSquareNum;
             sequenceSquareNum = SingletonMonoBehaviour<OneGameInfo>.Instance.OneSequenceSquareNum;
         }
 
-        squareNum += num;
+        squareNum += addSquareNum;
     }
 
     private void SetClearNum()
