@@ -28,11 +28,11 @@ public class GameScore : MonoBehaviour
 	{
 		// Adds one wave's cleared squares through the shared game info and returns only this
 		// wave's points.
-		int num = GameInfomationManager.AddScore(squareNum, 0);
-		this.totalScore += num;
+		int waveScore = GameInfomationManager.AddScore(squareNum, 0);
+		this.totalScore += waveScore;
 		// Clamps the local total before display.
-		this.GetLimitTotalScore();
-		this.PlayAddScoreEffect(num);
+		this.LimitTotalScore();
+		this.PlayAddScoreEffect(waveScore);
 		this.SetTotalScore();
 		base.StartCoroutine(this.BonusEffectDelay());
 
@@ -72,7 +72,7 @@ public class GameScore : MonoBehaviour
 			this.scoreText.text = string.Format("{0:000,000,000}", GameInfomationManager.GetScore());
 		}
 	}
-	private void GetLimitTotalScore()
+	private void LimitTotalScore()
 	{
 		if (this.totalScore >= (int)this.oneWaveScore.limitScore)
 		{
@@ -110,7 +110,7 @@ public class GameScore : MonoBehaviour
 	public void AllClearBonus()
 	{
 		this.totalScore += GameInfomationManager.AddAllCrearBounus();
-		this.GetLimitTotalScore();
+		this.LimitTotalScore();
 		this.SetTotalScore();
 	}
 	/// <summary>
@@ -119,7 +119,7 @@ public class GameScore : MonoBehaviour
 	public void OnlyColorBonus()
 	{
 		this.totalScore += GameInfomationManager.AddUniColorBounus();
-		this.GetLimitTotalScore();
+		this.LimitTotalScore();
 		this.SetTotalScore();
 	}
 	/// <summary>
