@@ -480,10 +480,10 @@ public static class GameInfomationManager
     }
 
     private static bool Save(List<OneGameScore> scoreList){
-        string tmpPath = null;
-        if (FileSaver.Save<List<OneGameScore>>(Global.GameLogPath, scoreList, ref tmpPath))
+        string cloudSaveData = null;
+        if (FileSaver.Save<List<OneGameScore>>(Global.GameLogPath, scoreList, ref cloudSaveData))
         {
-            CloudVariables.GameHistory = tmpPath;
+            CloudVariables.GameHistory = cloudSaveData;
             SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
             return true;
         }
@@ -492,7 +492,7 @@ public static class GameInfomationManager
 
     /// <summary>
     /// Adds the finished game to the saved history, keeps the 20 entries with the highest sequence,
-    /// then writes the file and pushes the saved path to cloud storage.
+    /// then writes the file and pushes its Base64 copy to cloud storage.
     /// </summary>
     private static bool MargeAndSave(OneGameScore score)
     {
@@ -514,10 +514,10 @@ public static class GameInfomationManager
             .OrderByDescending(c => c.sequence)
             .Take(20)//履歴ページ。5項目x4ページ
             .ToList();
-        string tmpPath = null;
-        if (FileSaver.Save<List<OneGameScore>>(Global.GameLogPath, scoreResultsToBeSave, ref tmpPath))
+        string cloudSaveData = null;
+        if (FileSaver.Save<List<OneGameScore>>(Global.GameLogPath, scoreResultsToBeSave, ref cloudSaveData))
         {
-            CloudVariables.GameHistory = tmpPath;
+            CloudVariables.GameHistory = cloudSaveData;
             SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
             return true;
         }

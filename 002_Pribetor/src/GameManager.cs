@@ -274,8 +274,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
           // Returns the same object with the game information fields filled in.
           resumeData = GameInfomationManager.Serialize(resumeData);
 
-          string message = null;
-          FileSaver.Save(Global.GameResumePath, resumeData, ref message);
+          string cloudSaveData = null;
+          FileSaver.Save(Global.GameResumePath, resumeData, ref cloudSaveData);
         }
 
         private bool Deserialize()
