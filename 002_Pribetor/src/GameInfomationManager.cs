@@ -586,8 +586,8 @@ public static class GameInfomationManager
         existUnLock = gameManagerResumeData.existUnLock;
         roundNum = gameManagerResumeData.roundNum;
         
-        var displaySecond = GetPlayTimeSpan();
-        SingletonMonoBehaviour<Timer>.Instance.DisplayTimer((int)displaySecond.TotalSeconds);
+        var playTime = GetPlayTimeSpan();
+        SingletonMonoBehaviour<Timer>.Instance.DisplayTimer((int)playTime.TotalSeconds);
     }
 
     public static void DeserializeOneGameScore(GameManager.ResumeData gameManagerResumeData)
