@@ -176,8 +176,8 @@ public class GameSkinManager : SingletonMonoBehaviour<GameSkinManager>
 					blockBSpriteList.Add(AtlasCache.GetAtlasSprite(skin.AtlasName, spriteName, AtlasCache.eType.Game));
 				}
 			}
-			var atlasName = string.Format("{0}{1}", blockColorName, i);
-			blockColorSpriteList.Add(AtlasCache.GetAtlasSprite(skin.AtlasName, atlasName, AtlasCache.eType.Game));
+			var colorSpriteName = string.Format("{0}{1}", blockColorName, i);
+			blockColorSpriteList.Add(AtlasCache.GetAtlasSprite(skin.AtlasName, colorSpriteName, AtlasCache.eType.Game));
 		}
 	}
 
