@@ -45,10 +45,10 @@ public class DownloadVersionAndMessage : SingletonMonoBehaviour<DownloadVersionA
 			return;
 		}
 
-		string listContents = FileTools.ReadTextFile(message);
+		string fileText = FileTools.ReadTextFile(message);
 
 		//取得できたメッセージ
-		bool result = DownloadAndInitializeStatus.SetVersionAndMessage(listContents);
+		bool result = DownloadAndInitializeStatus.SetVersionAndMessage(fileText);
 		callBackDownLoadVersionAndMessage.Invoke(result);
 	}
 }
