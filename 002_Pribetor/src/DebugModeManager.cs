@@ -45,7 +45,7 @@ public class DebugModeManager : SingletonMonoBehaviour<DebugModeManager> {
 
 			// Created once on first open and reused. Parenting with false keeps canvas-local
 			// layout, and position and scale are then reset.
-			popupObj = (GameObject)Instantiate(Resources.Load<GameObject>("Debug/DebugModePopup"));
+			popupObj = Instantiate(Resources.Load<GameObject>("Debug/DebugModePopup"));
 			popupObj.transform.SetParent(SingletonMonoBehaviour<PopupMenuLoader>.Instance.GetPopupCanvas().transform, false);
 			popupObj.transform.localPosition = Vector2.zero;
 			popupObj.transform.localScale = Vector3.one;

@@ -33,7 +33,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
     public static void PlayBreakEffect(Vector3 position)
     {
         EffectData effect     = Instance.effect[(int)EffectId.DisBlcok2];
-        GameObject effectinfo = Instantiate(effect.prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject effectinfo = Instantiate(effect.prefab, Vector3.zero, Quaternion.identity);
         effectinfo.transform.SetParent(Instance.blockEffectParent);
 
         RectTransform rect = effectinfo.GetComponent<RectTransform>();
@@ -47,7 +47,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
     public static void PlayBlockConnectEffect(Vector3 position)
     {
 
-        GameObject ob = Instantiate(Instance.effect[(int)EffectId.Conform].prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject ob = Instantiate(Instance.effect[(int)EffectId.Conform].prefab, Vector3.zero, Quaternion.identity);
         ob.transform.SetParent(Instance.blockEffectParent);
 
         RectTransform rect = ob.GetComponent<RectTransform>();
@@ -61,7 +61,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager>
     /// </summary>
     public static GameObject PlayConformEffect(Vector3 position , Sprite sprite)
     {
-        GameObject ob = Instantiate(Instance.effect[(int)EffectId.SquareConform].prefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject ob = Instantiate(Instance.effect[(int)EffectId.SquareConform].prefab, Vector3.zero, Quaternion.identity);
         ob.transform.SetParent(Instance.blockEffectParent);
 
         RectTransform rect  = ob.GetComponent<RectTransform>();
