@@ -130,7 +130,7 @@ public class Achievements : MonoBehaviour
 							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetAlbumAchievementList(packId, nowLevel, group);
 							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
 							{
-								GameObject current = (GameObject)GameObject.Instantiate(content);
+								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
 								current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 								achievementDispList.Add(current);
@@ -159,7 +159,7 @@ public class Achievements : MonoBehaviour
 							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetSingleAchievementList(skinId, group);
 							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
 							{ 
-								GameObject current = (GameObject)GameObject.Instantiate(content);
+								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
 								current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 								achievementDispList.Add(current);
@@ -184,7 +184,7 @@ public class Achievements : MonoBehaviour
 				if(ac[i].PackageId == -1 || (PurchaseManager.IsPaiedPack(ac[i].PackageId)) || 
 				   (PurchaseManager.IsPaied(ac[i].PackageId, PurchaseMaster.Purchase.eType.Single)))
 				{
-					GameObject current = (GameObject)GameObject.Instantiate(content);
+					GameObject current = GameObject.Instantiate(content);
 					current.transform.SetParent(contentsParent);						
 					current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					achievementDispList.Add(current);

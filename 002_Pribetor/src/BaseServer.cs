@@ -165,7 +165,7 @@ public class BaseServer : SingletonMonoBehaviour<BaseServer>
                     var responseCode = unityWebRequest.responseHeaders.ContainsKey("RESPONSE_CODE") ? int.Parse (unityWebRequest.responseHeaders["RESPONSE_CODE"]) : 0;
                     foreach (var code in BaseAPI<ResponseDataBase>.ClientRetryErrorCodesFromServerError())
                     {
-                        if ((int)code == responseCode)
+                        if (code == responseCode)
                         {
                             isRetryError = true;
                             break;

@@ -79,7 +79,7 @@ public class BgmTest : MonoBehaviour
 		// The sld, cnts and flgs arrays need at least Beat.TypeNum entries each.
 		if (bgm.tempo != null)
 		{
-			for (int i = 0; i < (int) Beat.TypeNum; i++)
+			for (int i = 0; i < Beat.TypeNum; i++)
 			{
 				float unitSec = bgm.tempo.UnitSec((Beat.Type) i);
 				// This is the fraction of the current beat unit already played, from 0 up to but
