@@ -204,9 +204,7 @@ public static class AchievementManager
     /// <returns></returns>
     public static List<AchievementMaster.AchievementConditionTable> GetAchievedAchievement()
     {
-        List<AchievementMaster.AchievementConditionTable> achievedList =
-            master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && state.tbl[c.AchievementId].isAchieved == true).ToList();
-        return achievedList;
+        return master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && state.tbl[c.AchievementId].isAchieved == true).ToList();
     }
 
     /// <summary>
@@ -217,9 +215,7 @@ public static class AchievementManager
     {
         // Lists achievements shown to the player as unlocked whose OK button has not been pressed
         // yet.
-        List<AchievementMaster.AchievementConditionTable> noConfirmedList =
-            master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && IsAchieved(c.AchievementId) && state.tbl[c.AchievementId].isConfirmed == false).ToList();
-        return noConfirmedList;
+        return master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && IsAchieved(c.AchievementId) && state.tbl[c.AchievementId].isConfirmed == false).ToList();
     }
 
     /// <summary>
@@ -328,9 +324,7 @@ public static class AchievementManager
     /// <returns></returns>
     public static List<int> GetSortedAllAchievement()
     {
-        List<int> sortedList =
-            master.GetConditionList().OrderBy(c => c.ViewOrder).Select(c => c.AchievementId).ToList();
-        return sortedList;
+        return master.GetConditionList().OrderBy(c => c.ViewOrder).Select(c => c.AchievementId).ToList();
     }
 
     /// <summary>
@@ -458,8 +452,7 @@ public static class AchievementManager
         List<int> rewardIdList = achievement.RewardIdList;
         // Rewards are returned sorted by type. This returns null, not an empty list, when the
         // achievement id is unknown.
-        List<RewardMaster.Reward> rewardList = rewardIdList.Select(c => rewardMaster.GetReward(c)).OrderBy(c => c.Type).ToList();
-        return rewardList;
+        return rewardIdList.Select(c => rewardMaster.GetReward(c)).OrderBy(c => c.Type).ToList();
     }
 
     /// <summary>

@@ -61,9 +61,7 @@ public static class AtlasCache
 		{
 			SetAtlas(atlasPath, type);
 		}
-		var sprite = dictionary[atlasPath].FirstOrDefault(a => a.name == imageName);
-
-		return sprite;
+		return dictionary[atlasPath].FirstOrDefault(a => a.name == imageName);
 	}
 
 	/// <summary>

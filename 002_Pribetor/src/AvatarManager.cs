@@ -70,8 +70,7 @@ public class AvatarManager {
     if (gameAvatarMaster == null) {
       Initialize();
     }
-    var list = gameAvatarMaster.GetGameAvatarLastStage(avatarId);
-    return list;
+    return gameAvatarMaster.GetGameAvatarLastStage(avatarId);
   }
 
   public static GameAvatarMaster.GameAvatar GetNextGameAvatar(int avatarId, int stage) {

@@ -117,7 +117,7 @@ public class BgmTest : MonoBehaviour
 	public void OnNextBlock()
 	{
 		// 次のブロック
-		int result = bgm.NextBlock();
+		bgm.NextBlock();
 	}
 
 
