@@ -346,15 +346,15 @@ public static class AchievementManager
         // list.
         lastAchivedIdList.Add(achievementId);
         
-        System.Type cloneOnceType = typeof(Pribetor.CloudOnce.Achievements);
+        System.Type cloudOnceType = typeof(Pribetor.CloudOnce.Achievements);
         // Matching with the platform is by name only: id 12 looks up the public static property
         // "AchievementId_12". If no such property exists, the achievement is unlocked locally and
         // nothing is sent to the cloud service.
-        System.Reflection.PropertyInfo idProperty = cloneOnceType.GetProperty("AchievementId_" + achievementId,
+        System.Reflection.PropertyInfo idProperty = cloudOnceType.GetProperty("AchievementId_" + achievementId,
             System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
         if (idProperty != null)
         {
-            AlletraCloud.Instance.UnlockAchievement(idProperty.GetValue(cloneOnceType, null) as Pribetor.CloudOnce.Internal.UnifiedAchievement);
+            AlletraCloud.Instance.UnlockAchievement(idProperty.GetValue(cloudOnceType, null) as Pribetor.CloudOnce.Internal.UnifiedAchievement);
         }
     }
 
