@@ -127,8 +127,8 @@ public class Achievements : MonoBehaviour
 
 						if (PurchaseManager.IsPaiedPack(packId) || PurchaseManager.IsPaied(packId, PurchaseMaster.Purchase.eType.Single))
 						{
-							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetAlbumAchievementList(packId, nowLevel, group);
-							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
+							List<AchievementMaster.AchievementConditionTable> conditionList = AchievementManager.GetAlbumAchievementList(packId, nowLevel, group);
+							foreach (AchievementMaster.AchievementConditionTable cond in conditionList)
 							{
 								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
@@ -156,8 +156,8 @@ public class Achievements : MonoBehaviour
 						skinId = ac[i].SkinId;
 						if (PurchaseManager.IsPaiedPack(ac[i].PackageId) || PurchaseManager.IsPaied(ac[i].PackageId, PurchaseMaster.Purchase.eType.Single))
 						{
-							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetSingleAchievementList(skinId, group);
-							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
+							List<AchievementMaster.AchievementConditionTable> conditionList = AchievementManager.GetSingleAchievementList(skinId, group);
+							foreach (AchievementMaster.AchievementConditionTable cond in conditionList)
 							{ 
 								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
