@@ -119,23 +119,23 @@ public class AssetBundlePackageResouces : SingletonMonoBehaviour<AssetBundlePack
 		// Effects load first because they do not depend on the chosen level's skin list.
 		yield return StartCoroutine(IELoadEffectPrefab(packageAssetBundle));
 
-		PackageMaster.Package pmaster = PackageManager.GetPackage(packageId);
+		PackageMaster.Package package = PackageManager.GetPackage(packageId);
 		List<int> skinList = null;
 		switch (level)
 		{
 			case PlayerData.eGameLevel.EASY:
-				skinList = pmaster.EasySkinIdList;
+				skinList = package.EasySkinIdList;
 				break;
 			case PlayerData.eGameLevel.NORMAL:
-				skinList = pmaster.NormalSkinIdList;
+				skinList = package.NormalSkinIdList;
 				break;
 			case PlayerData.eGameLevel.HARD:
-				skinList = pmaster.HardSkinIdList;
+				skinList = package.HardSkinIdList;
 				break;
 			// Endless mode reuses the hard skin list. Any other level value leaves skinList null,
 			// and the foreach below then throws.
 			case PlayerData.eGameLevel.ENDLESS:
-				skinList = pmaster.HardSkinIdList;
+				skinList = package.HardSkinIdList;
 				break;
 		}
 		Debug.Log("IDList");
