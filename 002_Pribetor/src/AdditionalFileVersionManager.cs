@@ -57,8 +57,8 @@ public static class AdditionalFileVersionManager
 		{
 			if (downloadList.Where(c => c.name == file.name).Any())
 			{
-				var fileI = downloadList.Where(c => c.name == file.name).First();
-				if (file.Equal(fileI))
+				var savedFile = downloadList.Where(c => c.name == file.name).First();
+				if (file.Equal(savedFile))
 				{
 					continue;
 				}
@@ -112,10 +112,10 @@ public static class AdditionalFileVersionManager
 		if (downloadList == null) return null;
 
 		//個別ダウンロードするもの
-		var file0 = downloadList.Where(c => c.PackageId < 0);
+		var singleFiles = downloadList.Where(c => c.PackageId < 0);
 
 		//パッケージダウンロード対象のもの
-		var file1 = downloadList.Where
+		var packageFiles = downloadList.Where
 			(
 				c => c.PackageId > 0
 						&& PackageManager.GetPackage(c.PackageId) != null
@@ -123,7 +123,7 @@ public static class AdditionalFileVersionManager
 			);
 
 		// A PackageId of 0 belongs to neither set.
-		return file0.Union(file1).Distinct().ToList();
+		return singleFiles.Union(packageFiles).Distinct().ToList();
 	}
 
 	//AdditionalFileVersionにしたがうファイルのパスを返します
