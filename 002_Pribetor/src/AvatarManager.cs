@@ -76,7 +76,7 @@ public class AvatarManager {
   public static GameAvatarMaster.GameAvatar GetNextGameAvatar(int avatarId, int stage) {
     // Takes the first entry in list order with a higher stage, so it is the immediate next stage
     // only if the list is sorted by stage; gives the default value when no later stage exists.
-    return gameAvatarMaster.GameAvatarList.FirstOrDefault(avatarList => (avatarList.AvatarId == avatarId && avatarList.Stage > stage));
+    return gameAvatarMaster.GameAvatarList.FirstOrDefault(gameAvatar => (gameAvatar.AvatarId == avatarId && gameAvatar.Stage > stage));
   }
 
   public static int HasAvatarNum() {
