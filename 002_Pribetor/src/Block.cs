@@ -138,11 +138,11 @@ public class Block : MonoBehaviour
     }
 
 
-    public void SetBlockSprite(List<Sprite> blockSpriteA, List<Sprite> blockSpriteB, List<Sprite> blockColorSprite)
+    public void SetBlockSprite(List<Sprite> blockSpriteA, List<Sprite> blockSpriteB, List<Sprite> blockColorsSprites)
     {
         this.blockSpriteA = blockSpriteA;
         this.blockSpriteB = blockSpriteB;
-        blockColorsSprites = blockColorSprite;
+        this.blockColorsSprites = blockColorsSprites;
         ResetBlockSprite();
     }
 
