@@ -119,9 +119,9 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
         if (this.isInitialized)
         {
             Cloud.Achievements.UnlockAchievement(achievementId,
-                (obj) =>
+                (response) =>
                 {
-                    if (obj.HasError) SaveUnsendAchievement(achievementId);
+                    if (response.HasError) SaveUnsendAchievement(achievementId);
                 });
         }
         else
@@ -215,8 +215,8 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
         {
             string achievementId = unsended[i];
             Cloud.Achievements.UnlockAchievement(achievementId,
-                (obj) => {
-                    if (obj.Result) RemoveUnsendAchievement(achievementId);
+                (response) => {
+                    if (response.Result) RemoveUnsendAchievement(achievementId);
                 });
         }
     }
@@ -527,12 +527,12 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
             }
         }
 
-        private void OnCloudSaveComplete(bool b)
+        private void OnCloudSaveComplete(bool result)
         {
             Cloud.OnCloudSaveComplete -= OnCloudSaveComplete;
             if (OnDataBackupCompleteCallback != null)
             {
-                OnDataBackupCompleteCallback(b);
+                OnDataBackupCompleteCallback(result);
             }
         }
 
