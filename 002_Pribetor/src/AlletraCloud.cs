@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Pribetor.CloudOnce;
 using Pribetor.CloudOnce.Internal;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
 {
@@ -395,8 +394,7 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
                 message = LocalizeManager.ReplaceText(message, "[DATE_DAY]", dateTime.ToString("dd"));
                 message = LocalizeManager.ReplaceText(message, "[DATE_TIME]", dateTime.ToString("HH:mm"));
 
-                UnityAction parameter = this.OnRestoreUserDataCallback;
-                PopupMenuLoader.LoadSelectDialogPopup(LocalizeManager.Text("RECOVERY_ASK_TITLE"), message, null, parameter);
+                PopupMenuLoader.LoadSelectDialogPopup(LocalizeManager.Text("RECOVERY_ASK_TITLE"), message, null, this.OnRestoreUserDataCallback);
             }
         }
         else
