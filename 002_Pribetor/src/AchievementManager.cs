@@ -204,9 +204,7 @@ public static class AchievementManager
     /// <returns></returns>
     public static List<AchievementMaster.AchievementConditionTable> GetAchievedAchievement()
     {
-        List<AchievementMaster.AchievementConditionTable> achievedList =
-            master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && state.tbl[c.AchievementId].isAchieved == true).ToList();
-        return achievedList;
+        return master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && state.tbl[c.AchievementId].isAchieved == true).ToList();
     }
 
     /// <summary>
@@ -217,9 +215,7 @@ public static class AchievementManager
     {
         // Lists achievements shown to the player as unlocked whose OK button has not been pressed
         // yet.
-        List<AchievementMaster.AchievementConditionTable> noConfirmedList =
-            master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && IsAchieved(c.AchievementId) && state.tbl[c.AchievementId].isConfirmed == false).ToList();
-        return noConfirmedList;
+        return master.GetConditionList().Where(c => c.isShowByRegion && state.tbl.ContainsKey(c.AchievementId) && IsAchieved(c.AchievementId) && state.tbl[c.AchievementId].isConfirmed == false).ToList();
     }
 
     /// <summary>
@@ -328,9 +324,7 @@ public static class AchievementManager
     /// <returns></returns>
     public static List<int> GetSortedAllAchievement()
     {
-        List<int> sortedList =
-            master.GetConditionList().OrderBy(c => c.ViewOrder).Select(c => c.AchievementId).ToList();
-        return sortedList;
+        return master.GetConditionList().OrderBy(c => c.ViewOrder).Select(c => c.AchievementId).ToList();
     }
 
     /// <summary>
@@ -352,15 +346,15 @@ public static class AchievementManager
         // list.
         lastAchivedIdList.Add(achievementId);
         
-        System.Type cloneOnceType = typeof(Pribetor.CloudOnce.Achievements);
+        System.Type cloudOnceType = typeof(Pribetor.CloudOnce.Achievements);
         // Matching with the platform is by name only: id 12 looks up the public static property
         // "AchievementId_12". If no such property exists, the achievement is unlocked locally and
         // nothing is sent to the cloud service.
-        System.Reflection.PropertyInfo idProperty = cloneOnceType.GetProperty("AchievementId_" + achievementId,
+        System.Reflection.PropertyInfo idProperty = cloudOnceType.GetProperty("AchievementId_" + achievementId,
             System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
         if (idProperty != null)
         {
-            AlletraCloud.Instance.UnlockAchievement(idProperty.GetValue(cloneOnceType, null) as Pribetor.CloudOnce.Internal.UnifiedAchievement);
+            AlletraCloud.Instance.UnlockAchievement(idProperty.GetValue(cloudOnceType, null) as Pribetor.CloudOnce.Internal.UnifiedAchievement);
         }
     }
 
@@ -458,8 +452,7 @@ public static class AchievementManager
         List<int> rewardIdList = achievement.RewardIdList;
         // Rewards are returned sorted by type. This returns null, not an empty list, when the
         // achievement id is unknown.
-        List<RewardMaster.Reward> rewardList = rewardIdList.Select(c => rewardMaster.GetReward(c)).OrderBy(c => c.Type).ToList();
-        return rewardList;
+        return rewardIdList.Select(c => rewardMaster.GetReward(c)).OrderBy(c => c.Type).ToList();
     }
 
     /// <summary>

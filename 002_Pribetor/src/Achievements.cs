@@ -127,10 +127,10 @@ public class Achievements : MonoBehaviour
 
 						if (PurchaseManager.IsPaiedPack(packId) || PurchaseManager.IsPaied(packId, PurchaseMaster.Purchase.eType.Single))
 						{
-							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetAlbumAchievementList(packId, nowLevel, group);
-							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
+							List<AchievementMaster.AchievementConditionTable> conditionList = AchievementManager.GetAlbumAchievementList(packId, nowLevel, group);
+							foreach (AchievementMaster.AchievementConditionTable cond in conditionList)
 							{
-								GameObject current = (GameObject)GameObject.Instantiate(content);
+								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
 								current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 								achievementDispList.Add(current);
@@ -156,10 +156,10 @@ public class Achievements : MonoBehaviour
 						skinId = ac[i].SkinId;
 						if (PurchaseManager.IsPaiedPack(ac[i].PackageId) || PurchaseManager.IsPaied(ac[i].PackageId, PurchaseMaster.Purchase.eType.Single))
 						{
-							List<AchievementMaster.AchievementConditionTable> singleCheevmentArray = AchievementManager.GetSingleAchievementList(skinId, group);
-							foreach (AchievementMaster.AchievementConditionTable cond in singleCheevmentArray)
+							List<AchievementMaster.AchievementConditionTable> conditionList = AchievementManager.GetSingleAchievementList(skinId, group);
+							foreach (AchievementMaster.AchievementConditionTable cond in conditionList)
 							{ 
-								GameObject current = (GameObject)GameObject.Instantiate(content);
+								GameObject current = GameObject.Instantiate(content);
 								current.transform.SetParent(contentsParent);
 								current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 								achievementDispList.Add(current);
@@ -184,7 +184,7 @@ public class Achievements : MonoBehaviour
 				if(ac[i].PackageId == -1 || (PurchaseManager.IsPaiedPack(ac[i].PackageId)) || 
 				   (PurchaseManager.IsPaied(ac[i].PackageId, PurchaseMaster.Purchase.eType.Single)))
 				{
-					GameObject current = (GameObject)GameObject.Instantiate(content);
+					GameObject current = GameObject.Instantiate(content);
 					current.transform.SetParent(contentsParent);						
 					current.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 					achievementDispList.Add(current);

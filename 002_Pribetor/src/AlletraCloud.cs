@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Pribetor.CloudOnce;
 using Pribetor.CloudOnce.Internal;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
 {
@@ -119,9 +118,9 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
         if (this.isInitialized)
         {
             Cloud.Achievements.UnlockAchievement(achievementId,
-                (obj) =>
+                (response) =>
                 {
-                    if (obj.HasError) SaveUnsendAchievement(achievementId);
+                    if (response.HasError) SaveUnsendAchievement(achievementId);
                 });
         }
         else
@@ -215,8 +214,8 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
         {
             string achievementId = unsended[i];
             Cloud.Achievements.UnlockAchievement(achievementId,
-                (obj) => {
-                    if (obj.Result) RemoveUnsendAchievement(achievementId);
+                (response) => {
+                    if (response.Result) RemoveUnsendAchievement(achievementId);
                 });
         }
     }
@@ -395,8 +394,7 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
                 message = LocalizeManager.ReplaceText(message, "[DATE_DAY]", dateTime.ToString("dd"));
                 message = LocalizeManager.ReplaceText(message, "[DATE_TIME]", dateTime.ToString("HH:mm"));
 
-                UnityAction parameter = this.OnRestoreUserDataCallback;
-                PopupMenuLoader.LoadSelectDialogPopup(LocalizeManager.Text("RECOVERY_ASK_TITLE"), message, null, parameter);
+                PopupMenuLoader.LoadSelectDialogPopup(LocalizeManager.Text("RECOVERY_ASK_TITLE"), message, null, this.OnRestoreUserDataCallback);
             }
         }
         else
@@ -527,12 +525,12 @@ public class AlletraCloud : SingletonMonoBehaviour<AlletraCloud>
             }
         }
 
-        private void OnCloudSaveComplete(bool b)
+        private void OnCloudSaveComplete(bool result)
         {
             Cloud.OnCloudSaveComplete -= OnCloudSaveComplete;
             if (OnDataBackupCompleteCallback != null)
             {
-                OnDataBackupCompleteCallback(b);
+                OnDataBackupCompleteCallback(result);
             }
         }
 
