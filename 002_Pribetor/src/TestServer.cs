@@ -6,9 +6,9 @@ public class TestServer : MonoBehaviour
 {
 	public void OnClick_StartRequest()
 	{
-		int functionId = 500;
-		string str = "amabile";
-		bool flag = true;
+		int userId = 500;
+		string userName = "amabile";
+		bool sex = true;
 
 		List<List<int>> listList =
 			new List<List<int>>()
@@ -32,7 +32,7 @@ public class TestServer : MonoBehaviour
 
 		// Fire-and-forget request with callbacks; success dumps the static response data of the
 		// API type.
-		BaseServer.Request(new AppData(functionId, str, flag, listList, dicDic, ReflectableObject.CreateInstance<AAAAData.ResponseData>(dic)),
+		BaseServer.Request(new AppData(userId, userName, sex, listList, dicDic, ReflectableObject.CreateInstance<AAAAData.ResponseData>(dic)),
 		(BaseAPI<AppData.ResponseData> api) =>
 		{
 			ObjectDumpLog.DebugLog(BaseAPI<AppData.ResponseData>.data);
@@ -57,9 +57,9 @@ public class TestServer : MonoBehaviour
 	
 	private IEnumerator test()
 	{
-		int functionId = 600;
-		string str = "amabile";
-		bool flag = true;
+		int userId = 600;
+		string userName = "amabile";
+		bool sex = true;
 
 		List<List<int>> listList =
 			new List<List<int>>()
@@ -80,7 +80,7 @@ public class TestServer : MonoBehaviour
 			{ "Float", new List<float>(){ 9.0f, 8.0f, 6.0f } },
 		};
 
-		AppData api = new AppData(functionId, str, flag, listList, dicDic, ReflectableObject.CreateInstance<AAAAData.ResponseData>(dic));
+		AppData api = new AppData(userId, userName, sex, listList, dicDic, ReflectableObject.CreateInstance<AAAAData.ResponseData>(dic));
 
 		// Waits two frames before sending the request.
 		yield return null;
