@@ -52,10 +52,10 @@ public class TestServer : MonoBehaviour
 
 	public void OnClick_StartRequestCoroutine()
 	{
-		StartCoroutine(test());
+		StartCoroutine(RequestCoroutine());
 	}
 	
-	private IEnumerator test()
+	private IEnumerator RequestCoroutine()
 	{
 		int userId = 600;
 		string userName = "amabile";
