@@ -89,8 +89,8 @@ public class TestServer : MonoBehaviour
 		// then read errorCode itself.
 		yield return BaseServer.Request(api, null, null, false);
 
-		// Zero error code means the request succeeded.
-		if ((int)api.errorCode == 0)
+		// ErrorType.None means the request succeeded.
+		if (api.errorCode == ErrorType.None)
 		{
 		}
 	}
