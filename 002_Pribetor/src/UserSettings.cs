@@ -42,10 +42,10 @@ public static class UserSettings
 	/// <summary>Writes the settings locally, then sends the same data to the cloud.</summary>
 	public static void SaveFile()
 	{
-		string s = null;
-		if (FileSaver.Save(Global.userSettingsPath, data, ref s))
+		string cloudSaveData = null;
+		if (FileSaver.Save(Global.userSettingsPath, data, ref cloudSaveData))
 		{
-			Pribetor.CloudOnce.CloudVariables.PlayerSettings = s;
+			Pribetor.CloudOnce.CloudVariables.PlayerSettings = cloudSaveData;
 			SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
 		}
 	}
