@@ -39,22 +39,22 @@ public class UIRewardText : MonoBehaviour
 	public void SlideIn()
 	{
 		slideCoroutineList.Clear();
-		float num = 0f;
+		float delay = 0f;
 		foreach (RewardText rewardText in rewardTextList)
 		{
-			slideCoroutineList.Add(StartCoroutine(rewardText.SlideIn(num, moveSpeed)));
-			num += waitTime;
+			slideCoroutineList.Add(StartCoroutine(rewardText.SlideIn(delay, moveSpeed)));
+			delay += waitTime;
 		}
 	}
 
 	public void SlideOut()
 	{
 		slideCoroutineList.Clear();
-		float num = 0f;
+		float delay = 0f;
 		foreach (RewardText rewardText in rewardTextList)
 		{
-			slideCoroutineList.Add(StartCoroutine(rewardText.SlideOut(num, moveSpeed)));
-			num += waitTime;
+			slideCoroutineList.Add(StartCoroutine(rewardText.SlideOut(delay, moveSpeed)));
+			delay += waitTime;
 		}
 	}
 
