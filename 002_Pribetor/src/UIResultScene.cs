@@ -64,12 +64,11 @@ public class UIResultScene : MonoBehaviour, IUIScene
 	{
 		// Maps each level to its label object, so every level shown on this screen must have an
 		// entry here or the lookups in VisibleLevelText throw.
-		Dictionary<PlayerData.eGameLevel, GameObject> dictionary = new Dictionary<PlayerData.eGameLevel, GameObject>();
-		dictionary.Add(PlayerData.eGameLevel.EASY, gameLevelEasy);
-		dictionary.Add(PlayerData.eGameLevel.NORMAL, gameLevelNormal);
-		dictionary.Add(PlayerData.eGameLevel.HARD, gameLevelHard);
-		dictionary.Add(PlayerData.eGameLevel.ENDLESS, gameLevelEndless);
-		dicLevelToGameObject = dictionary;
+		dicLevelToGameObject = new Dictionary<PlayerData.eGameLevel, GameObject>();
+		dicLevelToGameObject.Add(PlayerData.eGameLevel.EASY, gameLevelEasy);
+		dicLevelToGameObject.Add(PlayerData.eGameLevel.NORMAL, gameLevelNormal);
+		dicLevelToGameObject.Add(PlayerData.eGameLevel.HARD, gameLevelHard);
+		dicLevelToGameObject.Add(PlayerData.eGameLevel.ENDLESS, gameLevelEndless);
 	}
 
 	private void Start()
