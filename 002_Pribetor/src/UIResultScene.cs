@@ -135,8 +135,8 @@ public class UIResultScene : MonoBehaviour, IUIScene
 		// In skin and trial modes the level label's text is replaced by the skin's display name.
 		if (GameInfomationManager.GameMode == PlayerData.eGameMode.SINGLE_SKIN || GameInfomationManager.GameMode == PlayerData.eGameMode.TRIAL)
 		{
-			Text componentInChildren = dicLevelToGameObject[level].GetComponentInChildren<Text>();
-			componentInChildren.text = SkinManager.GetSkin(GameInfomationManager.SkinId).DisplayName;
+			Text levelText = dicLevelToGameObject[level].GetComponentInChildren<Text>();
+			levelText.text = SkinManager.GetSkin(GameInfomationManager.SkinId).DisplayName;
 		}
 	}
 
