@@ -247,9 +247,8 @@ public class UIRewardScene : MonoBehaviour, IUIScene
 			}
 			uiRewardImage.gameObject.SetActive(false);
 			uiRewardText.gameObject.SetActive(true);
-			List<string> list = new List<string>();
 			// Shows the text panel empty, so every line is hidden until IESlide fills it.
-			uiRewardText.Initialize(list);
+			uiRewardText.Initialize(new List<string>());
 		}
 	}
 
