@@ -277,11 +277,11 @@ public class UISetAvatarScene : MonoBehaviour, IUIScene
 			contentList.Add(instance.GetComponent<UISetAvatarIconContents>());
 
 			Sprite sprite = AtlasCache.GetAtlasSprite(Global.commonAtlasPath, "SelectMode_changebar", AtlasCache.eType.Common);
-			GameObject obj = new GameObject();
-			Image img = obj.AddComponent<Image>();
+			GameObject changebarObject = new GameObject();
+			Image img = changebarObject.AddComponent<Image>();
 			img.sprite = sprite;
-			obj.transform.SetParent(changebarParent.transform);
-			obj.transform.localScale = new Vector3(1f, 1f, 1f);
+			changebarObject.transform.SetParent(changebarParent.transform);
+			changebarObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			// One guide bar image per page, so the guide count matches the page count.
 			scrollGuide.AddImage(img);
 		}
