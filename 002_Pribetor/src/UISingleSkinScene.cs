@@ -152,7 +152,7 @@ public class UISingleSkinScene : MonoBehaviour, IUIScene
 			// 背景画像の設定
 			spriteList.Add (AssetBundlePackageResouces.GetPreLoadResources (package.Id).CoverImage);
 			// コンテンツインスタンス作成
-			GameObject content = Instantiate(contentPrefab) as GameObject;
+			GameObject content = Instantiate(contentPrefab);
 			SingleSkinListView singleSkinListView = content.GetComponent<SingleSkinListView>();
 			singleSkinListView.Initialize(package.Id);
 			singleSkinListView.AddEvent(SetSkinId);

@@ -40,7 +40,7 @@ public class UserInfoPopup : MonoBehaviour {
 
 	private UserInfoLine CreateHistoryRowView()
 	{
-		GameObject go = (GameObject)Instantiate(linePrefab);
+		GameObject go = Instantiate(linePrefab);
 		var newNode = go.GetComponent<UserInfoLine>();
 
 		// With worldPositionStays false the row keeps its local layout under contents, then
