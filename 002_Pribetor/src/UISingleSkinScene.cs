@@ -431,7 +431,7 @@ public class UISingleSkinScene : MonoBehaviour, IUIScene
 		}
 
 		// オンの時、録画の権限をユーザーに求める
-		if (index == 2)
+		if (index == (int)PlayerData.eRecordingType.FullOn)
 		{
 			Everyplay.FaceCamRequestRecordingPermission();
 		}
