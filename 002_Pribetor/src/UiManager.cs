@@ -55,11 +55,11 @@ public class UiManager : SingletonMonoBehaviour<UiManager>
 		// Album mode selects its package by package id, every other mode by skin id.
 		if(GameInfomationManager.GameMode == PlayerData.eGameMode.ALBUM)
 		{
-			package = PackageManager.GetPackage(GameInfomationManager.PackageId);;
+			package = PackageManager.GetPackage(GameInfomationManager.PackageId);
 		}
 		else
 		{
-			package = PackageManager.GetPackageBySkinId(GameInfomationManager.SkinId);;
+			package = PackageManager.GetPackageBySkinId(GameInfomationManager.SkinId);
 		}
 		// アセットバンドルからスプライトを取得
 		SetImage();
@@ -112,7 +112,7 @@ public class UiManager : SingletonMonoBehaviour<UiManager>
 		}
 		else if(package.Id == 2)
 		{
-			markColor = new Color32(255, 255, 255, 255);;
+			markColor = new Color32(255, 255, 255, 255);
 		}
 		else
 		{
