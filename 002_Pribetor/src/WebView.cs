@@ -59,6 +59,8 @@ public class WebView : SingletonMonoBehaviour<WebView>
         Vector2 point2 = RectTransformUtility.WorldToScreenPoint(drawCanvas.worldCamera, corners[2]);
 
         //スケーリング
+        // Width ratio from Unity pixels to UniWebView units, also applied to heights: 1080 px wide
+        // at 360 units gives 1/3, so a top gap of 1920-1800 px becomes 40.
         float rateWidth = (float)UniWebViewHelper.screenWidth / Screen.width;
 
         //ヘッダを設定＆
@@ -74,8 +76,6 @@ public class WebView : SingletonMonoBehaviour<WebView>
 
         //表示上の調整
         uniWebView.toolBarShow = false;
-        // Width ratio from Unity pixels to UniWebView units, also applied to heights: 1080 px wide
-        // at 360 units gives 1/3, so a top gap of 1920-1800 px becomes 40.
         uniWebView.backButtonEnable = true;
 
         //イベントを設定する
