@@ -116,13 +116,13 @@ public class UISetAvatarScene : MonoBehaviour, IUIScene
 			}
 		}
 		avatarList = new List<AvatarMaster.Avatar>();
-		foreach (AvatarMaster.Avatar a in AvatarManager.GetAvatarMaster().AvatarList)
+		foreach (AvatarMaster.Avatar avatar in AvatarManager.GetAvatarMaster().AvatarList)
 		{
 			// An avatar is listed only if its package is in the filtered list, so avatar order
 			// follows the avatar master, not the package list.
-			if (packageList.FirstOrDefault(x => x.Id == PackageManager.GetPackageByAvatarId(a.AvatarId).Id) != null)
+			if (packageList.FirstOrDefault(x => x.Id == PackageManager.GetPackageByAvatarId(avatar.AvatarId).Id) != null)
 			{
-				avatarList.Add(a);
+				avatarList.Add(avatar);
 			}
 		}
 
