@@ -116,13 +116,13 @@ public class UISetAvatarScene : MonoBehaviour, IUIScene
 			}
 		}
 		avatarList = new List<AvatarMaster.Avatar>();
-		foreach (AvatarMaster.Avatar a in AvatarManager.GetAvatarMaster().AvatarList)
+		foreach (AvatarMaster.Avatar avatar in AvatarManager.GetAvatarMaster().AvatarList)
 		{
 			// An avatar is listed only if its package is in the filtered list, so avatar order
 			// follows the avatar master, not the package list.
-			if (packageList.FirstOrDefault(x => x.Id == PackageManager.GetPackageByAvatarId(a.AvatarId).Id) != null)
+			if (packageList.FirstOrDefault(x => x.Id == PackageManager.GetPackageByAvatarId(avatar.AvatarId).Id) != null)
 			{
-				avatarList.Add(a);
+				avatarList.Add(avatar);
 			}
 		}
 
@@ -277,11 +277,11 @@ public class UISetAvatarScene : MonoBehaviour, IUIScene
 			contentList.Add(instance.GetComponent<UISetAvatarIconContents>());
 
 			Sprite sprite = AtlasCache.GetAtlasSprite(Global.commonAtlasPath, "SelectMode_changebar", AtlasCache.eType.Common);
-			GameObject obj = new GameObject();
-			Image img = obj.AddComponent<Image>();
+			GameObject changebarObject = new GameObject();
+			Image img = changebarObject.AddComponent<Image>();
 			img.sprite = sprite;
-			obj.transform.SetParent(changebarParent.transform);
-			obj.transform.localScale = new Vector3(1f, 1f, 1f);
+			changebarObject.transform.SetParent(changebarParent.transform);
+			changebarObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			// One guide bar image per page, so the guide count matches the page count.
 			scrollGuide.AddImage(img);
 		}
