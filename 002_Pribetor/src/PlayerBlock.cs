@@ -661,8 +661,8 @@ public class PlayerBlock : MonoBehaviour
 
             // IsBlockInGrid false means the board is empty after the break, which earns the
             // all-clear bonus. Otherwise a board of one colour earns the only-colour bonus.
-            var perfect = loadedBlock.IsBlockInGrid();
-            if (!perfect)
+            var isBlockLeft = loadedBlock.IsBlockInGrid();
+            if (!isBlockLeft)
             {
                 gameScore.AllClearBonus();
                 EffectManager.PlayAllClearBonusEffect();
