@@ -287,7 +287,7 @@ public class PlayerBlock : MonoBehaviour
 
     private void FreeFallBlock()
     {
-        var check = false;
+        var isLanded = false;
 
         // Each cell checks the cell below on its own. Cells that are free still move down one row
         // in this step. If any cell is blocked, the whole piece lands, and DropBlock settles the
@@ -296,7 +296,7 @@ public class PlayerBlock : MonoBehaviour
         {
             if (loadedBlock.IsUnderBlock(fallBlock[i]))
             {
-                check = true;
+                isLanded = true;
             }
             else
             {
@@ -312,7 +312,7 @@ public class PlayerBlock : MonoBehaviour
             parachuteEffect.GetComponent<RectTransform>().anchoredPosition3D = fallBlock.GetLoadedCenterPosition();
         }
 
-        if (!check) return;
+        if (!isLanded) return;
 
         if (parachuteEffect != null)
         {
@@ -641,7 +641,7 @@ public class PlayerBlock : MonoBehaviour
     }
     public void BreakBlock()
     {
-        var check = false;
+        var isBroken = false;
 
         for (var x = 0; x < loadedBlock.Width; x++)
         {
@@ -650,12 +650,12 @@ public class PlayerBlock : MonoBehaviour
                 if (loadedBlock.IsBlockByStatus(x, y, Block.Status.Break))
                 {
                     loadedBlock.DestroyBlock(x, y);
-                    check = true;
+                    isBroken = true;
                 }
             }
         }
 
-        if (check)
+        if (isBroken)
         {
             PlaySoundManager.PlayInGameSe(SeType.eInGameId.fall, Beat.Type.Beat8);
 
