@@ -514,8 +514,7 @@ public static class PlayerData {
                 return null;
             }
 
-            var player = FileSaver.Load<Player>(Global.playerDataPath);
-            return player;
+            return FileSaver.Load<Player>(Global.playerDataPath);
         }
         #endregion
     }
