@@ -136,16 +136,16 @@ public static class PlayerData {
     /// Linear scan; returns null when the player does not own that avatar.
     /// </summary>
     public static AvatarStatus GetAvatarStatus(int avatarId) {
-        AvatarStatus retPos = null;
+        AvatarStatus avatarStatus = null;
 
         foreach (var data in player.avatarInfo) {
             if (data.AvatarId == avatarId) {
-                retPos = data;
+                avatarStatus = data;
                 break;
             }
         }
 
-        return retPos;
+        return avatarStatus;
     }
     
     // レコーディング
