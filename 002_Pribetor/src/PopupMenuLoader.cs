@@ -486,9 +486,7 @@ public class PopupMenuLoader : SingletonMonoBehaviour<PopupMenuLoader> {
 			return null;
 		}
 
-		GameObject retGo = LoadPopupMenu(go);
-
-		return retGo;
+		return LoadPopupMenu(go);
 	}
 
 	private GameObject LoadPopupMenu(GameObject pref) {
@@ -500,7 +498,7 @@ public class PopupMenuLoader : SingletonMonoBehaviour<PopupMenuLoader> {
 			}
 		}
 
-		GameObject go = Instantiate(pref) as GameObject;
+		GameObject go = Instantiate(pref);
 		go.name = pref.name;
 
 		// グラウンド画像をアクティブにする
