@@ -528,23 +528,23 @@ public class PopupMenuLoader : SingletonMonoBehaviour<PopupMenuLoader> {
 	/// <summary>
 	/// トップのポップアップのレイキャストの設定
 	/// </summary>
-	/// <param name="f">レイキャストを有効化するのであれば true 無効化するのであれば false </param>
-	private void enableTopMenuRayCast(bool f) {
+	/// <param name="isEnable">レイキャストを有効化するのであれば true 無効化するのであれば false </param>
+	private void enableTopMenuRayCast(bool isEnable) {
 		// スタックのトップをレイキャストをコントロールする
 		if (popupMenuStack.Count > 0) {
 			var top = popupMenuStack.Peek();
-			enableRayCast(f, top);
+			enableRayCast(isEnable, top);
 		}
 	}
 
 	/// <summary>
 	/// ポップアップのレイキャストの設定
 	/// </summary>
-	/// <param name="f">レイキャストを有効化するのであれば true 無効化するのであれば false </param>
+	/// <param name="isEnable">レイキャストを有効化するのであれば true 無効化するのであれば false </param>
 	/// <param name="go">ゲームオブジェ</param>
-	private void enableRayCast(bool f, GameObject go) {
+	private void enableRayCast(bool isEnable, GameObject go) {
 		CanvasGroup cg = go.GetComponentInChildren<CanvasGroup>();
-		cg.blocksRaycasts = f;
+		cg.blocksRaycasts = isEnable;
 	}
 
 	/// <summary>
