@@ -34,10 +34,10 @@ public class ProgressPopup : SingletonMonoBehaviour<ProgressPopup> {
 		,"Installing..."
 	};
 
-	private void Show(bool f) {
-		progressBar.gameObject.SetActive(f);
-		progressRate.gameObject.SetActive(f);
-		statusMessage.gameObject.SetActive(f);
+	private void Show(bool isShow) {
+		progressBar.gameObject.SetActive(isShow);
+		progressRate.gameObject.SetActive(isShow);
+		statusMessage.gameObject.SetActive(isShow);
 
 		maxNum = 0;
 		progressRateNum = 0;
