@@ -83,8 +83,7 @@ public class ProgressPopup : SingletonMonoBehaviour<ProgressPopup> {
 	}
 
 	public void CountUpProgressRate() {
-		int p = progressRateNum + 1;
-		SetProgressRate(p);
+		SetProgressRate(progressRateNum + 1);
 	}
 
 	public void SetStatus(eStatus status) {
