@@ -412,9 +412,9 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
         return Instance.bgm.playback.GetCurrentBlockIndex();
     }
 
-    public static void AnimationSequencer(SoundSequenceHandler.eEventId eId, int times, string s)
+    public static void AnimationSequencer(SoundSequenceHandler.eEventId eId, int times, string clipName)
     {
-        Instance.animator.Play(s, 0, 0.0f);
+        Instance.animator.Play(clipName, 0, 0.0f);
         Instance.EvSequenceStart();
 
         // currentSequence starts at -1, so the first clip after a reset or restore plays the
@@ -426,9 +426,9 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
         }
 
         // The level-up SE is queued only when the animation name changes, not on every clip event.
-        if (Instance.currentAnimName != s)
+        if (Instance.currentAnimName != clipName)
         {
-            Instance.currentAnimName = s;
+            Instance.currentAnimName = clipName;
             PlayInGameSe(SeType.eInGameId.lvup, Beat.Type.Beat8);
         }
     }
