@@ -443,10 +443,10 @@ public class PlaySoundManager : SingletonMonoBehaviour<PlaySoundManager> {
     /// <summary>
     /// android端末向けに、LowLatencyでの起動をするかしないかを決める
     /// </summary>
-    /// <param name="flag"></param>
-    public static void SetAndroidLowLatency(bool flag)
+    /// <param name="isLowLatency"></param>
+    public static void SetAndroidLowLatency(bool isLowLatency)
     {
-        Instance.se.SetAndroidLowLatency(flag);
+        Instance.se.SetAndroidLowLatency(isLowLatency);
     }
 
     private static void QuantizeBar(Beat.Type type, Tempo tempo)
