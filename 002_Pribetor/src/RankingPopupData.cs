@@ -53,13 +53,13 @@ public class RankingPopupData : MonoBehaviour {
 			skinId = id;
 			singleObject.SetActive(true);
 			packObject.SetActive(false);
-			SkinMaster.Skin s = SkinManager.GetSkin(skinId);
-			singleJacket.sprite = AssetBundlePackageResouces.Skin.GetSprite(s.Id, "IMG_SkinJacket_" + s.SkinName + "_on", AssetBundleSkin.eAtlasType.Jacket);
-			skinTitle.text = s.DisplayName;
+			SkinMaster.Skin skin = SkinManager.GetSkin(skinId);
+			singleJacket.sprite = AssetBundlePackageResouces.Skin.GetSprite(skin.Id, "IMG_SkinJacket_" + skin.SkinName + "_on", AssetBundleSkin.eAtlasType.Jacket);
+			skinTitle.text = skin.DisplayName;
 
 			// Detail is expected as "title/composer". The composer is shown as its own line with a
 			// leading "/".
-			string[] details = SoundManager.GetSound(s.BgmId).Detail.Split('/');
+			string[] details = SoundManager.GetSound(skin.BgmId).Detail.Split('/');
 			musicTitle.text = "♪" + details[0];
 			musicComposer.text = "/" + details[1];
 			package = PackageManager.GetPackageBySkinId(skinId);
