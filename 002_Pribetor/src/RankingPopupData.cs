@@ -88,14 +88,14 @@ public class RankingPopupData : MonoBehaviour {
 		List<Ranking.RankingData> rankingList = new List<Ranking.RankingData>();
 		// Saved rankings are gathered from every entry that matches the mode. ALBUM entries must
 		// match both pack and level; SINGLE_SKIN entries match on skin only.
-		foreach (var i in dict) {
+		foreach (var entry in dict) {
 
 			// ゲームモードの判定
-			if (i.Value.gameMode == gameMode) {
+			if (entry.Value.gameMode == gameMode) {
 				// ゲームモードが一致したら判定を行う
-				if ((gameMode == PlayerData.eGameMode.ALBUM && i.Value.packageId == packageId && i.Value.gameLevel == gameLevel) || (gameMode == PlayerData.eGameMode.SINGLE_SKIN && i.Value.skinId == skinId)) {
+				if ((gameMode == PlayerData.eGameMode.ALBUM && entry.Value.packageId == packageId && entry.Value.gameLevel == gameLevel) || (gameMode == PlayerData.eGameMode.SINGLE_SKIN && entry.Value.skinId == skinId)) {
 					// 一致した
-					rankingList.AddRange(i.Value.dataList);				
+					rankingList.AddRange(entry.Value.dataList);				
 				}
 			}		
 		}
