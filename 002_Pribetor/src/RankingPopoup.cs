@@ -33,13 +33,13 @@ public class RankingPopoup : MonoBehaviour {
     }
 
     private RankingPopupData Create() {
-        GameObject packageObject = Instantiate(rankingPopupDataObject);
+        GameObject dataObject = Instantiate(rankingPopupDataObject);
 
-        RankingPopupData data = packageObject.GetComponent<RankingPopupData>();
+        RankingPopupData data = dataObject.GetComponent<RankingPopupData>();
 
-		packageObject.transform.SetParent(contents, false);
-		packageObject.transform.localPosition = new Vector2(0, 0);
-		packageObject.transform.localScale = Vector2.one;
+		dataObject.transform.SetParent(contents, false);
+		dataObject.transform.localPosition = new Vector2(0, 0);
+		dataObject.transform.localScale = Vector2.one;
         return data;
     }
 	
