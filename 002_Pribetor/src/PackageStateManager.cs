@@ -154,13 +154,13 @@ public static class PackageStateManager
 	/// <returns>保存ができたか、Trueで成功</returns>
 	public static bool Save()
 	{
-		string s = null;
+		string cloudSaveData = null;
 
-		// The cloud copy is updated only after the local file is written. s receives the
+		// The cloud copy is updated only after the local file is written. cloudSaveData receives the
 		// serialized text.
-		if (FileSaver.Save(Global.packageStateDataPath, stateData, ref s))
+		if (FileSaver.Save(Global.packageStateDataPath, stateData, ref cloudSaveData))
 		{
-			Pribetor.CloudOnce.CloudVariables.PackageState = s;
+			Pribetor.CloudOnce.CloudVariables.PackageState = cloudSaveData;
 			SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
 			return true;
 		}
