@@ -491,16 +491,16 @@ public static class PlayerData {
         #region file
 
         /// <summary>
-        /// The JSON written locally is reused as the cloud payload, so both copies hold the same
+        /// The file written locally is reused as the cloud payload, so both copies hold the same
         /// data; nothing goes to the cloud if the local write fails.
         /// </summary>
         public bool Save() {
 
-            string json     = null;
+            string cloudSaveData = null;
 
-            if (FileSaver.Save(Global.playerDataPath, this, ref json))
+            if (FileSaver.Save(Global.playerDataPath, this, ref cloudSaveData))
             {
-                CloudVariables.PlayerData = json;
+                CloudVariables.PlayerData = cloudSaveData;
                 SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
                 return true;
             }
