@@ -19,9 +19,9 @@ public class PackageSkinDescription : MonoBehaviour
     public void SetSkin(int listNum, int skinId)
     {
         listNumber.text = listNum.ToString();
-        SkinMaster.Skin skinMaster = SkinManager.GetSkin(skinId);
-        skinNameText.text = skinMaster.DisplayName.ToString();
-        SoundMaster.Sound soundMaster = SoundManager.GetSound(skinMaster.BgmId);
-        soundNameText.text = soundMaster.Detail;
+        SkinMaster.Skin skin = SkinManager.GetSkin(skinId);
+        skinNameText.text = skin.DisplayName.ToString();
+        SoundMaster.Sound sound = SoundManager.GetSound(skin.BgmId);
+        soundNameText.text = sound.Detail;
     }
 }
