@@ -136,16 +136,16 @@ public static class PlayerData {
     /// Linear scan; returns null when the player does not own that avatar.
     /// </summary>
     public static AvatarStatus GetAvatarStatus(int avatarId) {
-        AvatarStatus retPos = null;
+        AvatarStatus avatarStatus = null;
 
         foreach (var data in player.avatarInfo) {
             if (data.AvatarId == avatarId) {
-                retPos = data;
+                avatarStatus = data;
                 break;
             }
         }
 
-        return retPos;
+        return avatarStatus;
     }
     
     // レコーディング
@@ -491,16 +491,16 @@ public static class PlayerData {
         #region file
 
         /// <summary>
-        /// The JSON written locally is reused as the cloud payload, so both copies hold the same
+        /// The file written locally is reused as the cloud payload, so both copies hold the same
         /// data; nothing goes to the cloud if the local write fails.
         /// </summary>
         public bool Save() {
 
-            string json     = null;
+            string cloudSaveData = null;
 
-            if (FileSaver.Save(Global.playerDataPath, this, ref json))
+            if (FileSaver.Save(Global.playerDataPath, this, ref cloudSaveData))
             {
-                CloudVariables.PlayerData = json;
+                CloudVariables.PlayerData = cloudSaveData;
                 SingletonMonoBehaviour<AlletraCloud>.Instance.SaveToClousStorage();
                 return true;
             }
@@ -514,8 +514,7 @@ public static class PlayerData {
                 return null;
             }
 
-            var player = FileSaver.Load<Player>(Global.playerDataPath);
-            return player;
+            return FileSaver.Load<Player>(Global.playerDataPath);
         }
         #endregion
     }
