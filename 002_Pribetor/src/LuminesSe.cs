@@ -74,9 +74,9 @@ public class LuminesSe : MonoBehaviour
 		AtomSrc.volume = volume;
 	}
 
-	public void SetAndroidLowLatency(bool useLowLatency)
+	public void SetAndroidLowLatency(bool isLowLatency)
 	{
-		AtomSrc.androidUseLowLatencyVoicePool = useLowLatency;
+		AtomSrc.androidUseLowLatencyVoicePool = isLowLatency;
 	}
 
 	private void Update()
