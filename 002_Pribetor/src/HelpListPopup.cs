@@ -24,7 +24,7 @@ public class HelpListPopup : MonoBehaviour {
 	}
 
     private void AddContents(HelpMaster.Help help) {
-        GameObject assistObj = Instantiate(helpPartsPrefab) as GameObject;
+        GameObject assistObj = Instantiate(helpPartsPrefab);
         var        assist    = assistObj.GetComponent<HelpParts>();
 
         assist.Set(help, OnTaps);

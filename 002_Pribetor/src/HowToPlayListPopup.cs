@@ -29,7 +29,7 @@ public class HowToPlayListPopup : MonoBehaviour {
 	}
 
     private void AddContents(HowToPlayMaster.HowToPlay howToPlay) {
-        GameObject assistObj = Instantiate(howToPlayPartsPrefab) as GameObject;
+        GameObject assistObj = Instantiate(howToPlayPartsPrefab);
         var        assist    = assistObj.GetComponent<HowToPlayParts>();
 
         assist.Set(howToPlay, OnTaps);
